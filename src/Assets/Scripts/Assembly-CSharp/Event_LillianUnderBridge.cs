@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Event_LillianUnderBridge : MonoBehaviour
+{
+	void Start()
+	{
+	
+	}
+	
+	void Update()
+	{
+	
+	}
+}

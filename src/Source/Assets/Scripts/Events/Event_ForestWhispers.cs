@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class Event_ForestWhispers : EventBase
+{
+    public Event_ForestWhispers()
+    {
+
+    }
+	public override void OnEnter()
+    {
+        base.OnEnter();
+
+        SoundManager.Instance.PlayClip(SoundBank.Instance.mSubtleWhisper, 0.3f, playOnTop: false);
+
+        EventManager.Instance.FinishEvent(null);
+    }
+}

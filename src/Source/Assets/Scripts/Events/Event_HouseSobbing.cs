@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class Event_HouseSobbing : EventBase 
+{
+
+	const float WELL_DISTANCE = 10;
+	const float WELL_DOT = -0.9f;
+	const float TIMEOUT_TIMER = 10;
+
+    public GameObject mHouse;
+        
+
+
+	public override void OnEnter()
+	{
+		base.OnEnter();
+	}
+	
+	public override void OnUpdate()
+	{
+        mEventTimer += Time.deltaTime;
+
+        if (mEventTimer > TIMEOUT_TIMER)
+        {
+            EventManager.Instance.AbortEvent(this);
+            return;
+        }
+
+		if(Utils.PlayerDistToObject(mHouse) < WELL_DISTANCE && Utils.PlayerDotProductTo(mHouse) < WELL_DOT)
+		{
+            SoundManager.Instance.PlayRandomClipAtLocation(SoundBank.Instance.mWomanSobbing, mHouse.transform.position, 0.1f, 30.0f);
+            EventManager.Instance.FinishEvent(this);
+		}
+		
+	}
+}
