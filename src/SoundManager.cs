@@ -143,7 +143,7 @@ public class SoundManager : MonoBehaviour {
 			TimothyWaitAndDisable(i);	
 		}
 	}
-	public void SetChaseMusic(Enemy.EENEMYID id, bool onoff, float fadeInTime = 0.1f)
+	public void SetChaseMusic(Enemy.EENEMYID id, bool onoff = true, float fadeInTime = 0.1f)
 	{
 		int trackNum = (int) id - 1;
 		if(onoff)

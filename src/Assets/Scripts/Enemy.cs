@@ -12,7 +12,8 @@ public class Enemy : MonoBehaviour
 		LILLIAN,
 		BENNY,
 		CALEB,
-		COUNT
+		COUNT,
+		NULL = NONE
 	};
 
 	public float mFadeDuration = 0.5f;

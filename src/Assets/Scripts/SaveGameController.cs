@@ -484,7 +484,7 @@ public class SaveGameController
 		PlayerPrefs.SetInt( key, on ? 1 : 0);
 	}
 	
-	public bool GetBool(string key, bool defaultValue)
+	public bool GetBool(string key, bool defaultValue = false)
 	{
 		int default_int = -1;
 		int get_int = PlayerPrefs.GetInt( key, default_int );

@@ -34,7 +34,14 @@ public class AudioBank : MonoBehaviour
         DeliveringLastItem = (1 << 4),
         VoiceOver = (1 << 5),
         Finale = (1 << 6),
-        DoesNotHaveKey = (1 << 7)
+        DoesNotHaveKey = (1 << 7),
+
+        OnrailsIntro = Intro,
+        FIRST_TIME = DeliveringFirstItem,
+        SECOND_TIME = DeliveringNextItem,
+        THIRD_TIME = DeliveringLastItem,
+        Any = ~0,
+        Invalid = Any
     }
 
     public enum Location
@@ -63,7 +70,14 @@ public class AudioBank : MonoBehaviour
         Map = (1 << 20),
         Outhouse = (1 << 21),
         Gate = (1 << 22),
-        NearCamp = (1 << 23)
+        NearCamp = (1 << 23),
+
+        // A bark is picked when (location & m_Location) != 0, so "no particular location" must match every bank
+        ANY = ~0,
+        NONE = ANY,
+        INVALID = ANY,
+        Invalid = ANY,
+        OUTSIDE = ANY & ~(Inside_Shack | InsideBus)
     }
 
     public static Location Convert_EventLocation_To_AudioLocation(EventLocationType eventLoc)

@@ -183,7 +183,7 @@ public class AudioBanksManager : MonoBehaviour
 
     List<List<AudioBark>> tempList = new List<List<AudioBark>>();
      
-    public void PlayAudioBark(AudioBank.Content content, AudioBank.Availability availability, AudioBank.Location location, string tag = null)
+    public void PlayAudioBark(AudioBank.Content content, AudioBank.Availability availability, AudioBank.Location location = AudioBank.Location.ANY, string tag = null)
     {
         tempList.Clear();
         for (int i = 0; i < (int)AudioBank.Priority.Count; ++i)

@@ -237,20 +237,20 @@ public class CollectablesScreen : MenuScreen
 
         m_CollectiblesOnShelf = m_CollectiblesOnShelfParent.GetComponentsInChildren<Collectible>(true);
         m_CollectiblesOnDisplay = m_CollectiblesOnDisplayParent.GetComponentsInChildren<Collectible>(true);
-        m_CollectibleTopLeft = m_CollectibleButtonsParents[(int)Collectible.COLLECTIBLETYPE.ARMS_MEMBER].GetComponentsInChildren<Button>(true)[0];
-        m_CollectibleBotRight = m_CollectibleButtonsParents[(int)Collectible.COLLECTIBLETYPE.VELOCITROD].GetComponentsInChildren<Button>(true)[0];
+        m_CollectibleTopLeft = m_CollectibleButtonsParents[(int)Collectible.COLLECTIBLETYPE.COLLECTIBLE_TIMOTHY_1].GetComponentsInChildren<Button>(true)[0];
+        m_CollectibleBotRight = m_CollectibleButtonsParents[(int)Collectible.COLLECTIBLETYPE.COLLECTIBLE_CALEB_3].GetComponentsInChildren<Button>(true)[0];
         m_CollectibleDisplayTitleLocalize = m_CollectibleDisplayTitle.GetComponent<Localize>();
         m_CollectibleDisplayTranscriptLocalize = m_CollectibleDisplayTranscript.GetComponent<Localize>();
 
         m_EvidenceOnWall = m_EvidenceOnWallParent.GetComponentsInChildren<Evidence>(true);
         m_EvidenceOnDisplay = m_EvidenceOnDisplayParent.GetComponentsInChildren<Evidence>(true);
-        m_EvidenceTopLeft = m_EvidenceButtonsParents[(int)Evidence.EVIDENCETYPE.FOOTPRINTS].GetComponentsInChildren<Button>(true)[0];
-        m_EvidenceBotRight = m_EvidenceButtonsParents[(int)Evidence.EVIDENCETYPE.CHIP_FRAGMENT].GetComponentsInChildren<Button>(true)[0];
+        m_EvidenceTopLeft = m_EvidenceButtonsParents[(int)Evidence.EVIDENCETYPE.EVIDENCE_1].GetComponentsInChildren<Button>(true)[0];
+        m_EvidenceBotRight = m_EvidenceButtonsParents[(int)Evidence.EVIDENCETYPE.EVIDENCE_9].GetComponentsInChildren<Button>(true)[0];
 
         m_DrawingsOnWall = m_DrawingsOnWallParent.GetComponentsInChildren<Drawing>(true);
         m_DrawingsOnDisplay = m_DrawingsOnDisplayParent.GetComponentsInChildren<Drawing>(true);
-        m_DrawingTopLeft = m_DrawingButtonsParents[(int)Drawing.DRAWINGTYPE.GRANDMA].GetComponentsInChildren<Button>(true)[0];
-        m_DrawingBotRight = m_DrawingButtonsParents[(int)Drawing.DRAWINGTYPE.SCHOOL].GetComponentsInChildren<Button>(true)[0];
+        m_DrawingTopLeft = m_DrawingButtonsParents[(int)Drawing.DRAWINGTYPE.DRAWING_01].GetComponentsInChildren<Button>(true)[0];
+        m_DrawingBotRight = m_DrawingButtonsParents[(int)Drawing.DRAWINGTYPE.DRAWING_06].GetComponentsInChildren<Button>(true)[0];
 
         m_VignetteDefualtIntensity = m_Vignette.intensity;
         m_BloomDefaultIntensity = m_Bloom.intensity;
@@ -1267,7 +1267,7 @@ public class CollectablesScreen : MenuScreen
         }
 
         string translation;
-        if (LocalizationManager.TryGetTermTranslation(collectible.mTranscriptTerm, out translation, false))
+        if (I2.Loc.LocalizationManager.TryGetTermTranslation(collectible.mTranscriptTerm, out translation, false))
         {
             m_CollectibleDisplayTranscriptLocalize.SetTerm(collectible.mTranscriptTerm);
         }

@@ -304,7 +304,7 @@ public class Player : MonoBehaviour
     {
 	    // returns the zero-based index of the most dominant texture
 	    // on the main terrain at this world position.
-	    float[] mix = StaticTerrainUtils.GetTextureMix(worldPos);
+	    float[] mix = GetTextureMix(worldPos);
     
 	    float maxMix = 0;
 	    int maxIndex = 0;

@@ -142,7 +142,7 @@ public class Typewriter : MonoBehaviour {
                 }
 
                 bool achievementUnlocked = true;
-                for (int i = 0; i < (int)Evidence.EVIDENCETYPE.FOOTPRINT; ++i)
+                for (int i = 0; i < (int)Evidence.EVIDENCETYPE.COUNT; ++i)
                 {
                     if(!SaveGameController.Instance.GetEvidence((Evidence.EVIDENCETYPE)i))
                     {

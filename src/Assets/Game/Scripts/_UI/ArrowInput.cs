@@ -79,7 +79,7 @@ public class ArrowInput : MonoBehaviour
         SetDisplayModeText();
 
         if (m_EventCallback != null)
-            m_EventCallback(m_CurrentTerm);
+            m_EventCallback.Invoke(m_CurrentTerm);
     }
 
 
@@ -104,7 +104,7 @@ public class ArrowInput : MonoBehaviour
         SetDisplayModeText();
 
         if (m_EventCallback != null)
-            m_EventCallback(m_CurrentTerm);
+            m_EventCallback.Invoke(m_CurrentTerm);
     }
 
 
@@ -113,7 +113,7 @@ public class ArrowInput : MonoBehaviour
     {
         string data;
         //If the passed string is a valid term use the m_CurrentTextLocalize setup (will need to pass new term int and force localize refresh)
-        if (LocalizationManager.TryGetTermTranslation(m_Terms[m_CurrentTerm].Term, out data) && m_CurrentTextLocalize != null)
+        if (I2.Loc.LocalizationManager.TryGetTermTranslation(m_Terms[m_CurrentTerm].Term, out data) && m_CurrentTextLocalize != null)
         {
             m_CurrentTextLocalize.SetTerm(m_Terms[m_CurrentTerm].Term); //Pass the term to localize and force refresh
         }

@@ -10,7 +10,7 @@ public class Event_ForestWhispers : EventBase
     {
         base.OnEnter();
 
-        SoundManager.Instance.PlayClip(SoundBank.Instance.mSubtleWhisper, 0.3f, playOnTop: false);
+        SoundManager.Instance.PlayClip(SoundBank.Instance.mSubtleWhisper, 0.3f, false);
 
         EventManager.Instance.FinishEvent(null);
     }

@@ -15,7 +15,7 @@ public class Event_ImpactNoise : EventBase
         Vector3 pos;
         FindLocation(out pos, GameManager.Instance.Player.transform, 100, 100, 0, 359);
    
-        SoundManager.Instance.PlayClip(mImpactNoise, 0.5f, playOnTop: false);
+        SoundManager.Instance.PlayClip(mImpactNoise, 0.5f, false);
 
         EventManager.Instance.FinishEvent(null);
     }

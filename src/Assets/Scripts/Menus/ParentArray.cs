@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ParentArray : MonoBehaviour
+{
+	public GameObject[] m_ChildObjects;
+}

@@ -1,0 +1,6 @@
+public enum TerrainTextureType
+{
+	METAL = 0,
+	WOOD,
+	COUNT
+}

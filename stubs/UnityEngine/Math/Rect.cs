@@ -1,0 +1,65 @@
+// Stand-in for UnityEngine.Rect (Unity 5.x): the 2D rectangle, for real.
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Rect
+	{
+		float m_XMin;
+		float m_YMin;
+		float m_Width;
+		float m_Height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			m_XMin = x;
+			m_YMin = y;
+			m_Width = width;
+			m_Height = height;
+		}
+
+		internal float x
+		{
+			get { return m_XMin; }
+			set { m_XMin = value; }
+		}
+
+		internal float y
+		{
+			get { return m_YMin; }
+			set { m_YMin = value; }
+		}
+
+		public float width
+		{
+			get { return m_Width; }
+			set { m_Width = value; }
+		}
+
+		public float height
+		{
+			get { return m_Height; }
+			set { m_Height = value; }
+		}
+
+		internal float xMax
+		{
+			get { return m_XMin + m_Width; }
+		}
+
+		internal float yMax
+		{
+			get { return m_YMin + m_Height; }
+		}
+
+		internal bool Contains(Vector2 point)
+		{
+			return point.x >= m_XMin && point.x < xMax && point.y >= m_YMin && point.y < yMax;
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_XMin, m_YMin, m_Width, m_Height);
+		}
+	}
+}
