@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem (Unity 5.x): the current event system and its selected object; the host's pointer and keys reach it through EventSystemInput.
+// Stand-in for UnityEngine.EventSystems.EventSystem with its standalone input module (Unity 5.x): the current event system and its selected object; keys move and submit the selection, and the host's pointer reaches it through EventSystemInput.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -51,6 +51,20 @@ namespace UnityEngine.EventSystems
 			{
 				mSelecting = false;
 			}
+		}
+
+		// Unity's standalone input module: the "Horizontal"/"Vertical" keys move the selection, "Submit" submits it.
+		void Update()
+		{
+			if (current != this)
+			{
+				return;
+			}
+			if (Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.A)) { EventSystemInput.Navigate(MoveDirection.Left); }
+			if (Input.GetKeyDown(KeyCode.RightArrow) || Input.GetKeyDown(KeyCode.D)) { EventSystemInput.Navigate(MoveDirection.Right); }
+			if (Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.W)) { EventSystemInput.Navigate(MoveDirection.Up); }
+			if (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.S)) { EventSystemInput.Navigate(MoveDirection.Down); }
+			if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.JoystickButton0)) { EventSystemInput.Submit(); }
 		}
 
 		void OnEnable()

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace Wick.Common.Utils
+{
+	public static class ListExtensions
+	{
+		/// <summary>
+		/// Puts the list in a random order (Fisher-Yates).
+		/// </summary>
+		public static void Shuffle<T>(this IList<T> list)
+		{
+			for (int i = list.Count - 1; i > 0; i--)
+			{
+				int j = UnityEngine.Random.Range(0, i + 1);
+				T temp = list[i];
+				list[i] = list[j];
+				list[j] = temp;
+			}
+		}
+	}
+}
