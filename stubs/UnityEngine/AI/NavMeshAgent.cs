@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.NavMeshAgent (Unity 5.3/5.4): each frame it walks straight toward its destination at its speed, on the terrain, turning to face its motion. No acceleration, no avoidance.
+// Stand-in for UnityEngine.NavMeshAgent (Unity 5.3/5.4): each frame it walks straight toward its destination at its speed, on the terrain, turning to face its motion. No acceleration (but from a velocity the game sets), no avoidance.
 using System;
 
 namespace UnityEngine
@@ -16,6 +16,7 @@ namespace UnityEngine
 		Vector3 mVelocity;
 		bool mHasPath;
 		bool mStopped;
+		bool mVelocitySet;
 		int mPathFrame;
 		int mLastUpdateFrame = -1;
 		internal float radius = 0.5f;
@@ -54,7 +55,11 @@ namespace UnityEngine
 		public Vector3 velocity
 		{
 			get { return mVelocity; }
-			set { mVelocity = value; }
+			set
+			{
+				mVelocity = value;
+				mVelocitySet = true;
+			}
 		}
 
 		public Vector3 destination
@@ -181,7 +186,10 @@ namespace UnityEngine
 			Vector3 toTarget = mDestination - position;
 			toTarget.y = 0f;
 			float distance = toTarget.magnitude;
-			float step = Math.Min(mSpeed * dt, distance - mStoppingDistance);
+			// A velocity set since the last move is the one the agent speeds up from by its acceleration, as in Unity: zeroed every frame, the agent barely creeps.
+			float speed = mVelocitySet ? Math.Min(mSpeed, mVelocity.magnitude + mAcceleration * dt) : mSpeed;
+			mVelocitySet = false;
+			float step = Math.Min(speed * dt, distance - mStoppingDistance);
 			if (!mHasPath || mStopped || step <= 0f)
 			{
 				mVelocity = Vector3.zero;
