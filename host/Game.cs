@@ -103,6 +103,9 @@ namespace Wick.Host
 			case "show":
 				Console.WriteLine(Describe(Find(w[1])));
 				break;
+			case "load":
+				LoadScene(w[1]);
+				break;
 			case "scene":
 				Console.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 				break;
@@ -123,6 +126,30 @@ namespace Wick.Host
 			}
 			return true;
 		}
+
+		// What the game's buttons do to change scene: SceneManager.LoadScene with the LoadingScene of that scene's name.
+		static void LoadScene(string name)
+		{
+			global::SceneManager.LoadingScene scene;
+			if (!LOADING_SCENES.TryGetValue(name, out scene))
+			{
+				throw new ArgumentException("no loading scene named " + name);
+			}
+			if (global::SceneManager.Instance == null)
+			{
+				throw new ArgumentException("no SceneManager to load " + name);
+			}
+			global::SceneManager.Instance.LoadScene(scene);
+			Engine.Step();
+		}
+
+		static readonly Dictionary<string, global::SceneManager.LoadingScene> LOADING_SCENES = new Dictionary<string, global::SceneManager.LoadingScene>
+		{
+			{ "Menu", global::SceneManager.LoadingScene.MENU },
+			{ "Main", global::SceneManager.LoadingScene.GAMEPLAY },
+			{ "MainPrequel", global::SceneManager.LoadingScene.GAMEPLAY_PREQUEL },
+			{ "WickButt", global::SceneManager.LoadingScene.WICKBUTT },
+		};
 
 		static float Number(string word)
 		{
