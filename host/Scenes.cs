@@ -12,6 +12,7 @@ namespace Wick.Host
 		public static void Register()
 		{
 			sScenes["Splash"] = SplashScene.Build;
+			sScenes["WickButt"] = WickButtScene.Build;
 			Engine.SceneBuilder = Build;
 		}
 

@@ -18,6 +18,7 @@ public class WB_PlayerController : MonoBehaviour
 	private CharacterController mCharacterController;
 	private float mPitch = 0.0f;
 	private float mFallSpeed = 0.0f;
+	private int mReportedSanity = 9;	// whole tenths of sanity left at the last report
 
 	void Awake()
 	{
@@ -39,6 +40,14 @@ public class WB_PlayerController : MonoBehaviour
 		{
 			WB_Game.Instance.GameOver(WB_Game.GameOverType.DeathByWickbutt);
 			return;
+		}
+
+		// report the sanity lost, a tenth at a time
+		int tenths = (int)(Sanity * 10.0f);
+		if (tenths < mReportedSanity)
+		{
+			mReportedSanity = tenths;
+			Debug.Log("WickButt: sanity " + (int)(Sanity * 100.0f) + "%");
 		}
 
 		// look: turn the body, tilt the camera
