@@ -224,6 +224,10 @@ namespace Wick.Host
 					{
 						values[i] = Find(args[i]);
 					}
+					else if (type.IsEnum)
+					{
+						values[i] = Enum.Parse(type, args[i], true);
+					}
 					else
 					{
 						values[i] = Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);

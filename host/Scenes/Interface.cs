@@ -20,6 +20,8 @@ namespace Wick.Host
 			GameObject confirmation = UI("ConfirmationScreen", root);
 			manager.m_ConfirmationScreen = confirmation;
 			manager.m_SaveConfirmation_CanvasGroup = Add<CanvasGroup>(confirmation);
+			// Shown while the manager's own group is hidden and not interactable.
+			manager.m_SaveConfirmation_CanvasGroup.ignoreParentGroups = true;
 			manager.m_ConfirmMessageObject = UI("ConfirmMessage", confirmation);
 			Text("ConfirmMessageText", manager.m_ConfirmMessageObject, "", "Confirm/SAVE_SETTINGS");
 			manager.m_YesButton = Button("YesButton", confirmation, manager.Confirmation_YesPressed, "UI/Yes");
