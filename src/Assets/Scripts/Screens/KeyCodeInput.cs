@@ -21,6 +21,8 @@ public class KeyCodeInput : MonoBehaviour
 
 	private TextMeshProUGUI m_KeyText;
 	private bool m_WaitingForKey = false;
+	// The frame the button was pressed: the key that pressed it (submit) is not the new key
+	private int m_WaitingSinceFrame = -1;
 	private Func<KeyCode, bool> m_IsKeyAvailable;
 	private Action m_Changed;
 
@@ -72,6 +74,7 @@ public class KeyCodeInput : MonoBehaviour
 	public void WaitForKey()
 	{
 		m_WaitingForKey = true;
+		m_WaitingSinceFrame = Time.frameCount;
 
 		if (m_KeyText != null)
 		{
@@ -104,7 +107,7 @@ public class KeyCodeInput : MonoBehaviour
 
 	private void Update()
 	{
-		if (!m_WaitingForKey)
+		if (!m_WaitingForKey || Time.frameCount == m_WaitingSinceFrame)
 		{
 			return;
 		}
