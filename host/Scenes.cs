@@ -12,6 +12,7 @@ namespace Wick.Host
 		public static void Register()
 		{
 			sScenes["Splash"] = SplashScene.Build;
+			sScenes["Menu"] = MenuScene.Build;
 			Engine.SceneBuilder = Build;
 		}
 
