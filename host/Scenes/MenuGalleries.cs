@@ -2,10 +2,8 @@
 // each with the PathManager paths its CameraMover follows (the camera's, and its focus's that the camera looks at).
 using System;
 using Holoville.HOTween;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 using static Wick.Host.Build;
 
 namespace Wick.Host

@@ -2,8 +2,6 @@
 // the main menu with the night selector and the findings preview, the options menu and its pages, the credits, the shack and cabin galleries with their
 // camera paths, the epilogue ambience, the selection marker, the back/select buttons and the front end's sound, subtitles and findings managers.
 using System;
-using System.Collections.Generic;
-using Holoville.HOTween;
 using I2.Loc;
 using TMPro;
 using UnityEngine;
