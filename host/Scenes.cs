@@ -13,6 +13,7 @@ namespace Wick.Host
 		{
 			sScenes["Splash"] = SplashScene.Build;
 			sScenes["WickButt"] = WickButtScene.Build;
+			sScenes["Menu"] = MenuScene.Build;
 			Engine.SceneBuilder = Build;
 		}
 
