@@ -74,9 +74,15 @@ namespace Wick.Host
 				Engine.Step();
 				break;
 			case "hold":
-				Input.Press(Key(w[1]));
+				foreach (string key in w[1].Split('+'))
+				{
+					Input.Press(Key(key));
+				}
 				Wait(Number(w[2]));
-				Input.Release(Key(w[1]));
+				foreach (string key in w[1].Split('+'))
+				{
+					Input.Release(Key(key));
+				}
 				Engine.Step();
 				break;
 			case "mouse":
@@ -112,6 +118,15 @@ namespace Wick.Host
 					Console.WriteLine("pref " + pref.Key + " = " + Convert.ToString(pref.Value, CultureInfo.InvariantCulture));
 				}
 				break;
+			case "save":
+				PrintSave();
+				break;
+			case "play":
+				Play(global::SceneManager.LevelSeries.NORMAL, (int)Number(w[1]) - 1);
+				break;
+			case "prequel":
+				Play(global::SceneManager.LevelSeries.PREQUEL, 0);
+				break;
 			case "call":
 				Call(Find(w[1]), w[2], w.Skip(3).ToArray());
 				break;
@@ -122,6 +137,41 @@ namespace Wick.Host
 				break;
 			}
 			return true;
+		}
+
+		// The menu's Play for a player (as FELoop does it): the night (0 the first, 5 the epilogue) and its series selected, then the gameplay scene loaded.
+		static void Play(global::SceneManager.LevelSeries series, int level)
+		{
+			global::SceneManager scenes = global::SceneManager.Instance;
+			if (scenes == null || scenes.IsLoading || level < 0 || level > 5)
+			{
+				Console.WriteLine("host: can't play " + (level + 1) + " now");
+				return;
+			}
+			scenes.SelectedLevelSeries = series;
+			scenes.SelectedLevel = level;
+			scenes.LoadScene(series == global::SceneManager.LevelSeries.PREQUEL ? global::SceneManager.LoadingScene.GAMEPLAY_PREQUEL : global::SceneManager.LoadingScene.GAMEPLAY, level);
+			Engine.Step();
+		}
+
+		// The binary save's data, a line a field (flag arrays as 0s and 1s).
+		static void PrintSave()
+		{
+			object data = typeof(SaveGameController).GetField("m_SaveData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SaveGameController.Instance);
+			foreach (FieldInfo field in data.GetType().GetFields())
+			{
+				object value = field.GetValue(data);
+				string text = Convert.ToString(value, CultureInfo.InvariantCulture);
+				if (value is System.Collections.BitArray)
+				{
+					text = "";
+					foreach (bool bit in (System.Collections.BitArray)value)
+					{
+						text += bit ? "1" : "0";
+					}
+				}
+				Console.WriteLine("save " + field.Name + " = " + text);
+			}
 		}
 
 		static float Number(string word)
@@ -206,8 +256,8 @@ namespace Wick.Host
 		{
 			foreach (Component c in go.mComponents.ToArray())
 			{
-				MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
-				if (m == null || m.GetParameters().Length != args.Length)
+				MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				if (m == null)
 				{
 					continue;
 				}
@@ -229,7 +279,16 @@ namespace Wick.Host
 						values[i] = Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture);
 					}
 				}
-				object result = m.Invoke(c, values);
+				object result;
+				try
+				{
+					result = m.Invoke(c, values);
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException, c);
+					return;
+				}
 				if (m.ReturnType != typeof(void))
 				{
 					Console.WriteLine(method + ": " + Format(result));

@@ -12,6 +12,8 @@ namespace Wick.Host
 		public static void Register()
 		{
 			sScenes["Splash"] = SplashScene.Build;
+			sScenes["Main"] = MainScene.Build;
+			Prefabs.Register();
 			Engine.SceneBuilder = Build;
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera (Unity 5.x): a perspective camera on its transform; Camera.main and WorldToScreenPoint are computed for real.
+// Stand-in for UnityEngine.Camera (Unity 5.x): a perspective camera on its transform; Camera.main and WorldToScreenPoint are computed for real; its image effects run each frame.
 using System;
 
 namespace UnityEngine
@@ -16,6 +16,20 @@ namespace UnityEngine
 
 		Camera()
 		{
+		}
+
+		// The frame's rendering (Unity renders after the scripts' updates): the image effects enabled on the camera's object get OnRenderImage with blank textures.
+		internal override void EngineUpdate()
+		{
+			RenderTexture source = new RenderTexture(Screen.width, Screen.height);
+			RenderTexture destination = new RenderTexture(Screen.width, Screen.height);
+			foreach (Component c in mGameObject.mComponents.ToArray())
+			{
+				if (c is MonoBehaviour && c.mEnableCalled && !c.mDestroyed && Engine.HasMessage(c, "OnRenderImage"))
+				{
+					Engine.Send(c, "OnRenderImage", source, destination);
+				}
+			}
 		}
 
 		// The main camera: the marked one, else the first live, active and enabled camera.
