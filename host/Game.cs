@@ -118,6 +118,15 @@ namespace Wick.Host
 					Console.WriteLine("pref " + pref.Key + " = " + Convert.ToString(pref.Value, CultureInfo.InvariantCulture));
 				}
 				break;
+			case "sounds":
+				foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+				{
+					if (source.isPlaying && source.clip != null)
+					{
+						Console.WriteLine("sound " + source.clip.name + " on " + source.gameObject.name);
+					}
+				}
+				break;
 			case "save":
 				PrintSave();
 				break;

@@ -516,6 +516,11 @@ namespace Wick.Host
 			Location(events, EventLocationType.GRAVESTONES, 300, 300, new Vector3(16, 6, 16));
 			Location(events, EventLocationType.NEARGRAVESTONES, 300, 300, new Vector3(40, 10, 40));
 
+			// The prequel's events of the shared event set, switched off here: the forest asks whether one of them runs before each gust and candle
+			GameObject prequel = Obj("PrequelEvents", events.gameObject, false);
+			events.mPrequelGraveyardEvent = Add<Event_PrequelGraveyardIntro>(prequel);
+			events.mPrequelOutroEvent = Add<Event_PrequelOutro>(prequel);
+
 			Event<Event_ForestNoise>(events, 0, 100, 5);
 			Event<Event_ForestOwl>(events, 0, 100, 2);
 			Event<Event_ForestBushRustle>(events, 0, 100, 3);
@@ -541,13 +546,13 @@ namespace Wick.Host
 		}
 
 		// What can be found: three collectibles a night (the spawner shows the night's ones not found yet), a drawing a night, a lost item on the first
-		// three nights; the first night's collectible lies a few steps left of its start, its drawing a few steps right
+		// three nights; the first night's collectibles lie along the path west of its start, its drawing a few steps east
 		static void MakeFindings()
 		{
 			CollectibleSpawner collectibles = Add<CollectibleSpawner>("CollectibleSpawner");
 			Vector2[] collectibleSpots =
 			{
-				new Vector2(182, 190), new Vector2(240, 212), new Vector2(120, 240), new Vector2(150, 220), new Vector2(225, 165), new Vector2(155, 270),
+				new Vector2(182, 190), new Vector2(174, 190), new Vector2(120, 240), new Vector2(166, 190), new Vector2(225, 165), new Vector2(155, 270),
 				new Vector2(250, 300), new Vector2(165, 245), new Vector2(290, 260), new Vector2(260, 240), new Vector2(130, 130), new Vector2(210, 320),
 				new Vector2(280, 140), new Vector2(245, 245), new Vector2(320, 300),
 			};
