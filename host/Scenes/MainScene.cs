@@ -249,6 +249,7 @@ namespace Wick.Host
 					field.SetValue(bank, Clips(field.Name.Substring(1), 3));
 				}
 			}
+			bank.mBell = Clip("Bell", 4.0f);
 		}
 
 		static AudioClip[] Clips(string name, int count)
