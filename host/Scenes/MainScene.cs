@@ -79,7 +79,7 @@ namespace Wick.Host
 		}
 
 		// The hints, one text each, keyboard ones naming the bound key where the term has "@"
-		static TutorialText MakeTutorials(GameObject hud)
+		public static TutorialText MakeTutorials(GameObject hud)
 		{
 			TutorialText tutorials = Add<TutorialText>(UI("TutorialText", hud));
 			foreach (FieldInfo field in typeof(TutorialText).GetFields())
@@ -93,7 +93,7 @@ namespace Wick.Host
 			return tutorials;
 		}
 
-		static HourPopup MakeHourPopup(GameObject hud)
+		public static HourPopup MakeHourPopup(GameObject hud)
 		{
 			GameObject go = UI("HourPopup", hud);
 			HourPopup popup = Add<HourPopup>(go);
@@ -105,7 +105,7 @@ namespace Wick.Host
 
 		// The cutscene screen: the typewriter's time header and message, the skip/next prompt and the four speakers' lines.
 		// Each night's intro is a typed page; the epilogue's has a voice page after it; the endings follow the last nights. Each scene unlocks its evidence.
-		static Typewriter MakeTypewriter(PauseMenu pauseMenu)
+		public static Typewriter MakeTypewriter(PauseMenu pauseMenu)
 		{
 			GameObject screen = UI("Cutscene", null, false);
 			Add<Canvas>(screen);
@@ -167,7 +167,7 @@ namespace Wick.Host
 		}
 
 		// The pause menu: resume, the mini options (tutorials and subtitles), quit to the menu or the desktop, and its confirmation screen
-		static PauseMenu MakePauseMenu()
+		public static PauseMenu MakePauseMenu()
 		{
 			GameObject root = UI("PauseMenu", null, false);
 			Add<Canvas>(root);
@@ -219,7 +219,7 @@ namespace Wick.Host
 		}
 
 		// The in-game SoundManager (its own source plays the main theme), the ghostly wind, a chase track and its mixer snapshots for each enemy, and the bank
-		static void MakeSound()
+		public static void MakeSound()
 		{
 			GameObject go = Obj("SoundManager");
 			Add<AudioSource>(go).clip = Clip("MainTheme", 120.0f);
