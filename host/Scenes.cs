@@ -14,6 +14,8 @@ namespace Wick.Host
 			sScenes["Splash"] = SplashScene.Build;
 			sScenes["WickButt"] = WickButtScene.Build;
 			sScenes["Menu"] = MenuScene.Build;
+			sScenes["Main"] = MainScene.Build;
+			Prefabs.Register();
 			Engine.SceneBuilder = Build;
 		}
 
