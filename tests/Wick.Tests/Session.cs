@@ -6,10 +6,12 @@ using System.IO;
 public sealed class Session : IDisposable
 {
 	public readonly string Data = Path.Combine(Path.GetTempPath(), "wick-" + Guid.NewGuid().ToString("N"));
+	// The host's other options (e.g. "--steam")
+	public string Options = "";
 
 	public string Play(params string[] commands)
 	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Wick.Host.dll") + "\" --data \"" + Data + "\"");
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Wick.Host.dll") + "\" --data \"" + Data + "\" " + Options);
 		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;
 		start.WorkingDirectory = AppContext.BaseDirectory;
