@@ -70,7 +70,7 @@ namespace Wick.Host
 			Letterbox(root);
 			GameObject localization = Obj("LocalizationManager", root);
 			Add<I2.Loc.SetLanguage>(localization);
-			Add<LocalizationManager>(localization);
+			Fonts(Add<LocalizationManager>(localization));
 
 			TMPro.TextMeshProUGUI hintText = Text("DeathHintText", root);
 			DeathHintText hint = Add<DeathHintText>(hintText.gameObject);
@@ -82,9 +82,25 @@ namespace Wick.Host
 			manager.mLoadingImage_Prequel = Image("LoadingImage_Prequel", root);
 			manager.mLoadingBackground = Image("LoadingBackground", root);
 			manager.mFadeImage = Image("FadeImage", root);
-			TMPro.TextMeshProUGUI loadingText = Text("LoadingText", root, "", "Loading");
+			TMPro.TextMeshProUGUI loadingText = Text("LoadingText", root, "", "UI/Loading");
+			Add<LocalizeTextData>(loadingText.gameObject);
 			manager.mLoadingText_CanvasGroup = Add<CanvasGroup>(loadingText.gameObject);
 			manager.mCenterText = Text("CenterText", root);
+		}
+
+		// The font settings of each language (placeholder fonts named after their field, e.g. "Font_ChineseNormal").
+		static void Fonts(LocalizationManager manager)
+		{
+			foreach (System.Reflection.FieldInfo field in typeof(LocalizationManager).GetFields())
+			{
+				if (field.FieldType == typeof(TextAssetSettings))
+				{
+					TextAssetSettings settings = new TextAssetSettings();
+					settings.m_TextAsset = new TMPro.TextMeshProFont();
+					settings.m_TextAsset.name = "Font_" + field.Name.Substring("m_TextAsset_".Length);
+					field.SetValue(manager, settings);
+				}
+			}
 		}
 
 		static void Letterbox(GameObject root)
