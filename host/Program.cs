@@ -1,4 +1,5 @@
-// The host's start: `dotnet run --project host [-- --data DIR] [--steam]` starts the game at its first scene and reads commands from standard input, one a line; --steam runs the game as if the Steam client ran.
+// The host's start: `dotnet run --project host [-- --data DIR] [--steam] [--language NAME]` starts the game at its first scene and reads commands from standard input, one a line;
+// --steam runs the game as if the Steam client ran, --language sets that client's game language (Steam's names: english, french, japanese...).
 using System;
 
 namespace Wick.Host
@@ -17,6 +18,10 @@ namespace Wick.Host
 				else if (args[i] == "--steam")
 				{
 					SteamManager.Running = true;
+				}
+				else if (args[i] == "--language" && i + 1 < args.Length)
+				{
+					SteamManager.Language = args[i + 1];
 				}
 			}
 			Game game = new Game(data);
