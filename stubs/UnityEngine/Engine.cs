@@ -511,7 +511,7 @@ namespace UnityEngine
 				DestroyTree(go);
 				if (go.transform.mParent != null)
 				{
-					go.transform.mParent.mChildren.Remove(go.transform);
+					Forget(go.transform.mParent.mChildren, go.transform);
 				}
 			}
 			else if (component != null && !(component is Transform))
@@ -526,8 +526,8 @@ namespace UnityEngine
 					}
 				}
 				component.mDestroyed = true;
-				component.mGameObject.mComponents.Remove(component);
-				sComponents.Remove(component);
+				Forget(component.mGameObject.mComponents, component);
+				Forget(sComponents, component);
 			}
 			else if (component == null)
 			{
@@ -544,14 +544,24 @@ namespace UnityEngine
 					Send(c, "OnDestroy");
 				}
 				c.mDestroyed = true;
-				sComponents.Remove(c);
+				Forget(sComponents, c);
 			}
 			foreach (Transform child in go.transform.mChildren.ToArray())
 			{
 				DestroyTree(child.gameObject);
 			}
 			go.mDestroyed = true;
-			sObjects.Remove(go);
+			Forget(sObjects, go);
+		}
+
+		// Taken out of a list by reference: once destroyed, an object equals no live one (as Unity's Object.Equals), so List.Remove wouldn't find it.
+		static void Forget<T>(List<T> list, T item) where T : class
+		{
+			int index = list.FindIndex(x => ReferenceEquals(x, item));
+			if (index >= 0)
+			{
+				list.RemoveAt(index);
+			}
 		}
 
 		// Instantiate: the object tree cloned with its components and their serialized fields; references inside the tree point at the clones.
