@@ -27,6 +27,12 @@ namespace Priority_Queue
 			mQueue.Enqueue(node, priority);
 		}
 
+		public void UpdatePriority(T node, double priority)
+		{
+			node.Priority = priority;
+			mQueue.UpdatePriority(node, priority);
+		}
+
 		public T Dequeue()
 		{
 			return mQueue.Dequeue();

@@ -94,6 +94,7 @@ public class PathFinder : MonoBehaviour
                     if (totalCosts.ContainsKey(edge.DestinationNode))
                     {
                         totalCosts[edge.DestinationNode] = newRouteCost;
+                        queue.UpdatePriority(edge.DestinationNode, newRouteCost);
                     }
                     else
                     {
