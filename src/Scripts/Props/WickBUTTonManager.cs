@@ -81,6 +81,7 @@ public class WickBUTTonManager : MonoBehaviour
         yield return new WaitForSeconds(m_WaitTime);
 
         SoundManager.Instance.PlayRandomClip(SoundBank.Instance.mBlowOut, 0.5f);
+        if (GameManager.Instance.mPlayer.EquippedCandle != null)
         GameManager.Instance.mPlayer.EquippedCandle.SetCandleState(Candle.CandleState.FLAME_SHRINK);
 
         yield return new WaitForSeconds(1.0f);
