@@ -60,6 +60,7 @@ namespace Wick.Host
 			MakeEvents(hud);
 			MakeFindings();
 			MakeWickButtons(hud);
+			EditorTools.Build(forest.mTerrain);
 		}
 
 		// The ground's height: gentle rolls around the middle of the forest
