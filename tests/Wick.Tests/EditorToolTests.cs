@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// J40's path finder and J41's tree collider tool, called on the Main scene's objects as the level designer's editor calls them (the host's "call").
+public class EditorToolTests
+{
+	// From the start to night 1 under way
+	static string Night(params string[] then)
+	{
+		using (Session s = new Session())
+		{
+			List<string> commands = new List<string> { "wait 2", "key Return", "wait 12", "play 1", "wait 11", "key Return", "wait 0.5" };
+			commands.AddRange(then);
+			return s.Play(commands.ToArray());
+		}
+	}
+
+	[Fact]
+	public void FindPathPrintsTheRouteInOrderOfTravel()
+	{
+		Assert.Contains("FindPath: PathNode_A PathNode_C PathNode_F\n", Night("call PathFinder FindPath PathNode_B PathNode_F"));
+	}
+
+	// A to E: by C and D (26 m) rather than by C and F (28.1 m), though D was first reached the dear way (by B) and waits in the queue;
+	// a node to itself is itself; a node joined to nothing has no path.
+	[Fact]
+	public void TheCheaperOfTwoRoutesWinsEvenWhenFoundLater()
+	{
+		string o = Night("call PathFinder FindPath PathNode_A PathNode_E", "call PathFinder FindPath PathNode_A PathNode_A", "call PathFinder FindPath PathNode_A PathNode_G");
+		Assert.Contains("FindPath: PathNode_C PathNode_D PathNode_E\n", o);
+		Assert.Contains("FindPath: PathNode_A\n", o);
+		Assert.Contains("Warning: No path to destination node found!\nFindPath: \n", o);
+	}
+
+	// Eight trees of ten have a trunk's capsule (the ferns have none); a second run replaces the first's colliders. Running into the pine ahead
+	// of the start knocks with the sound bank's tree clip.
+	[Fact]
+	public void GenerateCollidersReplacesTheOldOnesWithOnePerTreeThatSoundsWhenRunInto()
+	{
+		string o = Night("call Terrain GenerateColliders", "call Terrain GenerateColliders", "call Terrain get_childCount", "hold W+LeftShift 2.8", "sounds");
+		Assert.Matches(new Regex(@"Removed \[0\] Old Tree Colliders\.\nAdded \[8\] New Tree Colliders\.\n.*\nRemoved \[8\] Old Tree Colliders\.\nAdded \[8\] New Tree Colliders\.\n"), o);
+		Assert.Contains("get_childCount: 8\n", o);
+		Assert.Contains("sound PlayerCollideTree_0 on TempAudio", o);
+		Assert.DoesNotContain("Exception in ", o);
+	}
+}
