@@ -15,6 +15,7 @@ namespace Wick.Host
 			sScenes["WickButt"] = WickButtScene.Build;
 			sScenes["Menu"] = MenuScene.Build;
 			sScenes["Main"] = MainScene.Build;
+			sScenes["MainPrequel"] = PrequelScene.Build;
 			Prefabs.Register();
 			Engine.SceneBuilder = Build;
 		}
