@@ -41,13 +41,6 @@ public class PrequelTests
 		}
 	}
 
-	static string[] Sounds(string output, string after)
-	{
-		string part = output.Substring(output.IndexOf(after) + after.Length);
-		part = part.Substring(0, part.IndexOf("\n> ", part.IndexOf('\n') + 1));
-		return Regex.Matches(part, @"sound (\S+) on").Select(m => m.Groups[1].Value).ToArray();
-	}
-
 	[Fact]
 	public void TheWalkLeadsToTheGateTheKeyOpensItAndAtTheGravesTheTorchDiesAndTheCandleLightsTheThingsALaterVisitSkips()
 	{
@@ -92,6 +85,124 @@ public class PrequelTests
 			Assert.Contains("Flashlight(Clone): active", later);
 			Assert.Contains("host: no object named Flashlight(Clone)", later);
 			Assert.Contains("CandleFlame: active", later);
+		}
+	}
+
+	// The children in the order the trail passes their things, and how many things each has
+	static readonly string[] CHILDREN = { "TIMOTHY", "THOMAS", "LILLIAN", "BENNY", "CALEB" };
+
+	static string[] Ravens(int child)
+	{
+		return THINGS.Where(t => t.Contains(CHILDREN[child])).Select(t => "call Raven_" + t + " get_CurrentState").ToArray();
+	}
+
+	[Fact]
+	public void EachThingPutWhereItBelongsUnlocksItsLostItemAndAdvancesTheClockWithItsRavenGuidingAndTheFifthBringsTheEnd()
+	{
+		using (Session s = new Session())
+		{
+			// For each child: once their thing is carried (before its place) and once it is put there
+			Dictionary<int, string[]> checks = new Dictionary<int, string[]>();
+			for (int child = 0; child < CHILDREN.Length; child++)
+			{
+				checks[15 + 24 * child] = new[] { "call ForestManager GetTimeOfDay" }.Concat(Ravens(child)).Concat(new[] { "save" }).ToArray();
+				checks[23 + 24 * child] = new[] { "call ForestManager GetTimeOfDay" }.Concat(Ravens(child)).Concat(new[] { "save" }).ToArray();
+			}
+			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 19" }, TO_THE_GRAVES, Trail(120, checks)));
+			string[] steps = o.Split("> call ForestManager GetTimeOfDay").Skip(1).ToArray();
+			string[] lostItems = { "0000000000000", "0000010000000", "0000011000000", "0001011000000", "0001111000000", "0001111100000" };
+			for (int i = 0; i < steps.Length; i++)
+			{
+				int delivered = (i + 1) / 2;
+				Assert.Contains("GetTimeOfDay: " + delivered, steps[i]);
+				Assert.Contains("save lostItemFound = " + lostItems[delivered], steps[i]);
+				// The raven at the carried thing's place waits for the player; no other raven of that child's is out, and it is gone once the thing is there
+				Assert.Equal(i % 2 == 0 ? 1 : 0, Regex.Matches(steps[i], "get_CurrentState: (GUIDING_WAIT|GUIDING_ACTIVE|WAIT|FLY_IN|IDLE)").Count);
+			}
+			Assert.Equal(10, steps.Length);
+			Assert.Contains("[EVENT] Selected Event: Event_PrequelOutro", steps[8]);
+			Assert.Contains("[ACHIEVEMENT] LAID_TO_REST", steps[8]);
+		}
+	}
+
+	static IEnumerable<string> Steps(int count)
+	{
+		return Enumerable.Repeat(new[] { "hold W 0.5", "key E" }, count).SelectMany(step => step);
+	}
+
+	[Fact]
+	public void AThingCountsOnlyAtItsOwnPlaceOneIsCarriedAtATimeAndItsRavenFliesInThenOffWhenPassed()
+	{
+		using (Session s = new Session())
+		{
+			// Timothy's thing taken (the third of his, as the intro chose), a wait for his raven, past his place and on with E at every step past
+			// Thomas's thing and to Thomas's place; then back to Timothy's
+			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 19" }, TO_THE_GRAVES, Trail(14), new[] { "call Raven_COLLECTIBLE_TIMOTHY_3 get_CurrentState",
+				"wait 8", "call Raven_COLLECTIBLE_TIMOTHY_3 get_CurrentState", "hold W 5", "show Raven_COLLECTIBLE_TIMOTHY_3" }, Steps(20),
+				new[] { "show FPSController_Prequel", "call ForestManager GetTimeOfDay", "save", "show Destination_Thomas", "show Item_COLLECTIBLE_THOMAS_2", "mouse 90 0" },
+				Steps(22), new[] { "call ForestManager GetTimeOfDay", "save" }));
+			Assert.Contains("get_CurrentState: GUIDING_WAIT", o);
+			Assert.Contains("get_CurrentState: IDLE", o);
+			Assert.Contains("host: no object named Raven_COLLECTIBLE_TIMOTHY_3", o);
+			Assert.Contains("FPSController_Prequel: active, position (200, 0.9, 289.12)", o);
+			string[] visits = o.Split("> call ForestManager GetTimeOfDay");
+			Assert.Contains("GetTimeOfDay: 0", visits[1]);
+			Assert.Contains("save lostItemFound = 0000000000000", visits[1]);
+			Assert.Contains("Destination_Thomas: inactive", visits[1]);
+			Assert.Contains("Item_COLLECTIBLE_THOMAS_2: active", visits[1]);
+			// Only the gate's key was put in place before the turn; Timothy's thing is, on the way back
+			Assert.Single(Regex.Matches(o.Substring(0, o.LastIndexOf("> mouse 90 0")), "Delivered"));
+			Assert.Contains("Delivered", visits[1].Substring(visits[1].IndexOf("> mouse 90 0")));
+			Assert.Contains("GetTimeOfDay: 1", visits[2]);
+			Assert.Contains("save lostItemFound = 0000010000000", visits[2]);
+		}
+	}
+
+	[Fact]
+	public void AfterTheFifthTheKidsOpenTheGateBennyGivesChaseAndTheShackLeadsToTheCredits()
+	{
+		using (Session s = new Session())
+		{
+			// Back down the trail and through the gate; the walk in; Benny pursuing; west to the shack at a run
+			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 19" }, TO_THE_GRAVES, Trail(120), new[] { "wait 2", "show GateDoorLeft", "mouse 90 0",
+				"hold W 77", "show FPSController_Prequel", "wait 3.5", "show GateDoorLeft", "show Benny", "sounds", "wait 4", "show Benny", "wait 0.5", "show Benny",
+				"mouse -45 0", "hold W+LeftShift 3.5", "wait 1.5", "sounds", "show DoorScratchings", "save", "wait 16", "show Crow", "wait 30", "scene",
+				"call FELoop get_CurrentState" }));
+			Assert.Contains("GateDoorLeft: active, position (197.06, 1, 201.5)", o);
+			Assert.Contains("FPSController_Prequel: active, position (200, 0.9, 201.78)", o);
+			Assert.Contains("GateDoorLeft: active, position (198.5, 1, 200)", o);
+			Assert.Contains("sound Chase_Benny on ChaseMusic_Benny", o);
+			float[] benny = Regex.Matches(o, @"Benny: active, position \(([\d.]+), 0, ([\d.]+)\)").Select(m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			Assert.Equal(216.0f, benny[0]);
+			Assert.True(benny[0] > benny[1] && benny[1] > benny[2], "Benny closes in on the player");
+			Assert.Contains("PREQUEL OUTRO: SHACK_DOOR_CLOSE", o);
+			Assert.Contains("sound Bark_NoWayOut on TempAudio", o);
+			Assert.Contains("DoorScratchings: active", o);
+			Assert.Contains("save lostItemFound = 0001111100001", o);
+			Assert.Contains("Crow: active", o);
+			Assert.Contains("[ACHIEVEMENT] NO_WAY_OUT", o);
+			Assert.Contains("scene: Menu", o);
+			Assert.Contains("get_CurrentState: CREDITS_MENU", o);
+			Assert.DoesNotContain("Exception in", o);
+		}
+	}
+
+	[Fact]
+	public void BarksFollowTheIntroThePlacesSeenWithTheTorchAndWhatIsCarried()
+	{
+		using (Session s = new Session())
+		{
+			// Each "sounds" after a moment of the night: the two intro lines on the walk, the tree; the gate come upon before the key, the key, the
+			// lock; the kids shutting the gate; the graves' woods entered looking down, then looking up; the candle, the torch dying, the hints; the
+			// graves themselves entered, looking up, without the torch; Timothy's thing picked up, then put in its place
+			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 1", "sounds", "wait 2.5", "sounds", "wait 11.5", "sounds", "wait 4", "mouse 90 0", "hold W 15",
+				"sounds", "hold S 4", "key E", "hold W 0.5", "key E", "wait 1", "sounds", "hold W 5", "key E", "wait 1", "sounds", "wait 3", "hold W 3", "wait 2.6",
+				"sounds", "hold W 6", "sounds", "mouse 0 5", "sounds", "hold W 6", "wait 1.5", "sounds", "wait 8", "sounds", "wait 6.5", "sounds", "mouse 0 7",
+				"wait 3", "hold W 1.5", "sounds", "hold W 3.5" }, Steps(14), new[] { "sounds", "hold W 3", "key E", "wait 1", "sounds" }));
+			string[] barks = o.Split("> sounds").Skip(1).Select(part => string.Join(" ", Regex.Matches(part.Split("\n> ")[0], @"sound (Bark_\w+)")
+				.Select(m => m.Groups[1].Value))).ToArray();
+			Assert.Equal(new[] { "Bark_Intro01", "Bark_Intro02", "Bark_TreeFalls", "Bark_Gate", "Bark_KeyAfterGate", "Bark_OpensGate", "Bark_KidsCloseGate", "",
+				"Bark_NearGravestones", "Bark_FindsCandle", "Bark_FlashlightDies", "Bark_DeliveryHints", "", "Bark_Pickup_TIMOTHY", "Bark_DeliverFirst" }, barks);
 		}
 	}
 }

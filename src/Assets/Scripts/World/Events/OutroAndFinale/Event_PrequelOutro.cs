@@ -565,7 +565,7 @@ public class Event_PrequelOutro : EventBase
 			}
 			else
 			{
-				if (Vector3.Distance(mLastPopupEnemy.transform.position, mPlayer.transform.position) > 20.0f ||
+				if (mLastPopupEnemy == null || Vector3.Distance(mLastPopupEnemy.transform.position, mPlayer.transform.position) > 20.0f ||
 				    Utils.PlayerDotProductTo(mLastPopupEnemy) > 0.0f)
 				{
 					mPopupCooldownTimer	= UnityEngine.Random.Range(MIN_POPUP_TIME, MAX_POPUP_TIME);
