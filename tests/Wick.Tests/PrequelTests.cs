@@ -11,9 +11,9 @@ public class PrequelTests
 	static readonly string[] BOOT = { "wait 2", "key Return", "wait 12" };
 	// The page typed, then Next: the walk on rails begins
 	static readonly string[] WALK = { "prequel", "wait 11", "key Return" };
-	// Once the tree has fallen: back to the road, E by the lamp posts for the key, on to the gate and E at its lock, through and up the path
-	// until the graves take over
-	static readonly string[] TO_THE_GRAVES = { "mouse 90 0", "hold W 11", "key E", "hold W 0.5", "key E", "wait 1.5", "hold W 5", "key E", "wait 4", "hold W 15", "wait 16" };
+	// The walk until the tree has fallen, then back to the road, E by the lamp posts for the key, on to the gate and E at its lock, through
+	// and up the path until the graves take over
+	static readonly string[] TO_THE_GRAVES = { "wait 19", "mouse 90 0", "hold W 11", "key E", "hold W 0.5", "key E", "wait 1.5", "hold W 5", "key E", "wait 4", "hold W 15", "wait 16" };
 
 	static readonly string[] THINGS = Enumerable.Range(0, 14).Select(i => ((Collectible.COLLECTIBLETYPE)i).ToString()).ToArray();
 
@@ -46,6 +46,7 @@ public class PrequelTests
 	{
 		using (Session s = new Session())
 		{
+			// On the first visit holding F on the walk skips nothing; the GoBro frame is filmed through and the torch shines
 			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 1", "show FPSController_Prequel", "show GoBroFrame", "show LightRay", "hold F 2.5",
 				"show FPSController_Prequel", "wait 15.5", "show DownedTree", "show UprightTree", "show TreeDust", "show GoBroFrame",
 				"mouse 90 0", "hold W 11", "key E", "hold W 0.5", "key E", "wait 1.5", "show CampKey", "show GateLock", "hold W 5", "key E",
@@ -73,6 +74,7 @@ public class PrequelTests
 			Assert.Equal(new[] { "BENNY", "CALEB", "LILLIAN", "THOMAS", "TIMOTHY" },
 				Regex.Matches(o, @"Item_COLLECTIBLE_([A-Z]+)_\d: active").Select(m => m.Groups[1].Value).OrderBy(n => n));
 
+			// Once the graves have been reached, a later visit offers the skip: held, the night goes on past the gate
 			string later = s.Play(Commands(BOOT, WALK, new[] { "wait 2", "show KBD_SkipToGraveyardHint", "hold F 2.5", "show FPSController_Prequel",
 				"show DownedTree", "show CampKey", "show GateLock", "show Candle_Prequel(Clone)", "show Flashlight(Clone)", "hold W 8", "wait 16",
 				"show Flashlight(Clone)", "show CandleFlame" }));
@@ -88,7 +90,7 @@ public class PrequelTests
 		}
 	}
 
-	// The children in the order the trail passes their things, and how many things each has
+	// The children in the order the trail passes their things
 	static readonly string[] CHILDREN = { "TIMOTHY", "THOMAS", "LILLIAN", "BENNY", "CALEB" };
 
 	static string[] Ravens(int child)
@@ -108,7 +110,7 @@ public class PrequelTests
 				checks[15 + 24 * child] = new[] { "call ForestManager GetTimeOfDay" }.Concat(Ravens(child)).Concat(new[] { "save" }).ToArray();
 				checks[23 + 24 * child] = new[] { "call ForestManager GetTimeOfDay" }.Concat(Ravens(child)).Concat(new[] { "save" }).ToArray();
 			}
-			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 19" }, TO_THE_GRAVES, Trail(120, checks)));
+			string o = s.Play(Commands(BOOT, WALK, TO_THE_GRAVES, Trail(120, checks)));
 			string[] steps = o.Split("> call ForestManager GetTimeOfDay").Skip(1).ToArray();
 			string[] lostItems = { "0000000000000", "0000010000000", "0000011000000", "0001011000000", "0001111000000", "0001111100000" };
 			for (int i = 0; i < steps.Length; i++)
@@ -137,7 +139,7 @@ public class PrequelTests
 		{
 			// Timothy's thing taken (the third of his, as the intro chose), a wait for his raven, past his place and on with E at every step past
 			// Thomas's thing and to Thomas's place; then back to Timothy's
-			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 19" }, TO_THE_GRAVES, Trail(14), new[] { "call Raven_COLLECTIBLE_TIMOTHY_3 get_CurrentState",
+			string o = s.Play(Commands(BOOT, WALK, TO_THE_GRAVES, Trail(14), new[] { "call Raven_COLLECTIBLE_TIMOTHY_3 get_CurrentState",
 				"wait 8", "call Raven_COLLECTIBLE_TIMOTHY_3 get_CurrentState", "hold W 5", "show Raven_COLLECTIBLE_TIMOTHY_3" }, Steps(20),
 				new[] { "show FPSController_Prequel", "call ForestManager GetTimeOfDay", "save", "show Destination_Thomas", "show Item_COLLECTIBLE_THOMAS_2", "mouse 90 0" },
 				Steps(22), new[] { "call ForestManager GetTimeOfDay", "save" }));
@@ -164,7 +166,7 @@ public class PrequelTests
 		using (Session s = new Session())
 		{
 			// Back down the trail and through the gate; the walk in; Benny pursuing; west to the shack at a run
-			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 19" }, TO_THE_GRAVES, Trail(120), new[] { "wait 2", "show GateDoorLeft", "mouse 90 0",
+			string o = s.Play(Commands(BOOT, WALK, TO_THE_GRAVES, Trail(120), new[] { "wait 2", "show GateDoorLeft", "mouse 90 0",
 				"hold W 77", "show FPSController_Prequel", "wait 3.5", "show GateDoorLeft", "show Benny", "sounds", "wait 4", "show Benny", "wait 0.5", "show Benny",
 				"mouse -45 0", "hold W+LeftShift 3.5", "wait 1.5", "sounds", "show DoorScratchings", "save", "wait 16", "show Crow", "wait 30", "scene",
 				"call FELoop get_CurrentState" }));
@@ -203,6 +205,32 @@ public class PrequelTests
 				.Select(m => m.Groups[1].Value))).ToArray();
 			Assert.Equal(new[] { "Bark_Intro01", "Bark_Intro02", "Bark_TreeFalls", "Bark_Gate", "Bark_KeyAfterGate", "Bark_OpensGate", "Bark_KidsCloseGate", "",
 				"Bark_NearGravestones", "Bark_FindsCandle", "Bark_FlashlightDies", "Bark_DeliveryHints", "", "Bark_Pickup_TIMOTHY", "Bark_DeliverFirst" }, barks);
+		}
+	}
+
+	[Fact]
+	public void TheNooseVanishesWhenLookedAtTheShackDoorSlamsAndTheBurningWomanScaresAndIsFound()
+	{
+		using (Session s = new Session())
+		{
+			// At the graves: the noose's scare forced (as the debug menu does) behind the player, who turns to it; the shack door's; then the burning
+			// woman, brought out, walked up to (she stands south-west)
+			string o = s.Play(Commands(BOOT, WALK, TO_THE_GRAVES, new[] { "call EventManager ForceStartEvent Event_ShackNoose",
+				"show FakeObject", "mouse 90 0", "wait 1.5", "sounds", "show NooseDust", "wait 3", "show FakeObject",
+				"call EventManager ForceStartEvent Event_ShackDoorSlam", "wait 1", "sounds", "wait 2.5", "sounds",
+				"call ScreamingLady Activate", "show FarLady", "mouse 23.03 0", "hold W 12", "wait 2", "show CloseLady", "sounds", "wait 4", "save", "show ScreamingLady" }));
+			Assert.Contains("FakeObject: active, position (200, 1.5, 232)", o);
+			Assert.Contains("sound NooseVanish_0 on FakeObject", o);
+			Assert.Contains("NooseDust: active", o);
+			Assert.Contains("host: no object named FakeObject", o);
+			Assert.Matches(@"sound CabinDoorCreak_\d on TempAudio", o);
+			Assert.Matches(@"sound CabinDoorSlam_\d on TempAudio", o);
+			Assert.Contains("FarLady: active", o);
+			Assert.Contains("CloseLady: active", o);
+			Assert.Contains("sound LadyScream on TempAudio", o);
+			Assert.Contains("[ACHIEVEMENT] MOMMY_DEAREST", o);
+			Assert.Contains("save lostItemFound = 0000000000010", o);
+			Assert.Contains("ScreamingLady: inactive", o);
 		}
 	}
 }
