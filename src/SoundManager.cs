@@ -140,7 +140,7 @@ public class SoundManager : MonoBehaviour {
 	{
 		for(int i=0;i<NUM_CHASEMUSIC_TRACKS+1;i++)
 		{
-			TimothyWaitAndDisable(i);	
+			StartCoroutine(TimothyWaitAndDisable(i));
 		}
 	}
 	public void SetChaseMusic(Enemy.EENEMYID id, bool onoff = true, float fadeInTime = 0.1f)
