@@ -56,8 +56,8 @@ namespace Wick.Host
 			MakeSound();
 			ForestManager forest = MakeForest(player);
 			forest.mTerrain = MakeTerrain();
-			MakeEnemies();
-			MakeEvents(hud);
+			Enemies.Make(Ground(20.0f, 20.0f));
+			Events.Make(hud, Ground);
 			MakeFindings();
 			MakeWickButtons(hud);
 		}
@@ -68,7 +68,7 @@ namespace Wick.Host
 			return 2.0f + 1.5f * Mathf.Sin(x * 0.03f) * Mathf.Cos(z * 0.025f);
 		}
 
-		static Vector3 Ground(float x, float z, float up = 0.0f)
+		public static Vector3 Ground(float x, float z, float up = 0.0f)
 		{
 			return new Vector3(x, Height(x, z) + up, z);
 		}
@@ -393,157 +393,6 @@ namespace Wick.Host
 			data.treeInstances = instances;
 			terrain.terrainData = data;
 			return terrain;
-		}
-
-		// The five enemies, away at the despawn point until the night's schedule brings them (Benny and Caleb come after the start, each night they
-		// are in; the others' first night brings them in by their intro), and the names on the graves that each night's enemies light up
-		static void MakeEnemies()
-		{
-			EnemyManager manager = Add<EnemyManager>("EnemyManager");
-			Enemy.EENEMYID[] ids = { Enemy.EENEMYID.TIMOTHY, Enemy.EENEMYID.THOMAS, Enemy.EENEMYID.LILLIAN, Enemy.EENEMYID.BENNY, Enemy.EENEMYID.CALEB };
-			manager.mEnemyGOs = new Enemy[ids.Length];
-			manager.mEnemyNames = new GameObject[ids.Length];
-			GameObject names = Obj("GraveNames");
-			for (int i = 0; i < ids.Length; i++)
-			{
-				manager.mEnemyGOs[i] = MakeEnemy(ids[i], manager.gameObject);
-				manager.mEnemyNames[(int)ids[i] - 1] = Obj("Name_" + ids[i], names, false);
-			}
-			manager.mPlayerName = Obj("Name_Player", names, false);
-
-			// Seconds into each night each enemy comes: Timothy from night 1, Lillian 2, Thomas 3, Benny 4, Caleb 5
-			float[][] schedule =
-			{
-				new float[] { 60.0f, -1.0f, -1.0f, -1.0f, -1.0f },
-				new float[] { 0.0f, -1.0f, 60.0f, -1.0f, -1.0f },
-				new float[] { 0.0f, 60.0f, 0.0f, -1.0f, -1.0f },
-				new float[] { 0.0f, 0.0f, 0.0f, 30.0f, -1.0f },
-				new float[] { 0.0f, 0.0f, 0.0f, 30.0f, 60.0f },
-				new float[] { 0.0f, 0.0f, 0.0f, 10.0f, 20.0f },
-			};
-			manager.mEnemyLevelData = new EnemyManager.LevelSpawnData[NIGHTS];
-			for (int night = 0; night < NIGHTS; night++)
-			{
-				List<EnemyManager.EnemySpawnData> spawns = new List<EnemyManager.EnemySpawnData>();
-				for (int i = 0; i < ids.Length; i++)
-				{
-					if (schedule[night][i] >= 0.0f)
-					{
-						EnemyManager.EnemySpawnData spawn = new EnemyManager.EnemySpawnData();
-						spawn.mSpawnTime = schedule[night][i];
-						spawn.mEnemyGO = manager.mEnemyGOs[i];
-						spawns.Add(spawn);
-					}
-				}
-				manager.mEnemyLevelData[night].mEnemySpawnData = spawns.ToArray();
-			}
-		}
-
-		// An enemy: the agent, speech and tunnel sound on the root, the model (animator, skinned mesh, capsule) with the head and the camera mount
-		// the grapple takes the player's camera to, the weapon, the fade effect and the light
-		static Enemy MakeEnemy(Enemy.EENEMYID id, GameObject parent)
-		{
-			string name = id.ToString().Substring(0, 1) + id.ToString().Substring(1).ToLowerInvariant();
-			GameObject go = Obj(name, parent, Ground(20.0f, 20.0f));
-			Add<NavMeshAgent>(go);
-			Add<AudioSource>(go).clip = Clip(name + "_Loop", 5.0f);
-			Enemy enemy = Add<Enemy>(go);
-			enemy.mEnemyID = id;
-			enemy.mAttackVariants = 3;
-			enemy.mIgnoreRaycastLayers = PlayerRig.Mask("Ignore Raycast");
-			Add<EnemySpeech>(go);
-
-			GameObject model = Obj(name + "Model", go);
-			enemy.mModelTransform = model.transform;
-			Animator animator = Add<Animator>(model);
-			animator.AddState("Idle", 1.0f);
-			// The clips whose length the states wait on
-			if (id == Enemy.EENEMYID.BENNY)
-			{
-				animator.AddClip("benny_roar_event", 2.5f);
-			}
-			else if (id == Enemy.EENEMYID.CALEB)
-			{
-				animator.AddClip("caleb_burrow_down_event", 1.5f);
-				animator.AddClip("caleb_burrow_up_event", 1.5f);
-				animator.AddClip("caleb_threaten_event", 2.0f);
-				animator.AddClip("caleb_track_event", 3.0f);
-			}
-			SkinnedMeshRenderer body = Add<SkinnedMeshRenderer>(model);
-			enemy.mOpaqueMaterials = new Material[] { new Material(name + "_Opaque") };
-			enemy.mFadeMaterials = new Material[] { new Material(name + "_Fade") };
-			body.sharedMaterials = enemy.mOpaqueMaterials;
-			CapsuleCollider capsule = Add<CapsuleCollider>(model);
-			capsule.height = 1.6f;
-			capsule.radius = 0.35f;
-			capsule.center = new Vector3(0.0f, 0.8f, 0.0f);
-			if (id == Enemy.EENEMYID.THOMAS)
-			{
-				Add<AnimationTwitch>(model);
-			}
-			enemy.mHeadTransform = Obj("Head", model, Ground(20.0f, 20.0f, 1.5f)).transform;
-			enemy.mCameraTransform = Obj("CameraMount", model, Ground(20.0f, 20.0f, 1.4f)).transform;
-			enemy.mWeapon = Obj("Weapon", model);
-			enemy.mFadeEffect = Obj("FadeEffect", go, false);
-			Add<ParticleSystem>(enemy.mFadeEffect);
-			enemy.mLight = Add<Light>("EnemyLight", go);
-			enemy.mLight.enabled = false;
-			return enemy;
-		}
-
-		// The scare events under EventManager (three that need no enemy: a noise, an owl, a rustling bush) and the places they
-		// know of, triggers the player walks into
-		static void MakeEvents(GameObject hud)
-		{
-			EventManager events = Add<EventManager>("EventManager");
-			UnityEngine.UI.Text debugMenu = Add<UnityEngine.UI.Text>(UI("DebugEventMenu", hud));
-			debugMenu.enabled = false;
-			events.mDebugMenu = debugMenu;
-
-			Location(events, EventLocationType.INSIDESHACK, 200, 200, new Vector3(6, 4, 6));
-			Location(events, EventLocationType.OUTSIDESHACK, 200, 200, new Vector3(20, 6, 20));
-			Location(events, EventLocationType.CAMPFIRE, 170, 170, new Vector3(10, 6, 10));
-			Location(events, EventLocationType.BUS, 265, 230, new Vector3(20, 6, 20));
-			Location(events, EventLocationType.INSIDEBUS, 265, 230, new Vector3(10, 4, 3));
-			Location(events, EventLocationType.ONBRIDGE, 150, 260, new Vector3(4, 4, 14));
-			Location(events, EventLocationType.UNDERBRIDGE, 150, 260, new Vector3(6, 2, 8), -2.5f);
-			Location(events, EventLocationType.AROUNDBRIDGE, 150, 260, new Vector3(30, 10, 30));
-			Location(events, EventLocationType.WELL, 230, 150, new Vector3(12, 6, 12));
-			Location(events, EventLocationType.ONTOPOFWELL, 230, 150, new Vector3(2, 2, 2), 1.0f);
-			Location(events, EventLocationType.LARGEROCK, 120, 200, new Vector3(12, 8, 12));
-			Location(events, EventLocationType.SMALLROCK, 280, 180, new Vector3(8, 6, 8));
-			Location(events, EventLocationType.SOFA, 240, 280, new Vector3(8, 6, 8));
-			Location(events, EventLocationType.RUINEDHOUSE, 200, 300, new Vector3(16, 8, 16));
-			Location(events, EventLocationType.GRAVESTONES, 300, 300, new Vector3(16, 6, 16));
-			Location(events, EventLocationType.NEARGRAVESTONES, 300, 300, new Vector3(40, 10, 40));
-
-			// The prequel's events of the shared event set, switched off here: the forest asks whether one of them runs before each gust and candle
-			GameObject prequel = Obj("PrequelEvents", events.gameObject, false);
-			events.mPrequelGraveyardEvent = Add<Event_PrequelGraveyardIntro>(prequel);
-			events.mPrequelOutroEvent = Add<Event_PrequelOutro>(prequel);
-
-			Event<Event_ForestNoise>(events, 0, 100, 5);
-			Event<Event_ForestOwl>(events, 0, 100, 2);
-			Event<Event_ForestBushRustle>(events, 0, 100, 3);
-		}
-
-		static void Location(EventManager events, EventLocationType type, float x, float z, Vector3 size, float up = 0.0f)
-		{
-			GameObject go = Spot("EventLocation_" + type, events.gameObject, x, z, size.y * 0.5f + up);
-			go.layer = LayerMask.NameToLayer("Ignore Raycast");
-			EventLocation location = Add<EventLocation>(go);
-			location.mEventLocation = type;
-			BoxCollider box = Add<BoxCollider>(go);
-			box.isTrigger = true;
-			box.size = size;
-		}
-
-		static void Event<T>(EventManager events, int minScare, int maxScare, int cost) where T : EventBase
-		{
-			T e = Add<T>(typeof(T).Name, events.gameObject);
-			e.mMinScare = minScare;
-			e.mMaxScare = maxScare;
-			e.mScareCost = cost;
 		}
 
 		// What can be found: three collectibles a night (the spawner shows the night's ones not found yet), a drawing a night, a lost item on the first
