@@ -287,7 +287,8 @@ namespace Wick.Host
 			return string.Join(", ", parts);
 		}
 
-		// The editor's part: a public method of a component on the object, an argument naming another object passing its component of the parameter's type.
+		// The editor's part: a public method of a component on the object, an argument naming another object passing its component of the parameter's type
+		// (a Vector3 is written x,y,z).
 		static void Call(GameObject go, string method, string[] args)
 		{
 			foreach (Component c in go.mComponents.ToArray())
@@ -313,6 +314,11 @@ namespace Wick.Host
 					else if (type.IsEnum)
 					{
 						values[i] = Enum.Parse(type, args[i], true);
+					}
+					else if (type == typeof(Vector3))
+					{
+						string[] xyz = args[i].Split(',');
+						values[i] = new Vector3(Number(xyz[0]), Number(xyz[1]), Number(xyz[2]));
 					}
 					else
 					{

@@ -15,7 +15,8 @@ namespace Wick.Host
 	public static class MainScene
 	{
 		public const int NIGHTS = 6;						// nights 1-5 and the epilogue (levels 0-5)
-		const float TERRAIN_SIZE = 400.0f;
+		const float TERRAIN_SIZE = 500.0f;
+		const float TERRAIN_ORIGIN = -100.0f;				// the forest's corner: it spans -100 to 400, the game's teleports land within 75 of the origin
 
 		// Where each night starts (the body's spot on the ground and its heading), the first candle half a step right and a step ahead.
 		static readonly Vector3[] STARTS =
@@ -345,20 +346,20 @@ namespace Wick.Host
 		// The terrain: gentle heights, the splat map the footsteps read (leaves on layers 0-1, dirt on the paths, layers 2-3), and a few trees
 		static Terrain MakeTerrain()
 		{
-			GameObject go = Obj("Terrain");
+			GameObject go = Obj("Terrain", null, new Vector3(TERRAIN_ORIGIN, 0.0f, TERRAIN_ORIGIN));
 			Terrain terrain = Add<Terrain>(go);
 			Add<TreeCollisionGeneratorScript>(go);
 			TerrainData data = new TerrainData();
 			data.name = "ForestTerrain";
 			data.size = new Vector3(TERRAIN_SIZE, 60.0f, TERRAIN_SIZE);
-			data.heightFunction = Height;
-			const int SPLAT = 40;
+			data.heightFunction = (x, z) => Height(x + TERRAIN_ORIGIN, z + TERRAIN_ORIGIN);
+			const int SPLAT = 50;
 			data.alphamaps = new float[SPLAT, SPLAT, 4];
 			for (int z = 0; z < SPLAT; z++)
 			{
 				for (int x = 0; x < SPLAT; x++)
 				{
-					bool path = x == SPLAT / 2 || z == SPLAT / 2;
+					bool path = x == 30 || z == 30;
 					data.alphamaps[z, x, path ? 2 : (x + z) % 2] = 1.0f;
 				}
 			}
@@ -378,21 +379,62 @@ namespace Wick.Host
 				Add<MeshRenderer>(shrub);
 				return shrub;
 			});
+			GameObject pine = Engine.BuildPrefab(() =>
+			{
+				GameObject tree = Obj("Pine_Large");
+				Add<MeshRenderer>(tree);
+				CapsuleCollider trunk = Add<CapsuleCollider>(tree);
+				trunk.radius = 1.2f;
+				trunk.height = 20.0f;
+				return tree;
+			});
 			TreePrototype firPrototype = new TreePrototype();
 			firPrototype.prefab = fir;
 			TreePrototype bushPrototype = new TreePrototype();
 			bushPrototype.prefab = bush;
-			data.treePrototypes = new TreePrototype[] { firPrototype, bushPrototype };
+			TreePrototype pinePrototype = new TreePrototype();
+			pinePrototype.prefab = pine;
+			data.treePrototypes = new TreePrototype[] { firPrototype, bushPrototype, pinePrototype };
 			Vector2[] trees = { new Vector2(180, 205), new Vector2(215, 215), new Vector2(175, 180), new Vector2(230, 190), new Vector2(200, 240), new Vector2(160, 200), new Vector2(245, 270), new Vector2(140, 150) };
-			TreeInstance[] instances = new TreeInstance[trees.Length];
-			for (int i = 0; i < trees.Length; i++)
+			// The big pines Timothy hides behind (one a few steps ahead of night 2's start)
+			Vector2[] pines = { new Vector2(222, 165), new Vector2(185, 226), new Vector2(250, 200), new Vector2(140, 240), new Vector2(290, 250), new Vector2(210, 130) };
+			TreeInstance[] instances = new TreeInstance[trees.Length + pines.Length];
+			for (int i = 0; i < instances.Length; i++)
 			{
-				instances[i].position = new Vector3(trees[i].x / TERRAIN_SIZE, Height(trees[i].x, trees[i].y) / data.size.y, trees[i].y / TERRAIN_SIZE);
-				instances[i].prototypeIndex = i % 3 == 2 ? 1 : 0;
+				Vector2 at = i < trees.Length ? trees[i] : pines[i - trees.Length];
+				instances[i].position = new Vector3((at.x - TERRAIN_ORIGIN) / TERRAIN_SIZE, Height(at.x, at.y) / data.size.y, (at.y - TERRAIN_ORIGIN) / TERRAIN_SIZE);
+				instances[i].prototypeIndex = i >= trees.Length ? 2 : i % 3 == 2 ? 1 : 0;
 			}
+			TreeObstacles(go, data, instances, new float[] { 0.4f, 0.0f, 1.2f });
 			data.treeInstances = instances;
 			terrain.terrainData = data;
 			return terrain;
+		}
+
+		// The tree colliders TreeCollisionGeneratorScript made in the editor and the scene kept: a tall capsule on the "Tree" layer for each tree whose
+		// prototype has a trunk (radius by prototype), with its collision sound
+		static void TreeObstacles(GameObject terrain, TerrainData data, TreeInstance[] instances, float[] radii)
+		{
+			for (int i = 0; i < instances.Length; i++)
+			{
+				float radius = radii[instances[i].prototypeIndex];
+				if (radius <= 0.0f)
+				{
+					continue;
+				}
+				Vector3 at = terrain.transform.position + new Vector3(instances[i].position.x * data.size.x, instances[i].position.y * data.size.y, instances[i].position.z * data.size.z);
+				GameObject obstacle = Obj("TreeColliderObstacle " + i, terrain, at);
+				obstacle.layer = LayerMask.NameToLayer("Tree");
+				CapsuleCollider capsule = Add<CapsuleCollider>(obstacle);
+				capsule.radius = radius;
+				capsule.height = 100.0f;
+				NavMeshObstacle navObstacle = Add<NavMeshObstacle>(obstacle);
+				navObstacle.radius = radius;
+				navObstacle.height = 100.0f;
+				PropCollisionSound sound = Add<PropCollisionSound>(obstacle);
+				sound.mRunOnly = radius < 1.0f;
+				sound.mWindzoneShake = radius < 1.0f;
+			}
 		}
 
 		// What can be found: three collectibles a night (the spawner shows the night's ones not found yet), a drawing a night, a lost item on the first

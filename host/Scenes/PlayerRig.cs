@@ -1,6 +1,6 @@
 // The first-person player of Main and MainPrequel: the body ("FPSController" or "FPSController_Prequel") with its CharacterController, the camera with
-// Player, PlayerController and the camera's effects, the reach trigger in front, and the arms whose Animator runs the clips PlayerController's
-// triggers start, with the animation events those clips fire (PlayerAnimEvents) and when.
+// Player, PlayerController and the camera's effects, the reach trigger in front, and the arms' Animator running the clips PlayerController's
+// triggers start, with the animation events those clips fire (PlayerAnimEvents, and Player's KillPlayer) and when.
 using Colorful;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
@@ -24,6 +24,7 @@ namespace Wick.Host
 
 			// Bumps into props and trees (the trees' obstacles are on the "Tree" layer)
 			GameObject bumper = Obj("PlayerCollider", root);
+			bumper.layer = root.layer;
 			Add<PlayerCollider>(bumper);
 			CapsuleCollider bumperShape = Add<CapsuleCollider>(bumper);
 			bumperShape.isTrigger = true;
@@ -64,10 +65,11 @@ namespace Wick.Host
 			reachShape.isTrigger = true;
 			reachShape.size = new Vector3(2.0f, 2.6f, 2.2f);
 
+			// The arms' animator is on the camera with Player, which its kill clip's event reaches; the arm mesh and the hands below it
+			Animator animator = Add<Animator>(eye);
 			GameObject arms = Obj("Arms", eye);
-			Animator animator = Add<Animator>(arms);
 			SkinnedMeshRenderer armRenderer = Add<SkinnedMeshRenderer>(arms);
-			PlayerAnimEvents events = Add<PlayerAnimEvents>(arms);
+			PlayerAnimEvents events = Add<PlayerAnimEvents>(eye);
 			GameObject candleHand = Obj("CandleLocator", arms);
 			candleHand.transform.localPosition = new Vector3(0.25f, -0.35f, 0.5f);
 			GameObject matchHand = Obj("MatchLocator", arms);
@@ -127,7 +129,8 @@ namespace Wick.Host
 			Clip(arm, "DiscardFlashlight", "DiscardFlashlight", 1.0f, "DropFlashlight_Event", 0.6f);
 			Clip(arm, "FlashlightFlavor", "FlashlightFlavor", 1.0f);
 			Clip(arm, "HandsReveal", "HandsReveal", 2.0f);
-			Clip(arm, "Kill", "Kill", 2.0f);
+			// The enemy's kill: the camera held at its mount until Player.KillPlayer ends the night
+			Clip(arm, "Kill", "Kill", 3.0f, "KillPlayer", 2.5f);
 		}
 
 		static void Clip(Animator arm, string trigger, string state, float length, params object[] events)

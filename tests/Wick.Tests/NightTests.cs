@@ -8,6 +8,8 @@ using Xunit;
 public class NightTests
 {
 	static readonly string[] START = { "wait 2", "key Return", "wait 12" };
+	// No scare events (the debug menu's "Event System: OFF"): the night's clock runs on, and no enemy comes but by the schedule
+	const string NO_EVENTS = "call EventManager SetFreezeEvents True";
 
 	// From the start to night N under way: the intro typed, then Next.
 	static string[] Night(int night, params string[] then)
@@ -139,7 +141,7 @@ public class NightTests
 	{
 		using (Session s = new Session())
 		{
-			string o = s.Play(Night(1, "wait 250", "scene", "wait 30", "scene", "save"));
+			string o = s.Play(Night(1, NO_EVENTS, "wait 250", "scene", "wait 30", "scene", "save"));
 			Assert.Contains("[GAME] Night 0 survived!", o);
 			Assert.Contains("scene: Main", o);
 			Assert.Contains("scene: Menu", o);
@@ -152,7 +154,9 @@ public class NightTests
 	{
 		using (Session s = new Session())
 		{
-			string o = s.Play(Night(5, "wait 385", "show TypewriterMessage", "key Return", "wait 8", "scene", "save"));
+			// Into the shack (ahead), where Caleb's tunnel can't follow, before he comes; Benny sleeps far from the light
+			string o = s.Play(Night(5, NO_EVENTS, "mouse 2.85 0", "hold W+LeftShift 30", "hold W 1", "wait 354", "show TypewriterMessage", "key Return", "wait 8",
+				"scene", "save"));
 			Assert.Contains("TypewriterMessage: active, text \"The sun came up and the woods were quiet again.\"", o);
 			Assert.Contains("scene: Menu", o);
 			Assert.Contains("save beatenLastNormalLevel = True", o);
@@ -236,7 +240,7 @@ public class NightTests
 	{
 		using (Session s = new Session())
 		{
-			string o = s.Play(Night(1, "sounds", "wait 45", "sounds", "wait 76", "sounds"));
+			string o = s.Play(Night(1, NO_EVENTS, "sounds", "wait 45", "sounds", "wait 76", "sounds"));
 			Assert.Contains("sound CandleLoop on Candle(Clone)", o);
 			Assert.Contains("sound Ambience_1 on Ambience_1", o);
 			Assert.Contains("sound Bell on TempAudio", o);

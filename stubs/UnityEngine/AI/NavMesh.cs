@@ -58,7 +58,7 @@ namespace UnityEngine
 				ground.y = terrain.GroundY(p);
 				return true;
 			}
-			return Terrain.activeTerrains.Length == 0;
+			return Terrain.grounds.Length == 0;
 		}
 	}
 

@@ -74,10 +74,24 @@ namespace UnityEngine
 			return worldPosition.x >= origin.x && worldPosition.x <= origin.x + size.x && worldPosition.z >= origin.z && worldPosition.z <= origin.z + size.z;
 		}
 
-		// The active terrain under the point; when strict is false and none is, the active terrain (its nearest edge).
+		// The terrains on active objects, drawn or not: their ground (Unity's TerrainCollider) stays when the game turns their drawing off (enabled).
+		internal static Terrain[] grounds
+		{
+			get
+			{
+				List<Terrain> terrains = new List<Terrain>();
+				foreach (Object o in Engine.FindObjects(typeof(Terrain)))
+				{
+					terrains.Add((Terrain)o);
+				}
+				return terrains.ToArray();
+			}
+		}
+
+		// The ground of a terrain under the point; when strict is false and none is, the first terrain's (its nearest edge).
 		internal static Terrain Under(Vector3 worldPosition, bool strict)
 		{
-			Terrain[] terrains = activeTerrains;
+			Terrain[] terrains = grounds;
 			foreach (Terrain terrain in terrains)
 			{
 				if (terrain.ContainsXZ(worldPosition))

@@ -34,8 +34,8 @@ public class Event_HanginOutWithDad : EventBase
     {
         base.OnEnter();
 
-        mDadMats = mDad.GetComponentsInChildren<SkinnedMeshRenderer>();
-        mChairMat = mDadsChair.GetComponentInChildren<SkinnedMeshRenderer>();
+        mDadMats = mDad.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+        mChairMat = mDadsChair.GetComponentInChildren<SkinnedMeshRenderer>(true);
 
         mPlayer = GameManager.Instance.Player;
         mPlayerController = mPlayer.Controller;
