@@ -8,9 +8,9 @@ namespace Wick.Host
 {
 	public static class Enemies
 	{
-		// The five enemies, away at the despawn point until the night's schedule brings them (Benny and Caleb come after the start, each night they
-		// are in; the others' first night brings them in by their intro), and the names on the graves that each night's enemies light up
-		public static EnemyManager Make(Vector3 away)
+		// The five enemies, away at the despawn point until the night's schedule brings them (the seconds into each night each enemy comes, in
+		// the order Timothy, Thomas, Lillian, Benny, Caleb; below 0 not that night), and the names on the graves that each night's enemies light up
+		public static EnemyManager Make(Vector3 away, float[][] schedule)
 		{
 			EnemyManager manager = Add<EnemyManager>("EnemyManager");
 			Enemy.EENEMYID[] ids = { Enemy.EENEMYID.TIMOTHY, Enemy.EENEMYID.THOMAS, Enemy.EENEMYID.LILLIAN, Enemy.EENEMYID.BENNY, Enemy.EENEMYID.CALEB };
@@ -24,18 +24,8 @@ namespace Wick.Host
 			}
 			manager.mPlayerName = Obj("Name_Player", names, false);
 
-			// Seconds into each night each enemy comes: Timothy from night 1, Lillian 2, Thomas 3, Benny 4, Caleb 5
-			float[][] schedule =
-			{
-				new float[] { 60.0f, -1.0f, -1.0f, -1.0f, -1.0f },
-				new float[] { 0.0f, -1.0f, 60.0f, -1.0f, -1.0f },
-				new float[] { 0.0f, 60.0f, 0.0f, -1.0f, -1.0f },
-				new float[] { 0.0f, 0.0f, 0.0f, 30.0f, -1.0f },
-				new float[] { 0.0f, 0.0f, 0.0f, 30.0f, 60.0f },
-				new float[] { 0.0f, 0.0f, 0.0f, 10.0f, 20.0f },
-			};
-			manager.mEnemyLevelData = new EnemyManager.LevelSpawnData[MainScene.NIGHTS];
-			for (int night = 0; night < MainScene.NIGHTS; night++)
+			manager.mEnemyLevelData = new EnemyManager.LevelSpawnData[schedule.Length];
+			for (int night = 0; night < schedule.Length; night++)
 			{
 				List<EnemyManager.EnemySpawnData> spawns = new List<EnemyManager.EnemySpawnData>();
 				for (int i = 0; i < ids.Length; i++)

@@ -132,7 +132,7 @@ namespace Wick.Host
 			return door;
 		}
 
-		static void Shelter(string name, GameObject parent, float x, float z, Vector3 size)
+		public static void Shelter(string name, GameObject parent, float x, float z, Vector3 size)
 		{
 			GameObject go = Spot(name, parent, x, z, size.y * 0.5f);
 			go.layer = LayerMask.NameToLayer("Ignore Raycast");
@@ -143,7 +143,7 @@ namespace Wick.Host
 		}
 
 		// A thing the event plays an animation on: its animator with the trigger's clip
-		static GameObject Animated(string name, GameObject parent, Vector3 position, bool active, params string[] triggers)
+		public static GameObject Animated(string name, GameObject parent, Vector3 position, bool active, params string[] triggers)
 		{
 			GameObject go = Obj(name, parent, position);
 			Animator animator = Add<Animator>(go);
@@ -526,7 +526,7 @@ namespace Wick.Host
 		}
 
 		// A thing that stands where it shouldn't, and dissolves into ash when looked at up close
-		static GameObject FakeObjectPrefab(string name)
+		public static GameObject FakeObjectPrefab(string name)
 		{
 			return Engine.BuildPrefab(() =>
 			{
@@ -543,7 +543,7 @@ namespace Wick.Host
 		}
 
 		// The raven that flies past the player: unseen until its path to the player is clear, then its fly-by clip, its screech and wings
-		static GameObject RavenPrefab()
+		public static GameObject RavenPrefab()
 		{
 			return Engine.BuildPrefab(() =>
 			{

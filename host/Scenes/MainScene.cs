@@ -24,6 +24,17 @@ namespace Wick.Host
 			new Vector3(190.0f, 0.0f, 190.0f), new Vector3(230.0f, 300.0f, 160.0f), new Vector3(160.0f, 90.0f, 250.0f),
 			new Vector3(250.0f, 200.0f, 250.0f), new Vector3(210.0f, 180.0f, 300.0f), new Vector3(300.0f, 270.0f, 290.0f),
 		};
+		// Seconds into each night each enemy comes (Timothy, Thomas, Lillian, Benny, Caleb; -1 not that night): Timothy from night 1, Lillian 2,
+		// Thomas 3, Benny 4, Caleb 5 (Benny and Caleb after the start; the others' first night by their intro)
+		static readonly float[][] SCHEDULE =
+		{
+			new float[] { 60.0f, -1.0f, -1.0f, -1.0f, -1.0f },
+			new float[] { 0.0f, -1.0f, 60.0f, -1.0f, -1.0f },
+			new float[] { 0.0f, 60.0f, 0.0f, -1.0f, -1.0f },
+			new float[] { 0.0f, 0.0f, 0.0f, 30.0f, -1.0f },
+			new float[] { 0.0f, 0.0f, 0.0f, 30.0f, 60.0f },
+			new float[] { 0.0f, 0.0f, 0.0f, 10.0f, 20.0f },
+		};
 		// Minutes of each night (ForestManager.mHourTimes)
 		static readonly float[] NIGHT_MINUTES = { 4.0f, 4.5f, 5.0f, 5.5f, 6.0f, 6.0f };
 
@@ -57,7 +68,7 @@ namespace Wick.Host
 			MakeSound();
 			ForestManager forest = MakeForest(player);
 			forest.mTerrain = MakeTerrain();
-			Enemies.Make(Ground(20.0f, 20.0f));
+			Enemies.Make(Ground(20.0f, 20.0f), SCHEDULE);
 			Events.Make(hud, Ground);
 			MakeFindings();
 			MakeWickButtons(hud);
@@ -250,6 +261,8 @@ namespace Wick.Host
 					field.SetValue(bank, Clips(field.Name.Substring(1), 3));
 				}
 			}
+			// Timothy's kills: his fourth is the one Thomas joins
+			bank.mTimothyKill = Clips("TimothyKill", 4);
 			bank.mBell = Clip("Bell", 4.0f);
 		}
 

@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// J23-J25: scare events, the enemies and death in a night in the forest (Main), and the rules they rest on: event selection by budget, location
+// and encounter count, a state change's leave/enter order, the grapple's hold.
+public class EnemyTests
+{
+	static readonly string[] START = { "wait 2", "key Return", "wait 12" };
+	const string NO_EVENTS = "call EventManager SetFreezeEvents True";
+
+	// From the start (or a later start when the save is there) to night N under way
+	static string[] Night(bool first, int night, params string[] then)
+	{
+		List<string> commands = new List<string>(first ? START : new[] { "wait 14" }) { "play " + night, "wait 11", "key Return", "wait 0.5" };
+		commands.AddRange(then);
+		return commands.ToArray();
+	}
+
+	// The debug menu's keys that force event slot (1-8) of a list (1 Misc, 2 Timothy, 3 Lillian, 4 Thomas, 5 Caleb)
+	static string[] Force(int list, int slot, float wait)
+	{
+		return new[] { "key BackQuote", "key Alpha" + list, "key Alpha" + slot, "wait " + wait };
+	}
+
+	// What EventManager logged of the forced event after it started: completed or avoided
+	static string Outcome(string output, string name)
+	{
+		string after = output.Substring(output.IndexOf("[EVENT] Forced Event: " + name));
+		return Regex.Match(after, @"\[EVENT\] (Completed|Avoided) Event").Groups[1].Value;
+	}
+
+	static string[] States(string output, string enemy)
+	{
+		return Regex.Matches(output, @"Enemy State \[" + enemy + @"\] > (\w+)").Select(m => m.Groups[1].Value).ToArray();
+	}
+
+	[Fact]
+	public void TheNightSelectsEventsAndTheDebugMenuForcesOneOfEachEnemy()
+	{
+		using (Session s = new Session())
+		{
+			s.Play("wait 1", "key Return", "wait 22", "click OptionsButton", "wait 2", "click DeveloperTab", "click InGameDebugMenuToggle", "key Escape", "wait 2");
+			List<string> commands = new List<string>(Night(false, 2, "wait 22", "key BackQuote", "show DebugEventMenu", "key Alpha6"));
+			commands.AddRange(new[] { "key Alpha2", "show DebugEventMenu", "key Alpha1", "wait 2" });
+			commands.AddRange(Force(3, 3, 2));
+			commands.AddRange(Force(4, 1, 2));
+			commands.AddRange(Force(5, 1, 11));
+			string o = s.Play(commands.ToArray());
+			Assert.Matches(@"\[EVENT\] Selected Event: Event_\w+ [^>]*\[EVENT\] (Completed|Avoided) Event", o);
+			Assert.Contains("1. Misc\n2. Timothy\n3. Lillian\n4. Thomas\n5. Caleb\n6. Event System : ON", o);
+			Assert.Contains("[DEBUG] Event System: OFF", o);
+			Assert.Contains("Events: Timothy\n\n1. Event_TimFlicker\n2. Event_TimothyIntro", o);
+			Assert.Equal("Completed", Outcome(o, "Event_TimFlicker"));
+			Assert.Equal("Completed", Outcome(o, "Event_LillianFlicker"));
+			Assert.Equal("Completed", Outcome(o, "Event_TomFlicker"));
+			// Caleb surfaces in front of the player, then the event gives up on him after its time
+			Assert.Equal("Avoided", Outcome(o, "Event_CalebBurstOut"));
+			Assert.Contains("SURFACE", States(o, "CALEB"));
+		}
+	}
+
+	[Fact]
+	public void BennyWakesToACandlesLightPoundsItOutAndSleepsAgain()
+	{
+		using (Session s = new Session())
+		{
+			// The player leaves the first candle burning behind him; Benny, asleep, is brought 35 m beyond it
+			string o = s.Play(Night(true, 4, NO_EVENTS, "mouse 90 0", "hold W 12", "wait 20", "sounds", "call Benny Warp 245,0,214", "wait 40", "sounds"));
+			Assert.Equal(new[] { "SLEEPING", "WAKEUP", "CHASE", "POUND_CANDLE", "SPOTTED", "CHASE", "SLEEPING" }, States(o, "BENNY").SkipWhile(x => x == "DESPAWN"));
+			Assert.Contains("[ACHIEVEMENT] GO_BACK_TO_SLEEP", o);
+			Assert.Single(Regex.Matches(o, "sound CandleLoop on Candle"));
+		}
+	}
+
+	[Fact]
+	public void BennyCatchesThePlayerWhoDiesWithHisHintAndTheNightStartsAgain()
+	{
+		using (Session s = new Session())
+		{
+			// The player holds the lit candle; Benny is brought 40 m away. In the grapple he holds on whatever state is asked of him.
+			List<string> commands = new List<string>(Night(true, 4, NO_EVENTS, "key E", "wait 30", "call Benny Warp 250,0,290", "wait 20"));
+			for (int i = 0; i < 40; i++)
+			{
+				commands.AddRange(new[] { "wait 0.25", "call Benny get_CurrentState", "show DeathHintText" });
+			}
+			string o = s.Play(commands.ToArray());
+			Assert.Equal(new[] { "SLEEPING", "WAKEUP", "CHASE", "GRAPPLE", "IDLE" }, States(o, "BENNY").SkipWhile(x => x == "DESPAWN").Distinct().Take(5));
+			Assert.Contains("[GAME] Player died on night 3 (BENNY), restarting the night", o);
+			string dying = o.Substring(o.IndexOf("Enemy State [BENNY] > IDLE"));
+			Assert.Contains("get_CurrentState: GRAPPLE", dying);
+			Assert.Contains("DeathHintText: active, text \"Benny wakes to light. Let him sleep.\", alpha 1", o);
+			Assert.Equal(2, Regex.Matches(o, @"\[GAME\] Starting night 3").Count);
+		}
+	}
+
+	[Fact]
+	public void EventsAreSelectedWithinTheBudgetAtThePlayersPlaceLeastMetFirst()
+	{
+		using (Session s = new Session())
+		{
+			// The bus's inside has one event, the bus noises (scare 10 and up): out of a budget of 0, in one of 20, and once met no longer first
+			const string IN = "call EventManager SetLocationOccupied INSIDEBUS True", OUT = "call EventManager SetLocationOccupied INSIDEBUS False";
+			const string END = "call EventManager AbortEvent Event_ForestOwl", LATER = "call EventManager ResetCooldown";
+			string o = s.Play(Night(true, 2, "wait 8", "call EventManager set_SuspenseTotal 0", IN, END, OUT, LATER, "call EventManager set_SuspenseTotal 20",
+				"wait 7.5", IN, END, "call EventManager ForceStartEvent Event_BusNoises", OUT, LATER, "wait 7.5", IN));
+			Assert.Equal(new[] { "NONE", "INSIDEBUS", "NONE" }, Regex.Matches(o, @"PreferedLocation: (\w+)").Select(m => m.Groups[1].Value));
+			Assert.Matches(@"Selected Event: Event_BusNoises[^>]*> call EventManager SetLocationOccupied INSIDEBUS False\s+\[EVENT\] Completed", o);
+		}
+	}
+
+	[Fact]
+	public void AStateIsLeftBeforeTheNextIsEntered()
+	{
+		using (Session s = new Session())
+		{
+			// Lillian's waiting cry: leaving it stops her crying, entering it starts it; entered again it cries on
+			const string WAIT = "call Lillian SetCharacterState LILLIAN_WITCH True";
+			string o = s.Play(Night(true, 2, WAIT, "sounds", "wait 1", WAIT, "sounds", "call Lillian SetCharacterState DESPAWN True", "sounds"));
+			Assert.Equal(2, Regex.Matches(o, "sound Lillian_Loop on Lillian").Count);
+			Assert.DoesNotContain("sound Lillian_Loop", o.Substring(o.IndexOf("> call Lillian SetCharacterState DESPAWN")));
+		}
+	}
+}
