@@ -17,11 +17,14 @@ public class AnimationTwitch : MonoBehaviour
 	private float mTwitchTimer;
 	private float mHoldTimer;
 
-	// The twitch applied on top of the pose, taken off again before the next one
+	// The twitch applied on top of the pose, taken off again before the next one (unless the pose was set anew since, as the enemy's
+	// model is each frame)
 	private bool mApplied;
 	private float mAngle;
 	private Vector3 mAxis = Vector3.up;
 	private Vector3 mOffset;
+	private Vector3 mTwitchedPosition;
+	private Quaternion mTwitchedRotation;
 
 	/// <summary>
 	/// Starts or stops the twitching. constant: twitch every frame instead of now and then. scale: multiplies the twitch's
@@ -73,6 +76,8 @@ public class AnimationTwitch : MonoBehaviour
 
 		transform.localPosition += mOffset;
 		transform.localRotation = transform.localRotation * Quaternion.AngleAxis(mAngle, mAxis);
+		mTwitchedPosition = transform.localPosition;
+		mTwitchedRotation = transform.localRotation;
 		mApplied = true;
 	}
 
@@ -95,8 +100,14 @@ public class AnimationTwitch : MonoBehaviour
 			return;
 		}
 
-		transform.localPosition -= mOffset;
-		transform.localRotation = transform.localRotation * Quaternion.AngleAxis(-mAngle, mAxis);
+		if (transform.localPosition == mTwitchedPosition)
+		{
+			transform.localPosition -= mOffset;
+		}
+		if (transform.localRotation.Equals(mTwitchedRotation))
+		{
+			transform.localRotation = transform.localRotation * Quaternion.AngleAxis(-mAngle, mAxis);
+		}
 		mApplied = false;
 	}
 }

@@ -533,7 +533,8 @@ public class PlayerController : MonoBehaviour
 		}
 		else if (!equippedCandle.IsLit)
 		{
-			tutorialText.ShowTutorial(TutorialText.TutorialType.LIGHT_CANDLE_MATCH);
+			// The match hint: TutorialText has no text of its own for lighting the candle in hand from a match
+			tutorialText.ShowTutorial(TutorialText.TutorialType.MATCH);
 		}
 	}
 
