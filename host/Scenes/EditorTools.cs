@@ -84,7 +84,8 @@ namespace Wick.Host
 			foreach (Vector2 spot in new[] { new Vector2(190.0f, 202.0f), new Vector2(215.0f, 180.0f) })
 			{
 				TreeInstance instance = new TreeInstance();
-				instance.position = new Vector3(spot.x / data.size.x, terrain.SampleHeight(new Vector3(spot.x, 0.0f, spot.y)) / data.size.y, spot.y / data.size.z);
+				Vector3 local = new Vector3(spot.x, 0.0f, spot.y) - terrain.transform.position;
+				instance.position = new Vector3(local.x / data.size.x, terrain.SampleHeight(new Vector3(spot.x, 0.0f, spot.y)) / data.size.y, local.z / data.size.z);
 				instance.prototypeIndex = prototypes.Count - 1;
 				instances.Add(instance);
 			}

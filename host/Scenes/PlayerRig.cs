@@ -129,8 +129,10 @@ namespace Wick.Host
 			Clip(arm, "DiscardFlashlight", "DiscardFlashlight", 1.0f, "DropFlashlight_Event", 0.6f);
 			Clip(arm, "FlashlightFlavor", "FlashlightFlavor", 1.0f);
 			Clip(arm, "HandsReveal", "HandsReveal", 2.0f);
-			// The enemy's kill: the camera held at its mount until Player.KillPlayer ends the night
-			Clip(arm, "Kill", "Kill", 3.0f, "KillPlayer", 2.5f);
+			// An enemy's kill (the grapple sets its Killer): the camera held at its mount until Player.KillPlayer ends the night; the prequel
+			// outro's blow at the shack (no killer) plays with no such event
+			Clip(arm, "Kill", "Kill", 3.0f);
+			arm.AddEvent("Kill", 2.5f, "KillPlayer", null, a => a.GetInteger("Killer") != 0);
 		}
 
 		static void Clip(Animator arm, string trigger, string state, float length, params object[] events)

@@ -39,8 +39,8 @@ public class EditorToolTests
 	public void GenerateCollidersReplacesTheOldOnesWithOnePerTreeThatSoundsWhenRunInto()
 	{
 		string o = Night("call Terrain GenerateColliders", "call Terrain GenerateColliders", "call Terrain get_childCount", "hold W+LeftShift 2.8", "sounds");
-		Assert.Matches(new Regex(@"Removed \[0\] Old Tree Colliders\.\nAdded \[8\] New Tree Colliders\.\n.*\nRemoved \[8\] Old Tree Colliders\.\nAdded \[8\] New Tree Colliders\.\n"), o);
-		Assert.Contains("get_childCount: 8\n", o);
+		Assert.Matches(new Regex(@"Removed \[12\] Old Tree Colliders\.\nAdded \[14\] New Tree Colliders\.\n.*\nRemoved \[14\] Old Tree Colliders\.\nAdded \[14\] New Tree Colliders\.\n"), o);
+		Assert.Contains("get_childCount: 14\n", o);
 		Assert.Contains("sound PlayerCollideTree_0 on TempAudio", o);
 		Assert.DoesNotContain("Exception in ", o);
 	}

@@ -284,7 +284,11 @@ public class GameManager : MonoBehaviour
 		mCurrentGameState = EGameState.IN_GAME;
 		mPlayer.SetPlayerState(Player.PlayerState.DEAD);
 
-		SceneManager.Instance.mDeathHint.PresentHint(mDeathHintFlags);
+		// A death with no flags has no hint: DeathHintText only picks among hints that share a flag with the death
+		if (mDeathHintFlags != DeathHintText.HINTFLAGS.RANDOM)
+		{
+			SceneManager.Instance.mDeathHint.PresentHint(mDeathHintFlags);
+		}
 		SceneManager.Instance.LoadScene(mPrequelLevel ? SceneManager.LoadingScene.GAMEPLAY_PREQUEL : SceneManager.LoadingScene.GAMEPLAY, mLevel);
 	}
 

@@ -211,14 +211,15 @@ namespace UnityEngine
 			Controller.mTransitions.Add(transition);
 		}
 
-		// When the trigger is set, after delay seconds of animation the method is called on the MonoBehaviours of the animator's object; the trigger is consumed.
-		internal void AddEvent(string trigger, float delay, string method, object argument = null)
+		// When the trigger is set (and the condition, if any, holds then: a clip chosen by a parameter), after delay seconds of animation the method is called on the MonoBehaviours of the animator's object; the trigger is consumed.
+		internal void AddEvent(string trigger, float delay, string method, object argument = null, Func<Animator, bool> condition = null)
 		{
 			RuntimeAnimatorController.AnimationEventInfo info = new RuntimeAnimatorController.AnimationEventInfo();
 			info.mTrigger = trigger;
 			info.mDelay = delay;
 			info.mMethod = method;
 			info.mArgument = argument;
+			info.mCondition = condition;
 			Controller.mEvents.Add(info);
 		}
 
@@ -300,7 +301,7 @@ namespace UnityEngine
 				}
 				foreach (RuntimeAnimatorController.AnimationEventInfo info in mController.mEvents)
 				{
-					if (info.mTrigger == trigger)
+					if (info.mTrigger == trigger && (info.mCondition == null || info.mCondition(this)))
 					{
 						PendingEvent pending = new PendingEvent();
 						pending.mMethod = info.mMethod;

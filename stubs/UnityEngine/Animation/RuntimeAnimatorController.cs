@@ -54,6 +54,7 @@ namespace UnityEngine
 			internal float mDelay;
 			internal string mMethod;
 			internal object mArgument;
+			internal Func<Animator, bool> mCondition;
 		}
 	}
 
