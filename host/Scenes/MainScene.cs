@@ -333,17 +333,23 @@ namespace Wick.Host
 			forest.mGlobalFog = player.GetComponent<UnityStandardAssets.ImageEffects.GlobalFog>();
 
 			// The ambience grows through the night, a level a sixth of the night
+			MakeAmbience(forest, go, "Ambience_");
+			return forest;
+		}
+
+		// The forest's seven ambience levels and the epilogue's, on the forest manager's object
+		public static void MakeAmbience(ForestManager forest, GameObject go, string clipName)
+		{
 			forest.mAmbientAudioSources = new AudioSource[7];
 			forest.mAudioMixerSnapshots = new AudioMixerSnapshot[7];
 			for (int i = 0; i < 7; i++)
 			{
 				forest.mAmbientAudioSources[i] = Add<AudioSource>("Ambience_" + i, go);
-				forest.mAmbientAudioSources[i].clip = Clip("Ambience_" + i, 60.0f);
+				forest.mAmbientAudioSources[i].clip = Clip(clipName + i, 60.0f);
 				forest.mAmbientAudioSources[i].loop = true;
 				forest.mAudioMixerSnapshots[i] = AudioMixerSnapshot.Create("Ambience_" + i, "Ambience");
 			}
 			forest.mEpilogueAudioSource = Add<AudioSource>("EpilogueAmbience", go);
-			return forest;
 		}
 
 		static GameObject[] Spots(string name, params Vector2[] points)

@@ -193,16 +193,7 @@ namespace Wick.Host
 			forest.mGlobalFog = player.GetComponent<UnityStandardAssets.ImageEffects.GlobalFog>();
 
 			// The ambience grows with each thing picked up
-			forest.mAmbientAudioSources = new AudioSource[7];
-			forest.mAudioMixerSnapshots = new AudioMixerSnapshot[7];
-			for (int i = 0; i < 7; i++)
-			{
-				forest.mAmbientAudioSources[i] = Add<AudioSource>("Ambience_" + i, go);
-				forest.mAmbientAudioSources[i].clip = Clip("PrequelAmbience_" + i, 60.0f);
-				forest.mAmbientAudioSources[i].loop = true;
-				forest.mAudioMixerSnapshots[i] = AudioMixerSnapshot.Create("Ambience_" + i, "Ambience");
-			}
-			forest.mEpilogueAudioSource = Add<AudioSource>("EpilogueAmbience", go);
+			MainScene.MakeAmbience(forest, go, "PrequelAmbience_");
 
 			forest.mScreamingLady = MakeScreamingLady();
 			return forest;
@@ -253,74 +244,12 @@ namespace Wick.Host
 		// The five enemies, away until a thing of theirs is picked up (the prequel's night brings nobody by the clock)
 		static void MakeEnemies()
 		{
-			EnemyManager manager = Add<EnemyManager>("EnemyManager");
-			Enemy.EENEMYID[] ids = { Enemy.EENEMYID.TIMOTHY, Enemy.EENEMYID.THOMAS, Enemy.EENEMYID.LILLIAN, Enemy.EENEMYID.BENNY, Enemy.EENEMYID.CALEB };
-			manager.mEnemyGOs = new Enemy[ids.Length];
-			manager.mEnemyNames = new GameObject[ids.Length];
-			GameObject names = Obj("GraveNames");
-			for (int i = 0; i < ids.Length; i++)
+			float[][] nobody = new float[MainScene.NIGHTS][];
+			for (int night = 0; night < nobody.Length; night++)
 			{
-				manager.mEnemyGOs[i] = MakeEnemy(ids[i], manager.gameObject);
-				manager.mEnemyNames[(int)ids[i] - 1] = Obj("Name_" + ids[i], names, false);
+				nobody[night] = new float[] { -1.0f, -1.0f, -1.0f, -1.0f, -1.0f };
 			}
-			manager.mPlayerName = Obj("Name_Player", names, false);
-			manager.mEnemyLevelData = new EnemyManager.LevelSpawnData[MainScene.NIGHTS];
-			for (int night = 0; night < MainScene.NIGHTS; night++)
-			{
-				manager.mEnemyLevelData[night].mEnemySpawnData = new EnemyManager.EnemySpawnData[0];
-			}
-		}
-
-		// An enemy as the forest's: the agent, speech and its loop on the root, the model (animator with the clips the states wait on, skinned mesh,
-		// capsule) with the head and the camera mount, the weapon, the fade effect and the light
-		static Enemy MakeEnemy(Enemy.EENEMYID id, GameObject parent)
-		{
-			string name = id.ToString().Substring(0, 1) + id.ToString().Substring(1).ToLowerInvariant();
-			Vector3 away = new Vector3(20.0f, 0.0f, 20.0f);
-			GameObject go = Obj(name, parent, away);
-			Add<NavMeshAgent>(go);
-			Add<AudioSource>(go).clip = Clip(name + "_Loop", 5.0f);
-			Enemy enemy = Add<Enemy>(go);
-			enemy.mEnemyID = id;
-			enemy.mAttackVariants = 3;
-			enemy.mIgnoreRaycastLayers = PlayerRig.Mask("Ignore Raycast");
-			Add<EnemySpeech>(go);
-
-			GameObject model = Obj(name + "Model", go);
-			enemy.mModelTransform = model.transform;
-			Animator animator = Add<Animator>(model);
-			animator.AddState("Idle", 1.0f);
-			if (id == Enemy.EENEMYID.BENNY)
-			{
-				animator.AddClip("benny_roar_event", 2.5f);
-			}
-			else if (id == Enemy.EENEMYID.CALEB)
-			{
-				animator.AddClip("caleb_burrow_down_event", 1.5f);
-				animator.AddClip("caleb_burrow_up_event", 1.5f);
-				animator.AddClip("caleb_threaten_event", 2.0f);
-				animator.AddClip("caleb_track_event", 3.0f);
-			}
-			SkinnedMeshRenderer body = Add<SkinnedMeshRenderer>(model);
-			enemy.mOpaqueMaterials = new Material[] { new Material(name + "_Opaque") };
-			enemy.mFadeMaterials = new Material[] { new Material(name + "_Fade") };
-			body.sharedMaterials = enemy.mOpaqueMaterials;
-			CapsuleCollider capsule = Add<CapsuleCollider>(model);
-			capsule.height = 1.6f;
-			capsule.radius = 0.35f;
-			capsule.center = new Vector3(0.0f, 0.8f, 0.0f);
-			if (id == Enemy.EENEMYID.THOMAS)
-			{
-				Add<AnimationTwitch>(model);
-			}
-			enemy.mHeadTransform = Obj("Head", model, away + new Vector3(0.0f, 1.5f, 0.0f)).transform;
-			enemy.mCameraTransform = Obj("CameraMount", model, away + new Vector3(0.0f, 1.4f, 0.0f)).transform;
-			enemy.mWeapon = Obj("Weapon", model);
-			enemy.mFadeEffect = Obj("FadeEffect", go, false);
-			Add<ParticleSystem>(enemy.mFadeEffect);
-			enemy.mLight = Add<Light>("EnemyLight", go);
-			enemy.mLight.enabled = false;
-			return enemy;
+			Enemies.Make(new Vector3(20.0f, 0.0f, 20.0f), nobody);
 		}
 
 		// The voice: a bank of lines for each moment, picked by content, availability, location and tag. Intro lines play one after the other on
