@@ -17,7 +17,7 @@ namespace UnityEngine
 		static readonly List<Component> sStartQueue = new List<Component>();
 		static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> sDestroyQueue = new List<KeyValuePair<Object, float>>();
-		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> sMessages = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
+		static readonly Dictionary<KeyValuePair<Type, string>, KeyValuePair<MethodInfo, int>> sMessages = new Dictionary<KeyValuePair<Type, string>, KeyValuePair<MethodInfo, int>>();
 
 		internal static string ActiveScene = "";
 		// The host builds a scene by name; false when it has no such scene.
@@ -108,12 +108,14 @@ namespace UnityEngine
 			return FindMessage(c.GetType(), message, -1) != null;
 		}
 
+		// The method and its parameter count are found once a type and message, then kept.
 		static MethodInfo FindMessage(Type type, string message, int argCount)
 		{
 			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, message);
-			MethodInfo method;
-			if (!sMessages.TryGetValue(key, out method))
+			KeyValuePair<MethodInfo, int> found;
+			if (!sMessages.TryGetValue(key, out found))
 			{
+				MethodInfo method = null;
 				for (Type t = type; t != null && t != typeof(MonoBehaviour) && method == null; t = t.BaseType)
 				{
 					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -125,13 +127,14 @@ namespace UnityEngine
 						}
 					}
 				}
-				sMessages[key] = method;
+				found = new KeyValuePair<MethodInfo, int>(method, method != null ? method.GetParameters().Length : 0);
+				sMessages[key] = found;
 			}
-			if (method != null && argCount >= 0 && method.GetParameters().Length != argCount)
+			if (found.Key != null && argCount >= 0 && found.Value != argCount)
 			{
 				return null;
 			}
-			return method;
+			return found.Key;
 		}
 
 		// A component comes alive: Awake once, then OnEnable and Start's turn when it is enabled.
@@ -352,7 +355,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in sComponents.ToArray())
 			{
-				if (c is MonoBehaviour && c.mStarted && c.mEnableCalled && !c.mDestroyed && HasMessage(c, message))
+				if (c is MonoBehaviour && c.mStarted && c.mEnableCalled && !c.mDestroyed)
 				{
 					Send(c, message);
 				}
