@@ -173,6 +173,19 @@ namespace Wick.Host
 			return Add<CanvasGroup>(UI(name, parent, active));
 		}
 
+		// An animator's clip played once: the trigger starts its state, which returns to "Idle" at its end; the events its clip fires (a method
+		// name, then seconds into the clip) go to the animator's object
+		public static void OneShot(Animator animator, string trigger, string state, float length, params object[] events)
+		{
+			animator.AddState(state, length);
+			animator.AddTransition(trigger, state);
+			animator.AddTransition(state, "Idle", a => a.NormalizedTime >= 1.0f);
+			for (int i = 0; i + 1 < events.Length; i += 2)
+			{
+				animator.AddEvent(trigger, (float)events[i + 1], (string)events[i]);
+			}
+		}
+
 		public static void Navigate(Selectable from, Selectable up = null, Selectable down = null, Selectable left = null, Selectable right = null)
 		{
 			Navigation nav = from.navigation;

@@ -66,17 +66,7 @@ namespace Wick.Host
 		static void AddTallTrees(Terrain terrain)
 		{
 			TerrainData data = terrain.terrainData;
-			GameObject pine = Engine.BuildPrefab(() =>
-			{
-				GameObject tree = Obj("Pine_Tall");
-				Add<MeshRenderer>(tree);
-				CapsuleCollider trunk = Add<CapsuleCollider>(tree);
-				trunk.radius = 0.6f;
-				trunk.height = 20.0f;
-				return tree;
-			});
-			TreePrototype prototype = new TreePrototype();
-			prototype.prefab = pine;
+			TreePrototype prototype = MainScene.TreeKind("Pine_Tall", 0.6f, 20.0f);
 			List<TreePrototype> prototypes = new List<TreePrototype>(data.treePrototypes) { prototype };
 			data.treePrototypes = prototypes.ToArray();
 

@@ -147,13 +147,6 @@ namespace Wick.Host
 			}
 		}
 
-		static void OneShot(Animator animator, string trigger, string state, float length)
-		{
-			animator.AddState(state, length);
-			animator.AddTransition(trigger, state);
-			animator.AddTransition(state, "Idle", a => a.NormalizedTime >= 1.0f);
-		}
-
 		static void Pose(Animator animator, string flag, string state, string from)
 		{
 			animator.AddState(state, 1.0f);

@@ -150,9 +150,7 @@ namespace Wick.Host
 			animator.AddState("Idle", 1.0f);
 			foreach (string trigger in triggers)
 			{
-				animator.AddState(trigger, 2.0f);
-				animator.AddTransition(trigger, trigger);
-				animator.AddTransition(trigger, "Idle", a => a.NormalizedTime >= 1.0f);
+				OneShot(animator, trigger, trigger, 2.0f);
 			}
 			Add<SkinnedMeshRenderer>(go);
 			go.SetActive(active);

@@ -384,37 +384,7 @@ namespace Wick.Host
 				}
 			}
 
-			GameObject fir = Engine.BuildPrefab(() =>
-			{
-				GameObject tree = Obj("DouglasFir_Small");
-				Add<MeshRenderer>(tree);
-				CapsuleCollider trunk = Add<CapsuleCollider>(tree);
-				trunk.radius = 0.4f;
-				trunk.height = 8.0f;
-				return tree;
-			});
-			GameObject bush = Engine.BuildPrefab(() =>
-			{
-				GameObject shrub = Obj("Bush_Fern");
-				Add<MeshRenderer>(shrub);
-				return shrub;
-			});
-			GameObject pine = Engine.BuildPrefab(() =>
-			{
-				GameObject tree = Obj("Pine_Large");
-				Add<MeshRenderer>(tree);
-				CapsuleCollider trunk = Add<CapsuleCollider>(tree);
-				trunk.radius = 1.2f;
-				trunk.height = 20.0f;
-				return tree;
-			});
-			TreePrototype firPrototype = new TreePrototype();
-			firPrototype.prefab = fir;
-			TreePrototype bushPrototype = new TreePrototype();
-			bushPrototype.prefab = bush;
-			TreePrototype pinePrototype = new TreePrototype();
-			pinePrototype.prefab = pine;
-			data.treePrototypes = new TreePrototype[] { firPrototype, bushPrototype, pinePrototype };
+			data.treePrototypes = new TreePrototype[] { TreeKind("DouglasFir_Small", 0.4f, 8.0f), TreeKind("Bush_Fern", 0.0f, 0.0f), TreeKind("Pine_Large", 1.2f, 20.0f) };
 			Vector2[] trees = { new Vector2(180, 205), new Vector2(215, 215), new Vector2(175, 180), new Vector2(230, 190), new Vector2(200, 240), new Vector2(160, 200), new Vector2(245, 270), new Vector2(140, 150) };
 			// The big pines Timothy hides behind (one a few steps ahead of night 2's start)
 			Vector2[] pines = { new Vector2(222, 165), new Vector2(185, 226), new Vector2(250, 200), new Vector2(140, 240), new Vector2(290, 250), new Vector2(210, 130) };
@@ -429,6 +399,25 @@ namespace Wick.Host
 			data.treeInstances = instances;
 			terrain.terrainData = data;
 			return terrain;
+		}
+
+		// A kind of tree the terrain paints: its prefab with a trunk capsule (none for a bush, radius 0)
+		public static TreePrototype TreeKind(string name, float trunkRadius, float trunkHeight)
+		{
+			TreePrototype prototype = new TreePrototype();
+			prototype.prefab = Engine.BuildPrefab(() =>
+			{
+				GameObject tree = Obj(name);
+				Add<MeshRenderer>(tree);
+				if (trunkRadius > 0.0f)
+				{
+					CapsuleCollider trunk = Add<CapsuleCollider>(tree);
+					trunk.radius = trunkRadius;
+					trunk.height = trunkHeight;
+				}
+				return tree;
+			});
+			return prototype;
 		}
 
 		// The tree colliders TreeCollisionGeneratorScript made in the editor and the scene kept: a tall capsule on the "Tree" layer for each tree whose

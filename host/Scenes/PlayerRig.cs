@@ -114,36 +114,25 @@ namespace Wick.Host
 		{
 			arm.AddState("Idle", 1.0f);
 			// Takes a match out, strikes it, and holds it to the candle in hand
-			Clip(arm, "StartCandleMatch", "LightMatch", 1.6f, "DecreaseMatchCount_Event", 0.3f, "LightMatch_Event", 0.7f, "LightCandle_Event", 1.4f);
-			Clip(arm, "StartDiscardMatch", "DiscardMatch", 0.8f, "ExtinquishMatch_Event", 0.1f, "DropMatch_Event", 0.5f);
+			OneShot(arm, "StartCandleMatch", "LightMatch", 1.6f, "DecreaseMatchCount_Event", 0.3f, "LightMatch_Event", 0.7f, "LightCandle_Event", 1.4f);
+			OneShot(arm, "StartDiscardMatch", "DiscardMatch", 0.8f, "ExtinquishMatch_Event", 0.1f, "DropMatch_Event", 0.5f);
 			// Reaches for the candle (or the thing) in focus and takes it
-			Clip(arm, "StartPickupCandle", "PickupCandle", 1.0f, "PickupCandle_Event", 0.5f);
+			OneShot(arm, "StartPickupCandle", "PickupCandle", 1.0f, "PickupCandle_Event", 0.5f);
 			// Puts the candle in hand down where the other stood, and takes the other
-			Clip(arm, "StartSwapCandle", "SwapCandle", 1.4f, "DropCandle_Event", 0.4f, "PickupCandle_Event", 0.9f);
-			Clip(arm, "StartPlaceCandleDown", "PlaceCandleDown", 1.0f, "DropCandle_Event", 0.6f);
-			Clip(arm, "StartDiscardCandle", "DiscardCandle", 0.8f, "DropCandle_Event", 0.3f);
+			OneShot(arm, "StartSwapCandle", "SwapCandle", 1.4f, "DropCandle_Event", 0.4f, "PickupCandle_Event", 0.9f);
+			OneShot(arm, "StartPlaceCandleDown", "PlaceCandleDown", 1.0f, "DropCandle_Event", 0.6f);
+			OneShot(arm, "StartDiscardCandle", "DiscardCandle", 0.8f, "DropCandle_Event", 0.3f);
 			// Holds the candle in hand to the one in focus; Player lights it and sets TargetLit
-			Clip(arm, "StartLightWorldCandle", "LightWorldCandle", 0.6f, "LightWorldCandle_Event", 0.4f);
-			Clip(arm, "TargetLit", "TargetLit", 0.5f);
-			Clip(arm, "PickupFlashlight", "PickupFlashlight", 1.2f, "LightFlashlight_Event", 0.8f);
-			Clip(arm, "DiscardFlashlight", "DiscardFlashlight", 1.0f, "DropFlashlight_Event", 0.6f);
-			Clip(arm, "FlashlightFlavor", "FlashlightFlavor", 1.0f);
-			Clip(arm, "HandsReveal", "HandsReveal", 2.0f);
+			OneShot(arm, "StartLightWorldCandle", "LightWorldCandle", 0.6f, "LightWorldCandle_Event", 0.4f);
+			OneShot(arm, "TargetLit", "TargetLit", 0.5f);
+			OneShot(arm, "PickupFlashlight", "PickupFlashlight", 1.2f, "LightFlashlight_Event", 0.8f);
+			OneShot(arm, "DiscardFlashlight", "DiscardFlashlight", 1.0f, "DropFlashlight_Event", 0.6f);
+			OneShot(arm, "FlashlightFlavor", "FlashlightFlavor", 1.0f);
+			OneShot(arm, "HandsReveal", "HandsReveal", 2.0f);
 			// An enemy's kill (the grapple sets its Killer): the camera held at its mount until Player.KillPlayer ends the night; the prequel
 			// outro's blow at the shack (no killer) plays with no such event
-			Clip(arm, "Kill", "Kill", 3.0f);
+			OneShot(arm, "Kill", "Kill", 3.0f);
 			arm.AddEvent("Kill", 2.5f, "KillPlayer", null, a => a.GetInteger("Killer") != 0);
-		}
-
-		static void Clip(Animator arm, string trigger, string state, float length, params object[] events)
-		{
-			arm.AddState(state, length);
-			arm.AddTransition(trigger, state);
-			arm.AddTransition(state, "Idle", a => a.NormalizedTime >= 1.0f);
-			for (int i = 0; i + 1 < events.Length; i += 2)
-			{
-				arm.AddEvent(trigger, (float)events[i + 1], (string)events[i]);
-			}
 		}
 	}
 }
