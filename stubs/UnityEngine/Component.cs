@@ -29,6 +29,16 @@ namespace UnityEngine
 		internal virtual void EngineUpdate() { }
 		internal virtual bool IsEnabled { get { return true; } }
 
+		// A component's enabled flag changed: on an active object it now wakes (OnEnable) or is disabled (OnDisable).
+		internal void EnabledChanged()
+		{
+			if (mGameObject != null && mGameObject.activeInHierarchy)
+			{
+				if (IsEnabled) { Engine.Wake(this); }
+				else { Engine.Disable(this); }
+			}
+		}
+
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
@@ -51,11 +61,7 @@ namespace UnityEngine
 					return;
 				}
 				mEnabled = value;
-				if (mGameObject != null && mGameObject.activeInHierarchy)
-				{
-					if (value) { Engine.Wake(this); }
-					else { Engine.Disable(this); }
-				}
+				EnabledChanged();
 			}
 		}
 

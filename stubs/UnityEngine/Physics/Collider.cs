@@ -25,11 +25,7 @@ namespace UnityEngine
 					return;
 				}
 				mEnabled = value;
-				if (mGameObject != null && mGameObject.activeInHierarchy)
-				{
-					if (value) { Engine.Wake(this); }
-					else { Engine.Disable(this); }
-				}
+				EnabledChanged();
 			}
 		}
 
