@@ -8,9 +8,6 @@ using Holoville.HOTween;
 /// </summary>
 public class CameraMover : MonoBehaviour
 {
-	//! Points sampled along each curve segment between two nodes.
-	private const int CURVE_STEPS_PER_SEGMENT = 16;
-
 	//! The tween of the move in progress; null when not moving.
 	[HideInInspector]
 	public Tweener mTranslateTween = null;
@@ -111,7 +108,7 @@ public class CameraMover : MonoBehaviour
 		}
 	}
 
-	// Samples the Catmull-Rom curve through the node positions.
+	// Samples the Catmull-Rom curve through the node positions (MoveManager.CurvePoints) and measures it.
 	private void BuildPath(List<MoveNode> nodes)
 	{
 		mPathPoints.Clear();
@@ -123,23 +120,11 @@ public class CameraMover : MonoBehaviour
 			positions[i] = nodes[i].transform.position;
 		}
 
-		mPathPoints.Add(positions[0]);
+		mPathPoints.AddRange(MoveManager.CurvePoints(positions));
 		mPathDistances.Add(0.0f);
-
-		for (int segment = 0; segment < positions.Length - 1; segment++)
+		for (int i = 1; i < mPathPoints.Count; i++)
 		{
-			Vector3 p0 = positions[System.Math.Max(segment - 1, 0)];
-			Vector3 p1 = positions[segment];
-			Vector3 p2 = positions[segment + 1];
-			Vector3 p3 = positions[System.Math.Min(segment + 2, positions.Length - 1)];
-
-			for (int step = 1; step <= CURVE_STEPS_PER_SEGMENT; step++)
-			{
-				Vector3 point = CatmullRom(p0, p1, p2, p3, (float)step / CURVE_STEPS_PER_SEGMENT);
-				float distance = mPathDistances[mPathDistances.Count - 1] + Vector3.Distance(mPathPoints[mPathPoints.Count - 1], point);
-				mPathPoints.Add(point);
-				mPathDistances.Add(distance);
-			}
+			mPathDistances.Add(mPathDistances[i - 1] + Vector3.Distance(mPathPoints[i - 1], mPathPoints[i]));
 		}
 	}
 
@@ -162,15 +147,5 @@ public class CameraMover : MonoBehaviour
 		}
 
 		return mPathPoints[mPathPoints.Count - 1];
-	}
-
-	private static Vector3 CatmullRom(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
-	{
-		float t2 = t * t;
-		float t3 = t2 * t;
-		return (p1 * 2.0f
-				+ (p2 - p0) * t
-				+ (p0 * 2.0f - p1 * 5.0f + p2 * 4.0f - p3) * t2
-				+ (p1 * 3.0f - p0 - p2 * 3.0f + p3) * t3) * 0.5f;
 	}
 }

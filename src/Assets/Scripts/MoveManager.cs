@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -5,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class MoveManager
 {
-	//! Lines drawn along each curve segment between two points.
+	//! Points sampled along each curve segment between two points.
 	private const int CURVE_STEPS_PER_SEGMENT = 16;
 
 	/// <summary>
@@ -24,6 +25,20 @@ public static class MoveManager
 	/// </summary>
 	public static void DrawCurved(Vector3[] pts)
 	{
+		List<Vector3> curve = CurvePoints(pts);
+		for (int i = 0; i < curve.Count - 1; i++)
+		{
+			Gizmos.DrawLine(curve[i], curve[i + 1]);
+		}
+	}
+
+	/// <summary>
+	/// The smooth curve (Catmull-Rom) through the points, sampled: the first point, then each segment's steps.
+	/// </summary>
+	public static List<Vector3> CurvePoints(Vector3[] pts)
+	{
+		List<Vector3> curve = new List<Vector3>();
+		curve.Add(pts[0]);
 		for (int segment = 0; segment < pts.Length - 1; segment++)
 		{
 			Vector3 p0 = pts[System.Math.Max(segment - 1, 0)];
@@ -31,14 +46,12 @@ public static class MoveManager
 			Vector3 p2 = pts[segment + 1];
 			Vector3 p3 = pts[System.Math.Min(segment + 2, pts.Length - 1)];
 
-			Vector3 from = p1;
 			for (int step = 1; step <= CURVE_STEPS_PER_SEGMENT; step++)
 			{
-				Vector3 to = CatmullRom(p0, p1, p2, p3, (float)step / CURVE_STEPS_PER_SEGMENT);
-				Gizmos.DrawLine(from, to);
-				from = to;
+				curve.Add(CatmullRom(p0, p1, p2, p3, (float)step / CURVE_STEPS_PER_SEGMENT));
 			}
 		}
+		return curve;
 	}
 
 	private static Vector3 CatmullRom(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
