@@ -40,15 +40,31 @@ namespace Wick.Host
 
 		public static void Build()
 		{
+			GameObject hud;
+			Player player;
+			MakeNight("FPSController", out hud, out player);
+			Add<CollectiblesManager>("CollectiblesManager");
+			ForestManager forest = MakeForest(player);
+			forest.mTerrain = MakeTerrain();
+			Enemies.Make(Ground(20.0f, 20.0f), SCHEDULE);
+			Events.Make(hud, Ground);
+			MakeFindings();
+			MakeWickButtons(hud);
+			EditorTools.Build(forest.mTerrain);
+		}
+
+		// What a night holds, in the forest or at the camp: GameManager first, the HUD, the player under its root, the pause menu with the
+		// typewriter cutscene, and the sound
+		public static GameManager MakeNight(string playerRoot, out GameObject hud, out Player player)
+		{
 			// GameManager wakes first: the player, the enemies and the candles ask it for the night in their Awake
 			GameManager game = Add<GameManager>("GameManager");
 			Add<EventSystem>("EventSystem");
 			Add<DebugScript>("DebugScript");
-			Add<CollectiblesManager>("CollectiblesManager");
 			LostItemsManager lostItems = Add<LostItemsManager>("LostItemsManager");
 			lostItems.m_UnlockedMessage = Text("LostItemUnlockedMessage", UI("LostItemsCanvas", lostItems.gameObject));
 
-			GameObject hud = UI("HUD", null);
+			hud = UI("HUD", null);
 			Add<Canvas>(hud);
 			game.mTutorialText = MakeTutorials(hud);
 			game.mMatchCounter = Add<MatchCounter>(UI("MatchCounter", hud));
@@ -60,19 +76,13 @@ namespace Wick.Host
 			game.mHourPopup = MakeHourPopup(hud);
 			Add<SubtitleManager>(UI("Subtitles", hud)).mSubtitleText = Text("SubtitleText", hud);
 
-			Player player = PlayerRig.Build("FPSController", game.mMatchCounter);
+			player = PlayerRig.Build(playerRoot, game.mMatchCounter);
 			game.mPauseMenu = MakePauseMenu();
 			game.mTypewriter = MakeTypewriter(game.mPauseMenu);
 			game.mCutscene = game.mTypewriter.transform.parent.gameObject;
 
 			MakeSound();
-			ForestManager forest = MakeForest(player);
-			forest.mTerrain = MakeTerrain();
-			Enemies.Make(Ground(20.0f, 20.0f), SCHEDULE);
-			Events.Make(hud, Ground);
-			MakeFindings();
-			MakeWickButtons(hud);
-			EditorTools.Build(forest.mTerrain);
+			return game;
 		}
 
 		// The ground's height: gentle rolls around the middle of the forest

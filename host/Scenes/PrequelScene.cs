@@ -64,32 +64,10 @@ namespace Wick.Host
 
 		public static void Build()
 		{
-			// GameManager wakes first: the player, the enemies and the candles ask it for the night in their Awake
-			GameManager game = Add<GameManager>("GameManager");
-			Add<EventSystem>("EventSystem");
-			Add<DebugScript>("DebugScript");
-			LostItemsManager lostItems = Add<LostItemsManager>("LostItemsManager");
-			lostItems.m_UnlockedMessage = Text("LostItemUnlockedMessage", UI("LostItemsCanvas", lostItems.gameObject));
-
-			GameObject hud = UI("HUD", null);
-			Add<Canvas>(hud);
-			game.mTutorialText = MainScene.MakeTutorials(hud);
-			game.mMatchCounter = Add<MatchCounter>(UI("MatchCounter", hud));
-			Add<CanvasGroup>(game.mMatchCounter.gameObject);
-			Text("MatchCount", game.mMatchCounter.gameObject, "6");
-			Image("MatchIcon", game.mMatchCounter.gameObject);
-			game.mPickupIcon = Add<PickupIcon>(UI("PickupIcon", hud));
-			Image("PickupIconImage", game.mPickupIcon.gameObject).enabled = false;
-			game.mHourPopup = MainScene.MakeHourPopup(hud);
-			Add<SubtitleManager>(UI("Subtitles", hud)).mSubtitleText = Text("SubtitleText", hud);
-
-			Player player = PlayerRig.Build("FPSController_Prequel", game.mMatchCounter);
-			game.mPauseMenu = MainScene.MakePauseMenu();
-			game.mTypewriter = MainScene.MakeTypewriter(game.mPauseMenu);
-			game.mCutscene = game.mTypewriter.transform.parent.gameObject;
+			GameObject hud;
+			Player player;
+			GameManager game = MainScene.MakeNight("FPSController_Prequel", out hud, out player);
 			PrequelPage(game.mTypewriter);
-
-			MainScene.MakeSound();
 			GoBroHud goBro = MakeGoBro(hud, player);
 			ForestManager forest = MakeForest(player);
 			forest.mTerrain = MakeTerrain();
