@@ -148,6 +148,8 @@ public class Event_TimTomBridgeAttack : EventBase
 
 		mTim.SetLight(false);
 		mTom.SetLight(false);
+		mTim.SetCharacterState(CharacterStates.IDLE);
+		mTom.SetCharacterState(CharacterStates.IDLE);
 	}
 
 	public override void OnUpdate()

@@ -469,9 +469,6 @@ namespace Wick.Host
 			Event_LillianBus bus = Event<Event_LillianBus>(events, 15, 100, 12, LILLIAN, EventLocationType.BUS);
 			bus.mEncounterLocation = EventLocationType.INSIDEBUS;
 			bus.mLillianPos = Spot("LillianBusSeat", bus.gameObject, 268, 230, 0.0f, 270.0f).transform;
-
-			// Never finishes by itself: only the debug menu starts it
-			Event<Event_LillianOnBridge>(events, NEVER, 100, 5, LILLIAN, EventLocationType.ONBRIDGE);
 		}
 
 		static void ThomasEvents(EventManager events, ShackDoor door)

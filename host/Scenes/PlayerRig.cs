@@ -121,7 +121,7 @@ namespace Wick.Host
 			// Puts the candle in hand down where the other stood, and takes the other
 			OneShot(arm, "StartSwapCandle", "SwapCandle", 1.4f, "DropCandle_Event", 0.4f, "PickupCandle_Event", 0.9f);
 			OneShot(arm, "StartPlaceCandleDown", "PlaceCandleDown", 1.0f, "DropCandle_Event", 0.6f);
-			OneShot(arm, "StartDiscardCandle", "DiscardCandle", 0.8f, "DropCandle_Event", 0.3f);
+			OneShot(arm, "StartDiscardCandle", "DiscardCandle", 0.8f, "DropCandle_Event", 0.6f);
 			// Holds the candle in hand to the one in focus; Player lights it and sets TargetLit
 			OneShot(arm, "StartLightWorldCandle", "LightWorldCandle", 0.6f, "LightWorldCandle_Event", 0.4f);
 			OneShot(arm, "TargetLit", "TargetLit", 0.5f);

@@ -8,7 +8,7 @@ using Xunit;
 public class EnemyTests
 {
 	static readonly string[] START = { "wait 2", "key Return", "wait 12" };
-	const string NO_EVENTS = "call EventManager SetFreezeEvents True";
+	const string NO_EVENTS = "call EventManager SetFreezeEvents True", PLACE = "call FPSController set_position ";
 
 	// From the start (or a later start when the save is there) to night N under way
 	static string[] Night(bool first, int night, params string[] then)
@@ -18,10 +18,13 @@ public class EnemyTests
 		return commands.ToArray();
 	}
 
-	// The debug menu's keys that force event slot (1-8) of a list (1 Misc, 2 Timothy, 3 Lillian, 4 Thomas, 5 Caleb)
-	static string[] Force(int list, int slot, float wait)
+	// The debug menu's keys that force event slot (1-8) of a list (1 Misc, 2 Timothy, 3 Lillian, 4 Thomas, 5 Caleb) on its page (NEXT pressed before)
+	static string[] Force(int list, int slot, float wait, int page = 1)
 	{
-		return new[] { "key BackQuote", "key Alpha" + list, "key Alpha" + slot, "wait " + wait };
+		List<string> keys = new List<string> { "key BackQuote", "key Alpha" + list };
+		keys.AddRange(Enumerable.Repeat("key Alpha0", page - 1));
+		keys.AddRange(new[] { "key Alpha" + slot, "wait " + wait });
+		return keys.ToArray();
 	}
 
 	// What EventManager logged of the forced event after it started: completed or avoided
@@ -47,6 +50,22 @@ public class EnemyTests
 			commands.AddRange(Force(3, 3, 2));
 			commands.AddRange(Force(4, 1, 2));
 			commands.AddRange(Force(5, 1, 11));
+			// Inside the bus Lillian's and the fake object's events are called off and leave nothing; the shack's door opens after Lillian's
+			commands.AddRange(new[] { PLACE + "265,5,230", "key BackQuote", "key Alpha3", "key Alpha0", "show DebugEventMenu", "key Alpha4", "wait 20", "call Lillian get_CurrentState" });
+			commands.AddRange(Force(1, 6, 30, 2));
+			commands.AddRange(new[] { "show FakeObject", PLACE + "201.8,5,198", "mouse 90 0" });
+			commands.AddRange(Force(3, 3, 20, 2));
+			commands.Add("call ShackDoor get_IsClosed");
+			// On the bridge both twins face the player, and a twin's kill hints at the candle only when none is in hand (the night then starts again)
+			List<string> bridge = new List<string> { PLACE + "150,5,275" };
+			bridge.AddRange(Force(2, 7, 1, 2));
+			bridge.AddRange(new[] { PLACE + "150,5,260", "wait 3", "call Timothy get_CurrentState", "call Thomas get_CurrentState", "wait 40", "key Return", "wait 0.5" });
+			commands.AddRange(bridge);
+			commands.AddRange(new[] { "key E", "wait 2" });
+			commands.AddRange(bridge);
+			// The church's event takes the player home with the forest back
+			commands.AddRange(Force(1, 8, 20, 4));
+			commands.AddRange(new[] { PLACE + "40,5,367", "wait 70", "call Terrain get_enabled" });
 			string o = s.Play(commands.ToArray());
 			Assert.Matches(@"\[EVENT\] Selected Event: Event_\w+ [^>]*\[EVENT\] (Completed|Avoided) Event", o);
 			Assert.Contains("1. Misc\n2. Timothy\n3. Lillian\n4. Thomas\n5. Caleb\n6. Event System : ON", o);
@@ -58,6 +77,19 @@ public class EnemyTests
 			// Caleb surfaces in front of the player, then the event gives up on him after its time
 			Assert.Equal("Avoided", Outcome(o, "Event_CalebBurstOut"));
 			Assert.Contains("SURFACE", States(o, "CALEB"));
+			Assert.Contains("3. Event_LillianShack\n4. Event_LillianBus\n5. -----", o);
+			Assert.Equal("Avoided", Outcome(o, "Event_LillianBus"));
+			Assert.Contains("> call Lillian get_CurrentState\nget_CurrentState: DESPAWN", o);
+			Assert.Equal("Avoided", Outcome(o, "Event_ForestFakeObject"));
+			Assert.Contains("host: no object named FakeObject", o);
+			Assert.Equal("Completed", Outcome(o, "Event_LillianShack"));
+			Assert.Contains("> call ShackDoor get_IsClosed\nget_IsClosed: False", o);
+			Assert.Equal(4, Regex.Matches(o, "get_CurrentState: TIM_TOM_FACING").Count);
+			Assert.Matches(@"\((TIM|TOM), CANDLE\), restarting", o);
+			Assert.Matches(@"\((TIM|TOM)\), restarting", o);
+			Assert.Equal("Completed", Outcome(o, "Event_LillianChurchTeleport"));
+			Assert.Contains("[ACHIEVEMENT] SUNDAY_WORSHIP", o);
+			Assert.Contains("> call Terrain get_enabled\nget_enabled: True", o);
 		}
 	}
 

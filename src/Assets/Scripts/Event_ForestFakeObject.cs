@@ -31,6 +31,7 @@ public class Event_ForestFakeObject : EventBase
 			EventManager.Instance.IsLocationOccupied(EventLocationType.ONBRIDGE))
 		{
 			EventManager.Instance.AbortEvent(this);
+			return;
 		}
 
 		Vector3 tSpawnPoint;

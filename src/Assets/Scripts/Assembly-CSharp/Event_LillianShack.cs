@@ -38,6 +38,7 @@ public class Event_LillianShack : EventBase
                 case EVENT_STATE.DOOR_CLOSE:
                     {
                         mShackDoor.SetClosed();
+                        mEventEncountered = true;
                         break;
                     }
 

@@ -97,6 +97,7 @@ public class Event_LillianChurchTeleport : EventBase
         ScreenEffects.Instance.ActivateGlitch(2.0f);
         yield return new WaitForSeconds(1.0f);
         SceneManager.Instance.SetFadeToBlack(false, 1.0f);
+        yield return new WaitUntil(() => mWaitFinished);
 
         EventManager.Instance.FinishEvent(this);
 

@@ -35,6 +35,7 @@ public class Event_LillianBus : EventBase
         if (EventManager.Instance.IsLocationOccupied(EventLocationType.INSIDEBUS))
         {
             EventManager.Instance.AbortEvent(this);
+            return;
         }
         SpawnLillian();
 	}
