@@ -163,7 +163,10 @@ public class MenuTests
 	{
 		using (Session session = new Session())
 		{
-			string output = Play(session, BOOT, OPTIONS, "click GraphicsTab", "wait 0.1", "click QualityLeft", "click DisplayModeRight", "click LockFramerateRight",
+			// Nothing changed on a first start asks nothing; a lock discarded on No is off again
+			string output = Play(session, BOOT, OPTIONS, "click GraphicsTab", "wait 0.1", "key Escape", "wait 0.1", "show ConfirmationScreen", "wait 2",
+				OPTIONS, "click GraphicsTab", "wait 0.1", "click LockFramerateRight", "key Escape", "wait 0.1", "click NoButton", "wait 2",
+				"call GraphicsScreen CheckSettingsWereChanged", OPTIONS, "click GraphicsTab", "wait 0.1", "click QualityLeft", "click DisplayModeRight", "click LockFramerateRight",
 				"click ResolutionLeft", "click SelectButton", "prefs", "click GammaButton", "show OptionsGammaScreen", "click OptionsGammaIncrement",
 				"key Escape", "wait 0.1", "show ConfirmMessageText", "click YesButton", "wait 0.1", "show GraphicsScreen", "prefs");
 			Assert.Contains("pref QualityLevel = 2", output);
@@ -175,6 +178,8 @@ public class MenuTests
 			Assert.Contains("Save your changes?", output);
 			Assert.Contains("GraphicsScreen: active", output);
 			Assert.Contains("pref Gamma = 1.1", output);
+			Assert.Contains("ConfirmationScreen: inactive", output);
+			Assert.Contains("CheckSettingsWereChanged: False", output);
 		}
 	}
 

@@ -104,12 +104,15 @@ public class NightTests
 		{
 			string o = s.Play(Night(1, "key E", "wait 1.5", "show " + HELD_FLAME, "key F", "wait 1", "show MatchCounter", "key E", "wait 1.5",
 				"show CandleLocator/Candle(Clone)", "wait 60", "show Candle(Clone)/CandleFlameGroup/CandleFlame", "key E", "wait 1.5", "key F", "wait 2",
-				"show " + HELD_FLAME, "show MatchCount"));
+				"show " + HELD_FLAME, "show MatchCount", "call FPSController set_position 199,5,205.5", "wait 0.5", "key E", "wait 2", "show Candle(Clone)",
+				"show CandleLocation_01"));
 			Assert.Equal(2, Regex.Matches(o, "CandleFlame: active").Count);
 			Assert.Contains("MatchCounter: active, group alpha 0", o);
 			Assert.Contains("no object named CandleLocator/Candle(Clone)", o);
 			Assert.Contains("CandleFlame: inactive", o);
 			Assert.Contains("MatchCount: active, text \"5\"", o);
+			// Swapped for the candle by the shack, it falls to the ground there
+			Assert.InRange(Positions(o, "Candle(Clone)", 1).Last(), Positions(o, "CandleLocation_01", 1)[0] - 0.1f, Positions(o, "CandleLocation_01", 1)[0] + 0.1f);
 		}
 	}
 
@@ -196,6 +199,11 @@ public class NightTests
 			Assert.Contains("[GAME] Night 0 begins", later);
 			Assert.Contains("SurviveTheNight: inactive", later);
 			Assert.Contains("KBD_PickupHint: inactive", later);
+
+			// With tutorials off, the epilogue's forced match hint still fades in
+			string off = s.Play("wait 14", "click OptionsButton", "wait 2", "click TutorialsRight", "click SelectButton", "key Escape", "wait 2", "play 6", "wait 15",
+				"key Return", "wait 3", "call EventManager ForceStartEvent Event_EpilogueCutscene", "wait 1.5", "show KBD_MatchHint");
+			Assert.True(Numbers(off, @"KBD_MatchHint: active, [^\n]*alpha ([\d.]+)")[0] > 0.0f);
 		}
 	}
 

@@ -258,6 +258,7 @@ public class GraphicsScreen : MenuScreen
         SaveGameController SGCreF = SaveGameController.Instance;
         ChangeResolution(SGCreF.GetInt("ScreenResolution", (int)SceneManager.Instance.mScreenResolutionManager.MonitorScreenResolution.m_Type));
         ChangeDisplayMode(SGCreF.GetInt("DisplayMode", (int)DisplayMode.FULLSCREEN));
+        LimitFramerate(SGCreF.GetBool("LockFramerate", false) ? 1 : 0);
         ChangeQuality(SGCreF.GetInt("QualityLevel", GOOD_QUALITY_LEVEL));
     }
 

@@ -196,6 +196,13 @@ public class ScreenResolutionManager
 			}
 		}
 
+		// The first start saves the resolution it applies, as SceneManager saves its quality
+		if (savedType == ScreenResolution.Type.INVALID)
+		{
+			SGC.SetInt(SaveGameController.mStr_ScreenResolution, (int)startRes.m_Type);
+			SGC.SetInt(SaveGameController.mStr_AspectRatio, (int)startRes.m_Aspect);
+		}
+
 		bool fullScreen = SGC.GetInt(SaveGameController.mStr_DisplayMode, (int)GraphicsScreen.DisplayMode.FULLSCREEN) == (int)GraphicsScreen.DisplayMode.FULLSCREEN;
 		ApplyResolution(startRes, fullScreen);
 	}

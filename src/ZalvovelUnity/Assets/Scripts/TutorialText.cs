@@ -417,7 +417,7 @@ public class TutorialText : MonoBehaviour {
 
     private void Update()
     {
-        if (!mShowTutorials)
+        if (!mShowTutorials && mActiveHint == null)
             return;
 
         if (mActiveHint != null && mActiveHint.gameObject.activeSelf)
