@@ -258,8 +258,8 @@ namespace Wick.Host
 				sound.mChaseMusic[i] = Add<AudioSource>("ChaseMusic_" + enemies[i], go);
 				sound.mChaseMusic[i].clip = Clip("Chase_" + enemies[i], 60.0f);
 				sound.mChaseMusic[i].loop = true;
-				sound.mChaseMusicOn[i] = AudioMixerSnapshot.Create("ChaseOn_" + enemies[i], "Chase_" + enemies[i]);
-				sound.mChaseMusicOff[i] = AudioMixerSnapshot.Create("ChaseOff_" + enemies[i], "Chase_" + enemies[i]);
+				sound.mChaseMusicOn[i] = AudioMixerSnapshot.Create("ChaseOn_" + enemies[i]);
+				sound.mChaseMusicOff[i] = AudioMixerSnapshot.Create("ChaseOff_" + enemies[i]);
 			}
 
 			SoundBank bank = Add<SoundBank>("SoundBank");
@@ -357,7 +357,7 @@ namespace Wick.Host
 				forest.mAmbientAudioSources[i] = Add<AudioSource>("Ambience_" + i, go);
 				forest.mAmbientAudioSources[i].clip = Clip(clipName + i, 60.0f);
 				forest.mAmbientAudioSources[i].loop = true;
-				forest.mAudioMixerSnapshots[i] = AudioMixerSnapshot.Create("Ambience_" + i, "Ambience");
+				forest.mAudioMixerSnapshots[i] = AudioMixerSnapshot.Create("Ambience_" + i);
 			}
 			forest.mEpilogueAudioSource = Add<AudioSource>("EpilogueAmbience", go);
 		}

@@ -27,12 +27,6 @@ namespace I2.Loc
 			return Terms(CurrentLanguage).TryGetValue(term, out translation) || Terms(FALLBACK_LANGUAGE).TryGetValue(term, out translation);
 		}
 
-		// Forgets the loaded terms files (the host or a test changed them).
-		internal static void Reload()
-		{
-			sTerms.Clear();
-		}
-
 		// I2 matches language names whatever their case; the files are named like "English".
 		static Dictionary<string, string> Terms(string language)
 		{

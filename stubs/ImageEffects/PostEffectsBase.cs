@@ -9,7 +9,7 @@ namespace UnityStandardAssets.ImageEffects
 
 		public virtual bool CheckResources()
 		{
-			Debug.LogWarning("CheckResources () for " + ToString() + " should be overwritten.");
+			Debug.LogWarning(ToString() + " has no CheckResources of its own; each effect is meant to override it.");
 			return isSupported;
 		}
 
@@ -36,7 +36,7 @@ namespace UnityStandardAssets.ImageEffects
 
 		protected void ReportAutoDisable()
 		{
-			Debug.LogWarning("The image effect " + ToString() + " has been disabled as it's not supported on the current platform.");
+			Debug.LogWarning(ToString() + " is switched off: this platform cannot run that image effect.");
 		}
 	}
 }

@@ -32,21 +32,6 @@ namespace MovementEffects
 			return coroutine;
 		}
 
-		internal static float WaitForSeconds(float seconds)
-		{
-			return Time.time + seconds;
-		}
-
-		internal static int Count
-		{
-			get { return sRunning.Count; }
-		}
-
-		internal static void KillAll()
-		{
-			sRunning.Clear();
-		}
-
 		// False once the coroutine has finished or thrown.
 		static bool Step(Running running)
 		{

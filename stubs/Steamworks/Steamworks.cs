@@ -89,12 +89,6 @@ namespace Steamworks
 			return true;
 		}
 
-		public static bool GetAchievement(string name, out bool achieved)
-		{
-			achieved = SteamManager.Running && Achieved.Contains(name);
-			return SteamManager.Running;
-		}
-
 		public static bool ResetAllStats(bool achievementsToo)
 		{
 			if (!SteamManager.Running)

@@ -293,16 +293,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static string SceneOf(GameObject go)
-		{
-			Transform root = go.transform;
-			while (root.parent != null)
-			{
-				root = root.parent;
-			}
-			return root.gameObject.mScene;
-		}
-
 		// One frame of the player loop.
 		internal static void Step()
 		{

@@ -7,10 +7,8 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> sHeld = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> sDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> sUp = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> sAxes = new Dictionary<string, float>();
 		static Vector2 sMouseDelta;
-		static Vector3 sMousePosition;
 
 		internal static void Press(KeyCode key)
 		{
@@ -22,10 +20,7 @@ namespace UnityEngine
 
 		internal static void Release(KeyCode key)
 		{
-			if (sHeld.Remove(key))
-			{
-				sUp.Add(key);
-			}
+			sHeld.Remove(key);
 		}
 
 		// A stick or trigger axis held at a value until set again.
@@ -37,24 +32,17 @@ namespace UnityEngine
 		internal static void MoveMouse(float dx, float dy)
 		{
 			sMouseDelta = new Vector2(dx, dy);
-			sMousePosition = sMousePosition + new Vector3(dx, dy, 0.0f);
 		}
 
 		internal static void EndFrame()
 		{
 			sDown.Clear();
-			sUp.Clear();
 			sMouseDelta = Vector2.zero;
 		}
 
 		public static bool anyKey
 		{
 			get { return sHeld.Count > 0; }
-		}
-
-		public static Vector3 mousePosition
-		{
-			get { return sMousePosition; }
 		}
 
 		public static bool GetKey(KeyCode key)
@@ -67,19 +55,9 @@ namespace UnityEngine
 			return sDown.Contains(key);
 		}
 
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return sUp.Contains(key);
-		}
-
 		public static bool GetMouseButton(int button)
 		{
 			return sHeld.Contains(KeyCode.Mouse0 + button);
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return sDown.Contains(KeyCode.Mouse0 + button);
 		}
 
 		public static float GetAxisRaw(string axisName)

@@ -5,13 +5,12 @@ namespace UnityEngine
 {
 	public class NavMeshAgent : Behaviour
 	{
-		const string NOT_ON_NAVMESH = " can only be called on an active agent that has been placed on a NavMesh.";
+		const string NOT_ON_NAVMESH = " needs the agent active and standing on a NavMesh.";
 
 		float mSpeed = 3.5f;
 		float mAngularSpeed = 120f;
 		float mAcceleration = 8f;
 		float mStoppingDistance;
-		bool mUpdateRotation = true;
 		Vector3 mDestination;
 		Vector3 mVelocity;
 		bool mHasPath;
@@ -19,8 +18,6 @@ namespace UnityEngine
 		bool mVelocitySet;
 		int mPathFrame;
 		int mLastUpdateFrame = -1;
-		internal float radius = 0.5f;
-		internal float height = 2f;
 
 		public float speed
 		{
@@ -44,12 +41,6 @@ namespace UnityEngine
 		{
 			get { return mStoppingDistance; }
 			set { mStoppingDistance = value; }
-		}
-
-		public bool updateRotation
-		{
-			get { return mUpdateRotation; }
-			set { mUpdateRotation = value; }
 		}
 
 		public Vector3 velocity
@@ -85,16 +76,6 @@ namespace UnityEngine
 				Vector3 d = mDestination - transform.position;
 				return (float)Math.Sqrt(d.x * d.x + d.z * d.z);
 			}
-		}
-
-		internal bool hasPath
-		{
-			get { return mHasPath; }
-		}
-
-		internal bool isStopped
-		{
-			get { return mStopped; }
 		}
 
 		public bool SetDestination(Vector3 target)
@@ -207,10 +188,7 @@ namespace UnityEngine
 				next.y = Mathf.Lerp(position.y, mDestination.y, step / distance);
 			}
 			t.position = next;
-			if (mUpdateRotation)
-			{
-				t.rotation = Quaternion.RotateTowards(t.rotation, Quaternion.LookRotation(direction), mAngularSpeed * dt);
-			}
+			t.rotation = Quaternion.RotateTowards(t.rotation, Quaternion.LookRotation(direction), mAngularSpeed * dt);
 			mVelocity = (next - position) / dt;
 		}
 	}

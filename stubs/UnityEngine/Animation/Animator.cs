@@ -118,11 +118,6 @@ namespace UnityEngine
 			mTriggers.Remove(name);
 		}
 
-		internal bool IsTriggerSet(string name)
-		{
-			return mTriggers.Contains(name);
-		}
-
 		public void SetLayerWeight(int layerIndex, float weight)
 		{
 			while (mLayerWeights.Count <= layerIndex)
@@ -130,11 +125,6 @@ namespace UnityEngine
 				mLayerWeights.Add(0f);
 			}
 			mLayerWeights[layerIndex] = weight;
-		}
-
-		internal float GetLayerWeight(int layerIndex)
-		{
-			return layerIndex < mLayerWeights.Count ? mLayerWeights[layerIndex] : 0f;
 		}
 
 		float GetParam(string name)

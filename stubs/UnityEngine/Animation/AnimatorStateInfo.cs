@@ -28,10 +28,5 @@ namespace UnityEngine
 		{
 			get { return m_NormalizedTime; }
 		}
-
-		internal bool IsName(string name)
-		{
-			return m_Name != 0 && m_Name == Animator.StringToHash(name);
-		}
 	}
 }

@@ -113,18 +113,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Paused by Pause (not by AudioListener.pause).
-		internal bool isPaused
-		{
-			get { return mPlaying && mPaused; }
-		}
-
-		// Still waiting for the start of a PlayDelayed.
-		internal float delayLeft
-		{
-			get { return mDelay; }
-		}
-
 		public void Play()
 		{
 			StartPlaying(0.0f);

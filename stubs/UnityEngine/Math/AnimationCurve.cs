@@ -51,11 +51,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal int length
-		{
-			get { return m_Keys.Length; }
-		}
-
 		public float Evaluate(float time)
 		{
 			int n = m_Keys.Length;

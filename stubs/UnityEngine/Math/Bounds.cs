@@ -79,12 +79,6 @@ namespace UnityEngine
 			return Vector3.Min(Vector3.Max(point, min), max);
 		}
 
-		internal bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
-
 		// Slab test. distance is to the entry point along the ray: negative when the origin is inside, as in Unity.
 		internal bool IntersectRay(Ray ray, out float distance)
 		{

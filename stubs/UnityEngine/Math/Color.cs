@@ -61,11 +61,6 @@ namespace UnityEngine
 			get { return new Color(1f, 0f, 1f, 1f); }
 		}
 
-		internal static Color clear
-		{
-			get { return new Color(0f, 0f, 0f, 0f); }
-		}
-
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);

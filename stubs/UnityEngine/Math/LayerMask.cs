@@ -34,18 +34,6 @@ namespace UnityEngine
 			return -1;
 		}
 
-		internal static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> pair in s_Layers)
-			{
-				if (pair.Value == layer)
-				{
-					return pair.Key;
-				}
-			}
-			return "";
-		}
-
 		internal static int GetMask(params string[] layerNames)
 		{
 			int mask = 0;

@@ -9,7 +9,6 @@ namespace UnityEngine
 		public const float Deg2Rad = PI * 2f / 360f;
 		public const float Rad2Deg = 1f / Deg2Rad;
 		public static readonly float Epsilon = float.Epsilon;
-		internal const float Infinity = float.PositiveInfinity;
 
 		public static float Abs(float f)
 		{
@@ -117,11 +116,6 @@ namespace UnityEngine
 			return (int)Math.Round(f);
 		}
 
-		internal static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
-		}
-
 		internal static float Sign(float f)
 		{
 			return f >= 0f ? 1f : -1f;
@@ -154,16 +148,6 @@ namespace UnityEngine
 		internal static float Repeat(float t, float length)
 		{
 			return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-		}
-
-		internal static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return delta;
 		}
 	}
 }

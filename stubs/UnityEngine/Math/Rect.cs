@@ -18,18 +18,6 @@ namespace UnityEngine
 			m_Height = height;
 		}
 
-		internal float x
-		{
-			get { return m_XMin; }
-			set { m_XMin = value; }
-		}
-
-		internal float y
-		{
-			get { return m_YMin; }
-			set { m_YMin = value; }
-		}
-
 		public float width
 		{
 			get { return m_Width; }
@@ -40,21 +28,6 @@ namespace UnityEngine
 		{
 			get { return m_Height; }
 			set { m_Height = value; }
-		}
-
-		internal float xMax
-		{
-			get { return m_XMin + m_Width; }
-		}
-
-		internal float yMax
-		{
-			get { return m_YMin + m_Height; }
-		}
-
-		internal bool Contains(Vector2 point)
-		{
-			return point.x >= m_XMin && point.x < xMax && point.y >= m_YMin && point.y < yMax;
 		}
 
 		public override string ToString()

@@ -27,11 +27,6 @@ namespace UnityEngine
 			get { return (float)Math.Sqrt(x * x + y * y); }
 		}
 
-		internal float sqrMagnitude
-		{
-			get { return x * x + y * y; }
-		}
-
 		internal Vector2 normalized
 		{
 			get

@@ -44,19 +44,9 @@ namespace UnityEngine
 			get { return new Vector3(0f, 0f, 1f); }
 		}
 
-		internal static Vector3 back
-		{
-			get { return new Vector3(0f, 0f, -1f); }
-		}
-
 		internal static Vector3 right
 		{
 			get { return new Vector3(1f, 0f, 0f); }
-		}
-
-		internal static Vector3 left
-		{
-			get { return new Vector3(-1f, 0f, 0f); }
 		}
 
 		public float magnitude
@@ -119,26 +109,6 @@ namespace UnityEngine
 		public static float Distance(Vector3 a, Vector3 b)
 		{
 			return (a - b).magnitude;
-		}
-
-		internal static float Angle(Vector3 from, Vector3 to)
-		{
-			return (float)Math.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
-		}
-
-		internal static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float num = Dot(onNormal, onNormal);
-			if (num < Mathf.Epsilon)
-			{
-				return zero;
-			}
-			return onNormal * (Dot(vector, onNormal) / num);
-		}
-
-		internal static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			return vector - Project(vector, planeNormal);
 		}
 
 		internal static Vector3 Min(Vector3 a, Vector3 b)

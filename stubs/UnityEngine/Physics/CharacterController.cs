@@ -15,13 +15,7 @@ namespace UnityEngine
 	{
 		float mHeight = 2f;
 		float mRadius = 0.5f;
-		Vector3 mCenter = Vector3.zero;
-		Vector3 mVelocity = Vector3.zero;
 		bool mIsGrounded;
-		CollisionFlags mCollisionFlags;
-		internal float slopeLimit = 45f;
-		internal float stepOffset = 0.3f;
-		internal float skinWidth = 0.08f;
 
 		public float height
 		{
@@ -35,25 +29,9 @@ namespace UnityEngine
 			set { mRadius = value; }
 		}
 
-		internal Vector3 center
-		{
-			get { return mCenter; }
-			set { mCenter = value; }
-		}
-
-		public Vector3 velocity
-		{
-			get { return mVelocity; }
-		}
-
 		public bool isGrounded
 		{
 			get { return mIsGrounded; }
-		}
-
-		internal CollisionFlags collisionFlags
-		{
-			get { return mCollisionFlags; }
 		}
 
 		// Moves by the motion; the capsule's bottom does not sink below the terrain, and it is grounded when it ends there moving down. Other colliders do not block it.
@@ -65,14 +43,13 @@ namespace UnityEngine
 				return CollisionFlags.None;
 			}
 			Transform t = transform;
-			Vector3 start = t.position;
-			Vector3 end = start + motion;
+			Vector3 end = t.position + motion;
 			CollisionFlags flags = CollisionFlags.None;
 			Terrain terrain = Terrain.Under(end, false);
 			if (terrain != null)
 			{
 				Vector3 s = t.lossyScale;
-				float bottom = mCenter.y * s.y - Math.Max(mHeight * Math.Abs(s.y) * 0.5f, mRadius * MaxAbs(s.x, s.z));
+				float bottom = -Math.Max(mHeight * Math.Abs(s.y) * 0.5f, mRadius * MaxAbs(s.x, s.z));
 				float ground = terrain.GroundY(end);
 				if (end.y + bottom < ground)
 				{
@@ -85,9 +62,7 @@ namespace UnityEngine
 				}
 			}
 			t.position = end;
-			mCollisionFlags = flags;
 			mIsGrounded = (flags & CollisionFlags.Below) != 0 && motion.y <= 0f;
-			mVelocity = Time.deltaTime > 0f ? (end - start) / Time.deltaTime : Vector3.zero;
 			return flags;
 		}
 
@@ -97,7 +72,7 @@ namespace UnityEngine
 			Vector3 s = t.lossyScale;
 			float r = mRadius * MaxAbs(s.x, s.z);
 			float half = Math.Max(0f, mHeight * Math.Abs(s.y) * 0.5f - r);
-			Vector3 c = t.position + Vector3.ScaleOf(s, mCenter);
+			Vector3 c = t.position;
 			return CapsuleBounds(c + new Vector3(0f, half, 0f), c - new Vector3(0f, half, 0f), r);
 		}
 	}

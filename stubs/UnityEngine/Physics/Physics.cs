@@ -35,11 +35,6 @@ namespace UnityEngine
 			return hits.Count > 0;
 		}
 
-		internal static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-		{
-			return Cast(origin, direction, 0f, maxDistance, layerMask).ToArray();
-		}
-
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance)
 		{
 			return Cast(origin, direction, radius, maxDistance, DefaultRaycastLayers).ToArray();
@@ -221,11 +216,6 @@ namespace UnityEngine
 		public Vector3 point
 		{
 			get { return mPoint; }
-		}
-
-		internal float distance
-		{
-			get { return mDistance; }
 		}
 	}
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 		internal float fieldOfView = 60.0f;
 		internal float nearClipPlane = 0.3f;
 		internal float farClipPlane = 1000.0f;
-		float mAspect;
-		bool mAspectSet;
 
 		Camera()
 		{
@@ -58,20 +56,10 @@ namespace UnityEngine
 			}
 		}
 
-		// Width over height: the screen's unless set.
+		// Width over height: the screen's.
 		public float aspect
 		{
-			get { return mAspectSet ? mAspect : (float)Screen.width / Screen.height; }
-			set
-			{
-				mAspect = value;
-				mAspectSet = true;
-			}
-		}
-
-		internal void ResetAspect()
-		{
-			mAspectSet = false;
+			get { return (float)Screen.width / Screen.height; }
 		}
 
 		// Pixels from the bottom-left of the screen; z is the depth along the camera's forward (negative behind it).

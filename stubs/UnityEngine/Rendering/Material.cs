@@ -78,32 +78,14 @@ namespace UnityEngine
 			mColors[propertyName] = color;
 		}
 
-		internal float GetFloat(string propertyName)
-		{
-			float value;
-			return mFloats.TryGetValue(propertyName, out value) ? value : 0.0f;
-		}
-
 		public void SetFloat(string propertyName, float value)
 		{
 			mFloats[propertyName] = value;
 		}
 
-		internal Vector4 GetVector(string propertyName)
-		{
-			Vector4 value;
-			return mVectors.TryGetValue(propertyName, out value) ? value : Vector4.zero;
-		}
-
 		public void SetVector(string propertyName, Vector4 vector)
 		{
 			mVectors[propertyName] = vector;
-		}
-
-		internal Texture GetTexture(string propertyName)
-		{
-			Texture value;
-			return mTextures.TryGetValue(propertyName, out value) ? value : null;
 		}
 
 		public void SetTexture(string propertyName, Texture texture)
@@ -120,11 +102,6 @@ namespace UnityEngine
 		public void SetTextureOffset(string propertyName, Vector2 offset)
 		{
 			mTextureOffsets[propertyName] = offset;
-		}
-
-		internal bool HasProperty(string propertyName)
-		{
-			return mColors.ContainsKey(propertyName) || mFloats.ContainsKey(propertyName) || mVectors.ContainsKey(propertyName) || mTextures.ContainsKey(propertyName) || mTextureOffsets.ContainsKey(propertyName);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.ParticleSystem (Unity 5.x): no particles, only whether it plays and emits, and its playback speed; Play, Stop and Clear also act on child systems, as in Unity.
+// Stand-in for UnityEngine.ParticleSystem (Unity 5.x): no particles, only whether it plays and emits, and its playback speed; Play and Stop also act on child systems, as in Unity.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
@@ -7,7 +7,6 @@ namespace UnityEngine
 		float mPlaybackSpeed = 1.0f;
 		// Unity's default playOnAwake: a system in a scene plays until stopped.
 		bool mPlaying = true;
-		int mClearCount;
 
 		ParticleSystem()
 		{
@@ -23,18 +22,6 @@ namespace UnityEngine
 		{
 			get { return mPlaybackSpeed; }
 			set { mPlaybackSpeed = value; }
-		}
-
-		internal bool isPlaying
-		{
-			get { return mPlaying && mGameObject != null && mGameObject.activeInHierarchy; }
-			set { mPlaying = value; }
-		}
-
-		// How many times Clear was called, for the tests.
-		internal int clearCount
-		{
-			get { return mClearCount; }
 		}
 
 		public void Play()
@@ -53,12 +40,9 @@ namespace UnityEngine
 			}
 		}
 
+		// There are no particles to clear.
 		public void Clear()
 		{
-			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
-			{
-				system.mClearCount++;
-			}
 		}
 	}
 }

@@ -26,10 +26,5 @@ namespace UnityEngine
 		{
 			sLevel = Mathf.Clamp(index, 0, LEVEL_COUNT - 1);
 		}
-
-		internal static int GetQualityLevel()
-		{
-			return sLevel;
-		}
 	}
 }

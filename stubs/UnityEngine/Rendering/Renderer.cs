@@ -46,12 +46,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal Material sharedMaterial
-		{
-			get { return Slots.Length > 0 ? Slots[0] : null; }
-			set { sharedMaterials = new Material[] { value }; }
-		}
-
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])Slots.Clone(); }
@@ -164,12 +158,6 @@ namespace UnityEngine
 		public void SetBlendShapeWeight(int index, float value)
 		{
 			mBlendShapeWeights[index] = value;
-		}
-
-		internal float GetBlendShapeWeight(int index)
-		{
-			float value;
-			return mBlendShapeWeights.TryGetValue(index, out value) ? value : 0.0f;
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Screen and Resolution (Unity 5.x): the game window on a monitor the host can set (1920x1080 at 60 Hz by default).
+// Stand-in for UnityEngine.Screen and Resolution (Unity 5.x): the game window on a 1920x1080 monitor at 60 Hz.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,19 +19,16 @@ namespace UnityEngine
 		public int width
 		{
 			get { return mWidth; }
-			set { mWidth = value; }
 		}
 
 		public int height
 		{
 			get { return mHeight; }
-			set { mHeight = value; }
 		}
 
 		public int refreshRate
 		{
 			get { return mRefreshRate; }
-			set { mRefreshRate = value; }
 		}
 
 		public override string ToString()
@@ -56,32 +53,6 @@ namespace UnityEngine
 		static int sWidth = 1920;
 		static int sHeight = 1080;
 		static bool sFullScreen = true;
-
-		internal static int monitorWidth
-		{
-			get { return sMonitorWidth; }
-		}
-
-		internal static int monitorHeight
-		{
-			get { return sMonitorHeight; }
-		}
-
-		internal static int monitorRefreshRate
-		{
-			get { return sMonitorRefreshRate; }
-		}
-
-		// The host's monitor; the game window starts full screen at its size, as a game launched on it does.
-		internal static void SetMonitor(int width, int height, int refreshRate)
-		{
-			sMonitorWidth = width;
-			sMonitorHeight = height;
-			sMonitorRefreshRate = refreshRate;
-			sWidth = width;
-			sHeight = height;
-			sFullScreen = true;
-		}
 
 		public static int width
 		{

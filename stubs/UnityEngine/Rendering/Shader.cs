@@ -12,12 +12,6 @@ namespace UnityEngine
 			this.name = name;
 		}
 
-		// Every shader "runs" here, so image effects never switch themselves off for lack of support.
-		internal bool isSupported
-		{
-			get { return true; }
-		}
-
 		public static Shader Find(string name)
 		{
 			Shader shader;

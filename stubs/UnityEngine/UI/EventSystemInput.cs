@@ -32,11 +32,6 @@ namespace UnityEngine.EventSystems
 		internal static bool PointerOver;
 		static GameObject sHovered;
 
-		internal static GameObject Hovered
-		{
-			get { return sHovered; }
-		}
-
 		// A left click on the object: pointer down (selects the Selectable that takes it, or clears the selection), then pointer click (Button.onClick, Toggle, EventTrigger) on the first object up the hierarchy that handles it.
 		internal static bool Click(GameObject go)
 		{

@@ -22,16 +22,6 @@ namespace UnityEngine.Events
 		{
 			mCalls.Add(call);
 		}
-
-		internal void RemoveAllPersistent()
-		{
-			mCalls.Clear();
-		}
-
-		internal int PersistentCount
-		{
-			get { return mCalls.Count; }
-		}
 	}
 
 	[Serializable]
@@ -50,16 +40,6 @@ namespace UnityEngine.Events
 		internal void AddPersistent(Action<T0> call)
 		{
 			mCalls.Add(call);
-		}
-
-		internal void RemoveAllPersistent()
-		{
-			mCalls.Clear();
-		}
-
-		internal int PersistentCount
-		{
-			get { return mCalls.Count; }
 		}
 	}
 }
