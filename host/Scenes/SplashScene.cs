@@ -51,9 +51,6 @@ namespace Wick.Host
 			audioLevels.m_MaxVolumeAudioSource = Add<AudioSource>("MaxVolumeSample", audioLevels.gameObject);
 			audioLevels.m_MinVolumeAudioSource = Add<AudioSource>("MinVolumeSample", audioLevels.gameObject);
 
-			Image fade = Image("ScreenFade", canvas);
-			fade.color = Color.black;
-			splash.m_ScreenFade = Add<FullScreenFade>(fade.gameObject);
 			splash.m_GammaScreen = gamma;
 			splash.m_NoGammaScreenRelatedCanvasGroup = Group("GammaRelated", canvas);
 			splash.m_AudioLevelsScreen = audioLevels;
