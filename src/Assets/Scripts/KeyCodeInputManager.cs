@@ -113,8 +113,6 @@ public class KeyCodeInputManager : MonoBehaviour
 
 	// Stick values below this count as zero
 	public float m_AxisDeadZone = 0.2f;
-	// How far a stick must be pushed to count as a held direction control
-	public float m_AxisControlThreshold = 0.5f;
 
 	// The bound keys, by ControlType
 	[HideInInspector]
@@ -173,19 +171,7 @@ public class KeyCodeInputManager : MonoBehaviour
 			}
 		}
 
-		switch (control)
-		{
-			case GAME_CONTROLS.GC_MOVE_FORWARD:
-				return GetGamepadAxis(AXIS_LEFT_STICK_Y) >= m_AxisControlThreshold;
-			case GAME_CONTROLS.GC_MOVE_BACKWARD:
-				return GetGamepadAxis(AXIS_LEFT_STICK_Y) <= -m_AxisControlThreshold;
-			case GAME_CONTROLS.GC_STRAFE_LEFT:
-				return GetGamepadAxis(AXIS_LEFT_STICK_X) <= -m_AxisControlThreshold;
-			case GAME_CONTROLS.GC_STRAFE_RIGHT:
-				return GetGamepadAxis(AXIS_LEFT_STICK_X) >= m_AxisControlThreshold;
-			default:
-				return false;
-		}
+		return false;
 	}
 
 	/// <summary>
