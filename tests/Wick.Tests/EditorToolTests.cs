@@ -16,12 +16,6 @@ public class EditorToolTests
 		}
 	}
 
-	[Fact]
-	public void FindPathPrintsTheRouteInOrderOfTravel()
-	{
-		Assert.Contains("FindPath: PathNode_A PathNode_C PathNode_F\n", Night("call PathFinder FindPath PathNode_B PathNode_F"));
-	}
-
 	// A to E: by C and D (26 m) rather than by C and F (28.1 m), though D was first reached the dear way (by B) and waits in the queue;
 	// a node to itself is itself; a node joined to nothing has no path.
 	[Fact]

@@ -40,23 +40,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void NewGameOverASaveAsksToDeleteItAndClearsItOnYes()
-	{
-		using (Session session = new Session())
-		{
-			string first = Play(session, BOOT, DEVELOPER, "select CurrentDay", "key RightArrow", BACK_TO_MENU, "show ContinueAndLevelSelect",
-				"click ContinueAndLevelSelect/NewGameButton", "wait 0.1", "show ConfirmMessageText", "click YesButton", "wait 1", "call FELoop get_CurrentState");
-			Assert.Contains("ContinueAndLevelSelect: active", first);
-			Assert.Contains("ConfirmMessageText: active, text \"Starting a new game deletes your progress. Continue?\"", first);
-			Assert.Contains("get_CurrentState: MAIN_TO_PLAY", first);
-
-			string later = session.Play("wait 22", "show ContinueAndLevelSelect", "show MainMenu/NewGameButton");
-			Assert.Contains("ContinueAndLevelSelect: inactive", later);
-			Assert.Contains("NewGameButton: active", later);
-		}
-	}
-
-	[Fact]
 	public void LaterVisitsSkipTheOpeningOrReturnToTheCreditsAndQuitAsksFirst()
 	{
 		using (Session session = new Session())

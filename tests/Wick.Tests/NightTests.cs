@@ -247,15 +247,15 @@ public class NightTests
 		}
 	}
 
+	// J33: Lillian flickering in before the player (her event, forced through the EventManager) turns double vision on, and it fades away.
 	[Fact]
-	public void AShriekTurnsDoubleVisionOnAndItFadesAway()
+	public void LillianFlickeringInTurnsDoubleVisionOnAndItFadesAway()
 	{
 		using (Session s = new Session())
 		{
-			string o = s.Play(Night(1, "call FirstPersonCharacter StartShriek", "wait 1", "call FirstPersonCharacter get_DoubleVisionEnabled",
-				"call FirstPersonCharacter get_DoubleVisionAmount", "wait 30", "call FirstPersonCharacter get_DoubleVisionEnabled"));
-			Assert.Equal(new[] { "True", "False" }, Regex.Matches(o, "get_DoubleVisionEnabled: (\\w+)").Select(m => m.Groups[1].Value));
-			Assert.True(Numbers(o, "get_DoubleVisionAmount: ([\\d.]+)")[0] > 1.0f);
+			const string DOUBLE_VISION = "call FirstPersonCharacter get_DoubleVisionEnabled";
+			string o = s.Play(Night(2, DOUBLE_VISION, "call EventManager ForceStartEvent Event_LillianFlicker", "wait 0.5", DOUBLE_VISION, "wait 30", DOUBLE_VISION));
+			Assert.Equal(new[] { "False", "True", "False" }, Regex.Matches(o, "get_DoubleVisionEnabled: (\\w+)").Select(m => m.Groups[1].Value));
 		}
 	}
 }

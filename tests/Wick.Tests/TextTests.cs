@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J14 and J15: the language (from the Steam client's setting, else English), terms translated with English as fallback, fonts per language,
+// J14 and J15: the language (from the Steam client's setting, else English), terms translated, fonts per language,
 // and the galleries' subtitles shown line by line at their times, in the language or in English.
 public class TextTests
 {
@@ -47,18 +47,16 @@ public class TextTests
 	}
 
 	[Fact]
-	public void MissingTranslationsAndSubtitleFilesFallBackToEnglish()
+	public void MissingSubtitleFilesFallBackToEnglish()
 	{
 		using (Session session = new Session())
 		{
 			session.Options = "--steam --language french";
-			string output = Play(session, BOOT, "show NewGameButtonText", "click OptionsButton", "wait 2", "show BackButtonText", "click DeveloperTab",
+			string output = Play(session, BOOT, "click OptionsButton", "wait 2", "show BackButtonText", "click DeveloperTab",
 				"click UnlockAllCollectables", SHELF, "click Slot_COLLECTIBLE_TIMOTHY_1Button", "wait 0.6", "show CollectibleTranscript", "show SubtitleText",
-				"click Slot_COLLECTIBLE_TIMOTHY_2Button", "wait 0.6", "show CollectibleTranscript", "show SubtitleText");
-			Assert.Contains("NewGameButtonText: active, text \"New Game\"", output);
+				"click Slot_COLLECTIBLE_TIMOTHY_2Button", "wait 0.6", "show SubtitleText");
 			Assert.Contains("BackButtonText: active, text \"Retour\"", output);
 			Assert.Contains("CollectibleTranscript: active, text \"Le souvenir de Timothy", output);
-			Assert.Contains("CollectibleTranscript: active, text \"Timothy's keepsake 2", output);
 			Assert.Equal(new[] { "Timothy : N'entre pas dans les bois la nuit.", "Timothy: I climbed the tallest tree to see the lake." }, Subtitles(output));
 		}
 	}

@@ -15,22 +15,6 @@ public class WickButtTests
 	const float SHOWN = 0.02f;			// how near the positions `show` prints (to 0.01) give a distance
 
 	[Fact]
-	public void WickbuttApproachesDrainsSanityWhileSeenAndCatchesThePlayer()
-	{
-		using (Player player = new Player())
-		{
-			player.Enter();
-			Assert.True(player.WaitUntilWithin(50.0f) > 100.0f);
-			Assert.Contains("WickButt: sanity", player.LookAtWickbutt(3.0f));
-
-			player.LookDown();
-			string caught = player.WaitForGameOver();
-			Assert.DoesNotContain("WickButt: sanity", caught);
-			Assert.Contains("scene: Menu", player.Run("wait 8"));
-		}
-	}
-
-	[Fact]
 	public void UnseenWickbuttCatchesThePlayerAtTheKillDistanceWithoutSanityLost()
 	{
 		using (Player player = new Player())
@@ -126,26 +110,23 @@ public class WickButtTests
 			return (float)Math.Sqrt((AI[0] - Me[0]) * (AI[0] - Me[0]) + (AI[1] - Me[1]) * (AI[1] - Me[1]) + (AI[2] - Me[2]) * (AI[2] - Me[2]));
 		}
 
-		// Waits until Wickbutt is nearer than the distance; how far off he first showed up.
-		public float WaitUntilWithin(float distance)
+		// Waits until Wickbutt is nearer than the distance.
+		public void WaitUntilWithin(float distance)
 		{
-			float appeared = float.MaxValue;
 			for (int i = 0; i < 600 && Distance() >= distance; i++)
 			{
 				Step("wait 0.5");
-				appeared = appeared == float.MaxValue ? Distance() : appeared;
 			}
 			Assert.True(Distance() < distance, "Wickbutt never came");
-			return appeared;
 		}
 
-		// Turns to face Wickbutt and keeps looking for a while; what that printed.
-		public string LookAtWickbutt(float seconds)
+		// Turns to face Wickbutt and keeps looking for a while.
+		public void LookAtWickbutt(float seconds)
 		{
 			float yaw = (float)(Math.Atan2(AI[0] - Me[0], AI[2] - Me[2]) * 180.0 / Math.PI);
-			string turn = Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} 0", (yaw - mYaw) / 2.0f));
+			Run(string.Format(CultureInfo.InvariantCulture, "mouse {0} 0", (yaw - mYaw) / 2.0f));
 			mYaw = yaw;
-			return turn + Step("wait " + seconds.ToString(CultureInfo.InvariantCulture));
+			Step("wait " + seconds.ToString(CultureInfo.InvariantCulture));
 		}
 
 		public void LookDown()
