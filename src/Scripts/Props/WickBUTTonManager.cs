@@ -82,7 +82,9 @@ public class WickBUTTonManager : MonoBehaviour
 
         SoundManager.Instance.PlayRandomClip(SoundBank.Instance.mBlowOut, 0.5f);
         if (GameManager.Instance.mPlayer.EquippedCandle != null)
-        GameManager.Instance.mPlayer.EquippedCandle.SetCandleState(Candle.CandleState.FLAME_SHRINK);
+        {
+            GameManager.Instance.mPlayer.EquippedCandle.SetCandleState(Candle.CandleState.FLAME_SHRINK);
+        }
 
         yield return new WaitForSeconds(1.0f);
 
