@@ -112,7 +112,8 @@ public class NightTests
 			Assert.Contains("CandleFlame: inactive", o);
 			Assert.Contains("MatchCount: active, text \"5\"", o);
 			// Swapped for the candle by the shack, it falls to the ground there
-			Assert.InRange(Positions(o, "Candle(Clone)", 1).Last(), Positions(o, "CandleLocation_01", 1)[0] - 0.1f, Positions(o, "CandleLocation_01", 1)[0] + 0.1f);
+			float ground = Positions(o, "CandleLocation_01", 1)[0];
+			Assert.InRange(Positions(o, "Candle(Clone)", 1).Last(), ground - 0.1f, ground + 0.1f);
 		}
 	}
 
