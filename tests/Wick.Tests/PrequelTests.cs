@@ -209,6 +209,20 @@ public class PrequelTests
 	}
 
 	[Fact]
+	public void ABarkFadingOutStopsAloneAndTheHigherOneCuttingInPlaysOn()
+	{
+		using (Session s = new Session())
+		{
+			// The tree's line fading out (as the skip fades a line), the kids' line starting meanwhile
+			string o = s.Play(Commands(BOOT, WALK, new[] { "wait 15", "sounds", "call AudioBanksManager StopBark 0.5",
+				"call AudioBanksManager PlayAudioBark Misc Any ANY KidsCloseGate", "wait 1", "sounds" }));
+			string[] barks = o.Split("> sounds").Skip(1).Select(part => string.Join(" ", Regex.Matches(part.Split("\n> ")[0], @"sound (Bark_\w+)")
+				.Select(m => m.Groups[1].Value))).ToArray();
+			Assert.Equal(new[] { "Bark_TreeFalls", "Bark_KidsCloseGate" }, barks);
+		}
+	}
+
+	[Fact]
 	public void TheNooseVanishesWhenLookedAtTheShackDoorSlamsAndTheBurningWomanScaresAndIsFound()
 	{
 		using (Session s = new Session())

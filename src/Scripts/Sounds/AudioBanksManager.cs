@@ -110,6 +110,7 @@ public class AudioBanksManager : MonoBehaviour
 
     private System.Collections.IEnumerator StopBarkOverTime(float fadeOut = 0.0f)
     {
+        AudioSource source = m_CurrentPlayingAudioSource;
         if (m_CurrentPlayingAudioSource == null)
         {
             yield break;
@@ -121,7 +122,7 @@ public class AudioBanksManager : MonoBehaviour
             float startVolume = m_CurrentPlayingAudioSource.volume;
             while (timer < fadeOut)
             {
-                if (m_CurrentPlayingAudioSource == null)
+                if (m_CurrentPlayingAudioSource == null || m_CurrentPlayingAudioSource != source)
                 {
                     yield break;
                 }
@@ -132,7 +133,7 @@ public class AudioBanksManager : MonoBehaviour
             }
         }
 
-        if (m_CurrentPlayingAudioSource == null)
+        if (m_CurrentPlayingAudioSource == null || m_CurrentPlayingAudioSource != source)
         {
             yield break;
         }
