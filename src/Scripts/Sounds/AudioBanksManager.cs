@@ -214,7 +214,7 @@ public class AudioBanksManager : MonoBehaviour
                     continue;
                 }
 
-                int tempListIndex = 0;
+                int tempListIndex = tempList[(int)bank.m_Priority].Count;
                 for (int barkIndex = 0; barkIndex < bank.m_AudioBarks.Count; ++barkIndex)
                 {
                     AudioBark audioBark = bank.m_AudioBarks[barkIndex];
