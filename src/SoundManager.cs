@@ -36,7 +36,7 @@ public class SoundManager : MonoBehaviour {
 	
 	private bool[] mChaseMusicActive = new bool[5]; 
 	
-	Coroutine mFadingCoroutine;
+	Coroutine[] mFadingCoroutine = new Coroutine[5];
 
 	public AudioSource m_MenuMusicPart1;
 	public AudioSource m_MenuMusicPart2Loop;	// This AudioSource is supposed to have 'loop' set TRUE.
@@ -133,14 +133,14 @@ public class SoundManager : MonoBehaviour {
 		Debug.Log("[MUSIC] - Stopping : " + trackNum);
 		mChaseMusic[trackNum].Stop();
 		mChaseMusicActive[trackNum] = false;
-		mFadingCoroutine = null;
+		mFadingCoroutine[trackNum] = null;
 	}
 	
 	public void StopAllChaseMusic()
 	{
 		for(int i=0;i<NUM_CHASEMUSIC_TRACKS+1;i++)
 		{
-			StartCoroutine(TimothyWaitAndDisable(i));
+			mFadingCoroutine[i] = StartCoroutine(TimothyWaitAndDisable(i));
 		}
 	}
 	public void SetChaseMusic(Enemy.EENEMYID id, bool onoff = true, float fadeInTime = 0.1f)
@@ -148,10 +148,10 @@ public class SoundManager : MonoBehaviour {
 		int trackNum = (int) id - 1;
 		if(onoff)
 		{
-			if(mFadingCoroutine != null && mChaseMusicActive[trackNum])
+			if(mFadingCoroutine[trackNum] != null && mChaseMusicActive[trackNum])
 			{
-				StopCoroutine(mFadingCoroutine);
-				mFadingCoroutine = null;
+				StopCoroutine(mFadingCoroutine[trackNum]);
+				mFadingCoroutine[trackNum] = null;
 			}
 			Debug.Log("[MUSIC] - Playing : " + trackNum);
 			mChaseMusicActive[trackNum] = true;
@@ -160,7 +160,7 @@ public class SoundManager : MonoBehaviour {
 		}
 		else
 		{
-			mFadingCoroutine = StartCoroutine(TimothyWaitAndDisable(trackNum));
+			mFadingCoroutine[trackNum] = StartCoroutine(TimothyWaitAndDisable(trackNum));
 		}
 	}
 

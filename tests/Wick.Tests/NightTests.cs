@@ -256,6 +256,20 @@ public class NightTests
 		}
 	}
 
+	// Two children's chase music on, both let go (each fades out over a few seconds), the first one's taken up again meanwhile
+	[Fact]
+	public void ChaseMusicTakenUpAgainWhileFadingPlaysOnAndTheOtherStops()
+	{
+		using (Session s = new Session())
+		{
+			const string CHASE = "call SoundManager SetChaseMusic ";
+			string o = s.Play(Night(1, NO_EVENTS, CHASE + "TIMOTHY True 0.1", CHASE + "THOMAS True 0.1", "wait 1", CHASE + "TIMOTHY False 0.1",
+				CHASE + "THOMAS False 0.1", "wait 1", CHASE + "TIMOTHY True 0.1", "wait 6", "sounds"));
+			Assert.Contains("sound Chase_Timothy on ChaseMusic_Timothy", o);
+			Assert.DoesNotContain("sound Chase_Thomas", o);
+		}
+	}
+
 	// J33: Lillian flickering in before the player (her event, forced through the EventManager) turns double vision on, and it fades away.
 	[Fact]
 	public void LillianFlickeringInTurnsDoubleVisionOnAndItFadesAway()
