@@ -23,6 +23,9 @@ public class SoundManager : MonoBehaviour {
 
 	Dictionary<AudioClip[], AudioClipPlaylist> mAudioClipPlaylistDict;
 
+	// Each effects source's own volume, and the volume its last PlaySFXAudioSource scaled that to
+	Dictionary<AudioSource, Vector2> mSFXSourceVolumes = new Dictionary<AudioSource, Vector2>();
+
 
 
 	public static SoundManager sInstance = null;
@@ -238,7 +241,14 @@ public class SoundManager : MonoBehaviour {
 	
 	public void PlaySFXAudioSource(AudioSource source)
 	{
+		Vector2 volumes;
+		if (mSFXSourceVolumes.TryGetValue(source, out volumes) && source.volume == volumes.y)
+		{
+			source.volume = volumes.x;		// untouched since its last play: scale its own volume again, not the scaled one
+		}
+		volumes.x = source.volume;
 		source.volume *= mSFXVolumeScale;
+		mSFXSourceVolumes[source] = new Vector2(volumes.x, source.volume);
 		source.dopplerLevel = 0.0f;
 		source.Play();
 	}

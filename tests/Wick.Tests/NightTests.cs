@@ -256,6 +256,27 @@ public class NightTests
 		}
 	}
 
+	// The effects volume turned down to half in the options; on the night the candle is put down, blown out by the gust, taken and lit again, twice
+	[Fact]
+	public void ACandleLitAgainAndAgainKeepsItsVolumeUnderTheEffectsVolume()
+	{
+		using (Session s = new Session())
+		{
+			const string VOLUME = "call CandleLocator/Candle(Clone) get_volume";
+			string[] relight = { "key E", "wait 1.5", "wait 60", "key E", "wait 1.5", "key F", "wait 2", VOLUME };
+			List<string> commands = new List<string>(START) { "click OptionsButton", "wait 2", "click AudioTab", "wait 0.1", "select SFXVolume", "key LeftArrow",
+				"key LeftArrow", "key LeftArrow", "key LeftArrow", "key LeftArrow", "click SelectButton", "key Escape", "wait 2", "play 1", "wait 11", "key Return",
+				"wait 0.5", NO_EVENTS, "call SoundManager get_SoundVolumeScale", "key E", "wait 1.5", "key F", "wait 1" };
+			commands.AddRange(relight);
+			commands.AddRange(relight);
+			string o = s.Play(commands.ToArray());
+			Assert.Contains("get_SoundVolumeScale: 0.5", o);
+			float[] volumes = Numbers(o, "get_volume: ([\\d.E-]+)");
+			Assert.Equal(2, volumes.Length);
+			Assert.True(volumes[0] > 0.0f && volumes[1] == volumes[0], string.Join(" ", volumes));
+		}
+	}
+
 	// Two children's chase music on, both let go (each fades out over a few seconds), the first one's taken up again meanwhile
 	[Fact]
 	public void ChaseMusicTakenUpAgainWhileFadingPlaysOnAndTheOtherStops()
