@@ -199,7 +199,7 @@ public class WB_Audio : MonoBehaviour
     public bool PlayLoop(LoopID id, float volume = -1f)
     {
         AudioSource source = m_LoopingAudio;
-        return PlayLoopOnSource(id, source);
+        return PlayLoopOnSource(id, source, volume);
     }
 
 
@@ -231,6 +231,7 @@ public class WB_Audio : MonoBehaviour
 
 
                 source.Play();
+                return true;
             }
         }
         
@@ -409,9 +410,10 @@ public class WB_Audio : MonoBehaviour
             source.volume = volume;
             source.clip = clip;
             source.PlayDelayed(delay);
+            return true;
         }
 
-        return true;
+        return false;
     }
 
     private AudioSource PlaySFX(AudioObject aobj, float overrideVolume = -1f)
@@ -450,7 +452,7 @@ public class WB_Audio : MonoBehaviour
             int r = Random.Range(0, clips.Length);
             clip = clips[r];
 
-            if (clip == m_LastVocalUsed)
+            if (clip == m_LastVocalUsed && clips.Length > 1)
             {
                 clip = null;
             }
