@@ -43,7 +43,7 @@ public class EnemyAnimator : MonoBehaviour
 
 		if ( mEnemy.CurrentState != CharacterStates.FALL && mEnemy.CurrentState != CharacterStates.LAND )
 		{
-			direction = mEnemy.mModelTransform.rotation.y;
+			direction = mEnemy.mModelTransform.eulerAngles.y;
 			direction -= mLastDirection;
 
 			// keep it in the range [-180, 180]
@@ -83,6 +83,6 @@ public class EnemyAnimator : MonoBehaviour
 		}
 
 		mLastPosition = transform.position;
-		mLastDirection = mEnemy.mModelTransform.rotation.y;
+		mLastDirection = mEnemy.mModelTransform.eulerAngles.y;
 	}
 }
