@@ -128,6 +128,31 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void TimothysTurnsDriveHisDirectionAndHeJumpsOutFromBehindATreeIntoThePlayersView()
+	{
+		using (Session s = new Session())
+		{
+			// Timothy, 10 m north of the player, faces him as the player steps north-west, north-east, then west: right, right across north, left across north
+			const string DIRECTION = "call TimothyModel GetFloat Direction";
+			List<string> commands = new List<string>(Night(true, 2, NO_EVENTS, "call Timothy set_IsPresent True", "call Timothy Warp 230,0,170",
+				"call Timothy SetCharacterState TIM_TOM_FACING True", "wait 1"));
+			foreach (string place in new[] { "222,5,178", "238,5,178", "220,5,171" })
+			{
+				commands.AddRange(new[] { PLACE + place, "wait 0.1", DIRECTION, "wait 0.1", DIRECTION, "wait 1" });
+			}
+			// North of the big pine, looking just east of south, the player walks on until Timothy jumps out from behind it on his right
+			commands.AddRange(new[] { PLACE + "223.6,5,176", "mouse -62.5 0", "call EventManager ForceStartEvent Event_TimothyTreeJump", "wait 1.5", "hold W 2.5",
+				"show Timothy", "wait 0.5", "show Timothy" });
+			string o = s.Play(commands.ToArray());
+			Assert.Equal(new[] { "1", "1", "1", "1", "-1", "-1" }, Regex.Matches(o, @"GetFloat: (\S+)").Select(m => m.Groups[1].Value));
+			// Facing the player, he jumps to his right: east, across the player's view
+			float[] x = Regex.Matches(o, @"Timothy: active, position \(([\d.]+)").Select(m => float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			Assert.Contains("Enemy State [TIMOTHY] > TIMOTHY_TREEJUMP", o);
+			Assert.True(x[1] > x[0] + 1.0f);
+		}
+	}
+
+	[Fact]
 	public void EventsAreSelectedWithinTheBudgetAtThePlayersPlaceLeastMetFirst()
 	{
 		using (Session s = new Session())

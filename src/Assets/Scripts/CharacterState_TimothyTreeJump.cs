@@ -23,6 +23,16 @@ public class CharacterState_TimothyTreeJump : CharacterStateBase
 		float remoteZ   = (player.transform.position + player.transform.forward - player.transform.position).z;
 
 		float newAngle = Mathf.Atan2(baseX, baseZ) - Mathf.Atan2(remoteX, remoteZ);
+
+		// keep it in the range [-PI, PI]
+		if (newAngle > Mathf.PI)
+		{
+			newAngle -= 2 * Mathf.PI;
+		}
+		else if (newAngle < -Mathf.PI)
+		{
+			newAngle += 2 * Mathf.PI;
+		}
 		
 		Debug.Log("ANGLE-DANGLE : " + newAngle);
 		
