@@ -381,7 +381,7 @@ public class Raven : MonoBehaviour
 						RaycastHit hit;
 						Physics.Raycast (ray, out hit, distance);
 						print (hit.collider);
-						if(hit.collider.gameObject.layer == LayerMask.NameToLayer("Player"))
+						if(hit.collider != null && hit.collider.gameObject.layer == LayerMask.NameToLayer("Player"))
 						{
 							m_PathApprovedForFlying = true;
 							mMesh.enabled = true;
@@ -645,7 +645,7 @@ public class Raven : MonoBehaviour
 
 					if( !mFlyOutDirectlyUp )
 					{
-						mCurrentFlyOutAnim = UnityEngine.Random.Range( 0, 2 );
+						mCurrentFlyOutAnim = UnityEngine.Random.Range( 0, mcMaxFlyOutAnims );
 						mAnimator.SetInteger( "FlyOutAnim", mCurrentFlyOutAnim );
 						mAnimator.SetBool( "FlyOutVertical", false );
 					}
