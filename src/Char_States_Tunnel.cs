@@ -110,7 +110,7 @@ public class CharacterState_Tunnel:CharacterStateBase {
 			if(mPlayer.ShelteredBy != NavigationShelter.ShelterType.FLOORED && mPlayer.ShelteredBy != NavigationShelter.ShelterType.BOTH)
 			{
 				mFollowing = true;
-				mNavMeshAgent.speed = MOVEMENT_SPEED;
+				mNavMeshAgent.speed = MOVEMENT_SPEED + GameManager.Instance.Level * 0.5f;
 			}
 		}
 		

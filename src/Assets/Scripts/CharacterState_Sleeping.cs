@@ -51,6 +51,7 @@ public class CharacterState_Sleeping : CharacterStateBase
     	    mEnemy.Animator.SetBool("Sleeping", true);
 			mEnemy.NavAgent.speed = 0;
 			
+			mAudioSource = mEnemy.GetComponent<AudioSource>();
 			SoundManager.Instance.PlaySFXAudioSource(mAudioSource);
             
             return;

@@ -626,7 +626,7 @@ public class Enemy : MonoBehaviour
 	{
 		if (Debug.isDebugBuild && DebugScript.Instance.mDebugShowEnemies)
 		{
-			if ( mCurrentState != CharacterStates.DESPAWN && CurrentState != CharacterStates.INVALID && Vector3.Dot(mPlayer.transform.forward, this.transform.position) > 0.5f )
+			if ( mCurrentState != CharacterStates.DESPAWN && CurrentState != CharacterStates.INVALID && Vector3.Dot(mPlayer.transform.forward, (this.transform.position - mPlayer.transform.position).normalized) > 0.5f )
 			{		
 				float dis = Vector3.Distance(this.transform.position, mPlayer.transform.position);
 				

@@ -88,11 +88,11 @@ public class CharacterState_LillianFloatTowards : CharacterStateBase
         }
         else if(Utils.PlayerDotProductTo(mEnemy) > 0.0f)
         {
-            mNavMeshAgent.speed = RUN_SLOW_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mStateTimer * 0.1f);
+            mNavMeshAgent.speed = RUN_SLOW_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mAttackTimer * 0.1f);
         }
         else
         {
-            mNavMeshAgent.speed = LILLIAN_FLOAT_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mStateTimer * 0.1f);
+            mNavMeshAgent.speed = LILLIAN_FLOAT_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mAttackTimer * 0.1f);
         }
         
         // Player too close to enemy, we are in combat. Make her attack the player!

@@ -52,15 +52,15 @@ public class CharacterState_RunTowards : CharacterStateBase
         
         if (Utils.PlayerDotProductTo(mEnemy) > 0.0f)
         {
-            mNavMeshAgent.speed = RUN_SLOW_SPEED + (mAdditionalRunSpeed * 0.1f);
+            mNavMeshAgent.speed = RUN_SLOW_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mAdditionalRunSpeed * 0.1f);
         }
         else if(mEnemy.EnemyID == Enemy.EENEMYID.LILLIAN)
         {
-            mNavMeshAgent.speed = LILLIAN_FLOAT_SPEED + (mAdditionalRunSpeed * 0.1f);
+            mNavMeshAgent.speed = LILLIAN_FLOAT_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mAdditionalRunSpeed * 0.1f);
         }
         else
         {
-            mNavMeshAgent.speed = RUN_MOVEMENT_SPEED + (mAdditionalRunSpeed * 0.1f);
+            mNavMeshAgent.speed = RUN_MOVEMENT_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mAdditionalRunSpeed * 0.1f);
         }
 
 

@@ -57,11 +57,11 @@ public class CharacterState_CalebDog : CharacterStateBase
 
         if (Utils.PlayerDotProductTo(mEnemy) > 0.0f)
         {
-            mNavMeshAgent.speed = (RUN_SLOW_SPEED + (mAdditionalRunSpeed * 0.1f) );
+            mNavMeshAgent.speed = (RUN_SLOW_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mAdditionalRunSpeed * 0.1f) );
         }
         else
         {
-            mNavMeshAgent.speed = (RUN_MOVEMENT_SPEED + (mAdditionalRunSpeed * 0.1f) );
+            mNavMeshAgent.speed = (RUN_MOVEMENT_SPEED + RUN_LEVEL_MODIFIER * GameManager.Instance.Level + (mAdditionalRunSpeed * 0.1f) );
         }
 
         if(DistToPlayer < PLAYER_ATTACK_RANGE && mEnemy.HasLineOfSightToPlayer())

@@ -30,6 +30,7 @@ public class CharacterState_CalebTaunt : CharacterStateBase
             mPlayer.CurrentState == Player.PlayerState.ACTIVE && mEnemy.HasLineOfSightToPlayer())
         {
             mEnemy.SetCharacterState(CharacterStates.LEAP);
+            return;
         }
 
         mStateTimer += timestep;

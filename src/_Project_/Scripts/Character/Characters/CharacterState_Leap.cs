@@ -16,7 +16,7 @@ public class CharacterState_Leap : CharacterStateBase
         Vector3 result = Vector3.Lerp(mStartLocation, mTargetLocation, mStateTimer / LEAP_TIME);
 
         float leapApexTime = LEAP_TIME * 0.5f;
-        float halfDist = Mathf.Abs(leapApexTime - mStateTimer) * 2.0f;
+        float halfDist = Mathf.Abs(leapApexTime - mStateTimer) / leapApexTime;
         float yPos = LEAP_HEIGHT - (Mathf.Pow(halfDist, 2) * LEAP_HEIGHT);
 
         result.y = result.y + yPos;
