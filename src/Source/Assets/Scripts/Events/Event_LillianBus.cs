@@ -46,6 +46,7 @@ public class Event_LillianBus : EventBase
 
         if (!mEncounterStarted && mEventTimer > TIMEOUT_TIMER)
         {
+            mLillian.SetCharacterState(CharacterStates.DISAPPEAR, false);
             EventManager.Instance.AbortEvent(this);
         }
 
