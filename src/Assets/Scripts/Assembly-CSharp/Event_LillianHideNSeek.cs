@@ -105,6 +105,11 @@ public class Event_LillianHideNSeek : EventBase
 
 				yield return new WaitForSeconds(READYORNOT_TIME);
 
+				if (!mPlayingEvent)
+				{
+					yield break;
+				}
+
 				if (EventManager.Instance.IsLocationOccupied(EventLocationType.INSIDEBUS) || EventManager.Instance.IsLocationOccupied(EventLocationType.INSIDESHACK) || EventManager.Instance.IsLocationOccupied(EventLocationType.UNDERBRIDGE))
 				{
 					SoundManager.Instance.PlayRandomClip(SoundBank.Instance.mLilianSpotted, 0.7f);
