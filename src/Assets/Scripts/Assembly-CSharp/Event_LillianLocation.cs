@@ -77,7 +77,7 @@ public class Event_LillianLocation : EventBase
 			mLillian.Speech.PlaySpeech(EnemySpeech.SpeechLibrary.CRYING);
 		}
 
-		if (!mFollowing && mEventTimer > STARTCHASE_TIMER)
+		if (!mFollowing && !mAttacking && mEventTimer > STARTCHASE_TIMER)
 		{
 			if (Utils.PlayerDistToObject(mLillian) < ENGAGE_DISTANCE)
 			{
