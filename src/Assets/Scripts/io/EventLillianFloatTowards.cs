@@ -62,7 +62,7 @@ public class Event_LillianFloatTowards : EventBase {
         mLillian.SetLight(true);
         mLillian.mModelTransform.localPosition = Vector3.zero;
         mLillian.SetCharacterState(CharacterStates.LILLIAN_FLOATTOWARDS);
-        mLillian.mModelTransform.position = new Vector3(0.0f, -5.0f, 0.0f);
+        mLillian.mModelTransform.localPosition = new Vector3(0.0f, -5.0f, 0.0f);
         mLillian.NavAgent.speed = 0.0f;
 
         mEncounterStarted = true;
