@@ -94,6 +94,34 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void LilliansEventsLeaveNoLillianBehindAndHerLeapIsNotCalledOff()
+	{
+		using (Session s = new Session())
+		{
+			s.Play("wait 1", "key Return", "wait 22", "click OptionsButton", "wait 2", "click DeveloperTab", "click InGameDebugMenuToggle", "key Escape", "wait 2");
+			// Floating towards the player she rises with her agent; the bus's, waited out away from the bus; hide and seek left for another
+			// event while she counts; by the sofa, the player walks up to her just before her chase would start
+			List<string> commands = new List<string>(Night(false, 2, NO_EVENTS, "call EventManager ForceStartEvent Event_LillianFloatTowards", "show LillianModel",
+				"show Lillian", "call EventManager AbortEvent Event_LillianFloatTowards", "wait 3", "call Lillian get_CurrentState"));
+			commands.AddRange(Force(3, 4, 15, 2));
+			commands.Add("call Lillian get_CurrentState");
+			commands.AddRange(Force(3, 8, 16));
+			commands.AddRange(Force(1, 2, 4));
+			commands.AddRange(new[] { "call Lillian get_CurrentState", PLACE + "236,5,280" });
+			commands.AddRange(Force(3, 2, 4.7f, 2));
+			commands.AddRange(new[] { PLACE + "236,5,292", "wait 3", "call Lillian get_CurrentState" });
+			string o = s.Play(commands.ToArray());
+			// The model under the agent (x and z), not at the world's origin
+			Assert.Equal(Regex.Match(o, @"\nLillian: active, position \(([-\d.]+), [-\d.]+, ([-\d.]+)\)").Result("$1 $2"),
+				Regex.Match(o, @"LillianModel: active, position \(([-\d.]+), [-\d.]+, ([-\d.]+)\)").Result("$1 $2"));
+			Assert.Equal(new[] { "DESPAWN", "DESPAWN", "DESPAWN", "GRAPPLE" }, Regex.Matches(o, @"get_CurrentState: (\w+)").Select(m => m.Groups[1].Value));
+			Assert.Equal("Avoided", Outcome(o, "Event_LillianBus"));
+			Assert.DoesNotContain("DASH", States(o.Substring(o.IndexOf("[EVENT] Forced Event: Event_ForestOwl")), "LILLIAN"));
+			Assert.Equal(new[] { "LILLIAN_FACEAWAY", "LEAP", "GRAPPLE" }, States(o.Substring(o.IndexOf("[EVENT] Forced Event: Event_LillianLocation")), "LILLIAN").Take(3));
+		}
+	}
+
+	[Fact]
 	public void BennyWakesToACandlesLightPoundsItOutAndSleepsAgain()
 	{
 		using (Session s = new Session())
