@@ -34,6 +34,7 @@ public class Event_CalebBurstOut : EventBase
         else
         {
             mEventState = EVENT_STATE.FIND_LOCATION;
+            mStateTime = 0.0f;
         }
     }
 

@@ -41,7 +41,7 @@ public class Event_BennyChase : EventBase
 		{
 			mActingAtPOI = false;
 			mActAtPOICount++;
-			if (mActAtPOICount > NUM_POI_ENCOUNTERS)
+			if (mActAtPOICount >= NUM_POI_ENCOUNTERS)
 			{
 				EventManager.Instance.FinishEvent();
 				mBenny.SetCharacterState(CharacterStates.DISAPPEAR);

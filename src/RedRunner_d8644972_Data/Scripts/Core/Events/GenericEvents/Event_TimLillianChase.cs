@@ -34,6 +34,11 @@ public class Event_TimLillianChase : EventBase
             mLillian.SetLight(true);
             mLillian.SetCharacterState(CharacterStates.LILLIAN_FACEAWAY);
         }
+        else
+        {
+            mEncounterStarted = false;
+            EventManager.Instance.AbortEvent(this);
+        }
 	}
 	
 	// Use this for initialization
