@@ -81,7 +81,7 @@ public class Event_TimTomBridgeAttack : EventBase
 			if (mYouLookedAtTim || mEventTimer > ENEMY_IDLE_MOVE_TIMER)
 			{
 				mYouLookedAtTim = false;
-				mTimPosition += 1;
+				mTimPosition = Mathf.Min(mTimPosition + 1, mLocations.Length - 1);
 				mTim.GetComponent<NavMeshAgent>().Warp(mLocations[mTimPosition].position);
 				mTim.Speech.PlaySpeech(EnemySpeech.SpeechLibrary.TAUNT, false);
 				mEventTimer = 0.0f;
@@ -94,7 +94,7 @@ public class Event_TimTomBridgeAttack : EventBase
 			{
 				mCreepAmount = 0.0f;
 				mYouLookedAtTom = false;
-				mTomPosition -= 1;
+				mTomPosition = Mathf.Max(mTomPosition - 1, 0);
 				mTom.GetComponent<NavMeshAgent>().Warp(mLocations[mTomPosition].position);
 				mTom.Speech.PlaySpeech(EnemySpeech.SpeechLibrary.TAUNT, false);
 				mEventTimer = 0.0f;
@@ -140,6 +140,7 @@ public class Event_TimTomBridgeAttack : EventBase
 
 		mTimAndTomReady = false;
 		mEncounterStarted = false;
+		mAttacking = false;
 
 		mTimPosition = 0;
 		mTomPosition = mLocations.Length - 1;

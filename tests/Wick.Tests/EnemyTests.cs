@@ -8,7 +8,7 @@ using Xunit;
 public class EnemyTests
 {
 	static readonly string[] START = { "wait 2", "key Return", "wait 12" };
-	const string NO_EVENTS = "call EventManager SetFreezeEvents True", PLACE = "call FPSController set_position ";
+	const string NO_EVENTS = "call EventManager SetFreezeEvents True", PLACE = "call FPSController set_position ", TURN = "call FPSController set_eulerAngles ";
 
 	// From the start (or a later start when the save is there) to night N under way
 	static string[] Night(bool first, int night, params string[] then)
@@ -56,6 +56,26 @@ public class EnemyTests
 			commands.AddRange(new[] { "show FakeObject", PLACE + "201.8,5,198", "mouse 90 0" });
 			commands.AddRange(Force(3, 3, 20, 2));
 			commands.Add("call ShackDoor get_IsClosed");
+			// At the forest's edge, looking out, Thomas's silent event finds him no place and is called off; at the bus he turns his head from the start each run
+			commands.AddRange(new[] { PLACE + "390,5,200", TURN + "0,90,0" });
+			commands.AddRange(Force(4, 5, 1));
+			commands.Add("call Thomas get_CurrentState");
+			const string HEAD = "call Thomas/ThomasModel/Head get_localRotation";
+			for (int i = 0; i < 2; i++)
+			{
+				commands.AddRange(new[] { PLACE + "265,5,238", TURN + "0,200,0" });
+				commands.AddRange(Force(4, 3, 1, 2));
+				commands.AddRange(new[] { "wait 0.5", HEAD, "wait 1", HEAD, TURN + "0,20,0", "wait 10" });
+			}
+			// The twins hop nearer each time the player looks at one and away; another event forced while Tim dashes ends theirs, and run again (below) they attack again
+			commands.AddRange(new[] { PLACE + "150,5,275" });
+			commands.AddRange(Force(2, 7, 1, 2));
+			commands.AddRange(new[] { PLACE + "150,5,260", "wait 1", PLACE + "152.3,5,254" });
+			for (int i = 0; i < 3; i++)
+			{
+				commands.AddRange(new[] { TURN + "0,180,0", "wait 0.1", TURN + "0,0,0", "wait 0.1" });
+			}
+			commands.AddRange(Force(1, 2, 1));
 			// On the bridge both twins face the player, and a twin's kill hints at the candle only when none is in hand (the night then starts again)
 			List<string> bridge = new List<string> { PLACE + "150,5,275" };
 			bridge.AddRange(Force(2, 7, 1, 2));
@@ -84,6 +104,12 @@ public class EnemyTests
 			Assert.Contains("host: no object named FakeObject", o);
 			Assert.Equal("Completed", Outcome(o, "Event_LillianShack"));
 			Assert.Contains("> call ShackDoor get_IsClosed\nget_IsClosed: False", o);
+			Assert.Equal("Avoided", Outcome(o, "Event_ThomasSilent"));
+			Assert.Equal("DESPAWN", Regex.Match(o.Substring(o.IndexOf("Forced Event: Event_ThomasSilent")), @"get_CurrentState: (\w+)").Groups[1].Value);
+			string[] head = Regex.Matches(o, @"get_localRotation: (.+)").Select(m => m.Groups[1].Value).ToArray();
+			Assert.NotEqual(head[0], head[1]);
+			Assert.Equal(head.Take(2), head.Skip(2));
+			Assert.Contains("[TIMOTHY] > DASH\n> key BackQuote\n> key Alpha1\n> key Alpha2\nEnemy State [TIMOTHY] > DESPAWN", o);
 			Assert.Equal(4, Regex.Matches(o, "get_CurrentState: TIM_TOM_FACING").Count);
 			Assert.Matches(@"\((TIM|TOM), CANDLE\), restarting", o);
 			Assert.Matches(@"\((TIM|TOM)\), restarting", o);

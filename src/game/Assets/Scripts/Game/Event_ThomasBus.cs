@@ -36,6 +36,8 @@ public class Event_ThomasBus : EventBase
                     mThomas.Spawn();
                         
                     mInitialHeadRotation = mThomas.mHeadTransform.localRotation;
+                    mHeadTurnTimer = 0f;
+                    mHeadLerpAmount = 0f;
                     mThomas.SetCharacterState(CharacterStates.THOMAS_FACEAWAY, false);
 
                     mThomas.GetComponent<UnityEngine.NavMeshAgent>().Warp(mThomasTransform.position);

@@ -34,6 +34,7 @@ public class Event_ThomasSilent : EventBase {
 		if (!FindLocation(out thomasLoc, mPlayer.transform.parent, mThomas, 25, 25, 0, 0))
 		{
 			EventManager.Instance.AbortEvent(this);
+			return;
 		}
 		mThomas.NavAgent.Warp(thomasLoc);
 		mThomas.SetCharacterState(CharacterStates.THOMAS_SILENT);
