@@ -35,9 +35,9 @@ namespace UnityEngine
 			return hits.Count > 0;
 		}
 
-		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance)
+		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask)
 		{
-			return Cast(origin, direction, radius, maxDistance, DefaultRaycastLayers).ToArray();
+			return Cast(origin, direction, radius, maxDistance, layerMask).ToArray();
 		}
 
 		// The hits along the ray, nearest first. A ray starting inside a collider does not hit it; a sphere overlapping one at the start hits it at distance 0 with point zero, as in Unity.

@@ -35,7 +35,7 @@ public class Event_TimothyTreeJump : EventBase
 	        mTreePositions.Clear();
 	
 	        Transform playerTransform = mPlayer.transform;
-	        RaycastHit[] rh = Physics.SphereCastAll(playerTransform.position, 5.0f, playerTransform.forward, (int)mLayerMask);
+	        RaycastHit[] rh = Physics.SphereCastAll(playerTransform.position, 5.0f, playerTransform.forward, Mathf.Infinity, mLayerMask);
 		
 	        for (int i = 0; i < rh.Length; i++)
 	        {
@@ -104,6 +104,7 @@ public class Event_TimothyTreeJump : EventBase
             if (dist > 4 && dist < 9 && dotProduct < -0.2f)
             {
                 SpawnEnemy(pos);
+                return;
             }
 
             if (dist < 15.0f)
