@@ -41,6 +41,10 @@ public class Event_TimTomChase : EventBase
 			mTom.SetCharacterState(CharacterStates.THOMAS_FACEAWAY);
 			mTomThreat = 0.0f;
 		}
+		else
+		{
+			EventManager.Instance.AbortEvent(this);
+		}
 	}
 
 	public override void OnEnter()

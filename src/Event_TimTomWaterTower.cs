@@ -65,6 +65,7 @@ public class Event_TimTomWaterTower : EventBase
 			mTim.SetCharacterState(CharacterStates.DESPAWN);
 			mTom.SetCharacterState(CharacterStates.DESPAWN);
 			EventManager.Instance.AbortEvent(this);
+			return;
 		}
 
 		mTom.HasBeenSpotted = true;

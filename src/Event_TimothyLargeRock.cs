@@ -63,6 +63,7 @@ public class Event_TimothyLargeRock : EventBase
         {
 			mTim.SetCharacterState(CharacterStates.DISAPPEAR);
 			EventManager.Instance.AbortEvent(this);
+			return;
         }
 
 		// wait until player is looking at rock and is close enough

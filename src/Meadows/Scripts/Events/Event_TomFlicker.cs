@@ -37,6 +37,7 @@ public class Event_TomFlicker : EventBase
         }
 
         mEncountered = true;
+        mEventTimer = 0.0f;
     }
 
     public override void OnEnter()

@@ -100,7 +100,7 @@ public class Event_ThomasBus : EventBase
                     SetState(EVENT_STATE.THOMAS_TURN);
                     mWasInBus = true;
                 }
-                if (mThomas.HasLineOfSightToPlayer())
+                else if (mThomas.HasLineOfSightToPlayer())
                 {
                     SetState(EVENT_STATE.THOMAS_TURN);
                     mWasInBus = false;

@@ -25,13 +25,15 @@ public class Event_ThomasLargeRock : EventBase
         mTom.Spawn();
 
         UnityEngine.Vector3 dir = mRock.position - GameManager.Instance.Player.transform.position;
-        UnityEngine.Vector3 pos = ForestManager.Instance.FixTerrainPosition(mRock.position - dir * 2f, 30f);
+        UnityEngine.Vector3 pos = ForestManager.Instance.FixTerrainPosition(mRock.position - dir.normalized * THOMAS_SPAWN_DISTANCE, 30f);
 
         if (mTom.GetComponent<UnityEngine.NavMeshAgent>().Warp(pos))
         {
             mTom.SetCharacterState(CharacterStates.THOMAS_FACEAWAY, false);
 
             mInitialHeadRotation = mTom.mHeadTransform.localRotation;
+            mHeadTurnTimer = 0f;
+            mHeadLerpAmount = 0f;
         }
         else
         {

@@ -166,6 +166,7 @@ public class Event_ThomasMulti : EventBase
 				{
 					mAttacked = true;
 					SpawnRealTom(mDeadlyModels[i]);
+					return;
 				}
 			}
 			

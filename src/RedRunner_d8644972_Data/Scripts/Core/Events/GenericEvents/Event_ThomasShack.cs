@@ -48,6 +48,8 @@ public class Event_ThomasShack : EventBase
 				break;
 			case EVENT_STATE.THOMAS_TURN:
 				mInitialHeadRotation = mThomas.mHeadTransform.localRotation;
+				mHeadTurnTimer = 0;
+				mHeadLerpAmount = 0;
 				break;
 			case EVENT_STATE.FINISH_EVENT:
 				mThomas.SetCharacterState(CharacterStates.DISAPPEAR);
