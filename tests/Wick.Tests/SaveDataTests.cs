@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
-// J16: the binary save file kept across runs, migrated from its old format, started afresh when damaged, cleared by New game's DELETE_PROFILE.
+// J16: the binary save file kept across runs, migrated from its old format, started afresh when damaged or holding other types, cleared by New game's DELETE_PROFILE.
 public class SaveDataTests
 {
 	static readonly string[] BOOT = { "wait 1", "key Return", "wait 22" };
@@ -80,7 +80,7 @@ public class SaveDataTests
 	[Fact]
 	public void DamagedOrMissingSaveFileStartsAFreshOne()
 	{
-		using (Session garbage = new Session(), corrupt = new Session(), missing = new Session())
+		using (Session garbage = new Session(), corrupt = new Session(), foreign = new Session(), missing = new Session())
 		{
 			Directory.CreateDirectory(garbage.Data);
 			File.WriteAllBytes(Path.Combine(garbage.Data, "Save.bytes"), Enumerable.Range(0, 2000).Select(i => (byte)(i * 7)).ToArray());
@@ -92,11 +92,16 @@ public class SaveDataTests
 			wrong.drawingFound = new BitArray(6);
 			wrong.lostItemFound = new BitArray(13);
 			Write(corrupt, "Save.bytes", wrong);
+			// Another program's data in place of the save: its types are refused, not made
+			Hashtable other = new Hashtable();
+			other["levelUnlocked"] = 3;
+			Write(foreign, "Save.bytes", other);
 
-			foreach (Session session in new[] { garbage, corrupt, missing })
+			foreach (Session session in new[] { garbage, corrupt, foreign, missing })
 			{
 				string first = Play(session, BOOT, "show ContinueAndLevelSelect");
-				Assert.Contains(session == garbage ? "Clearing existing save file and creating a new one!" : "Creating a new save file!", first);
+				Assert.Contains(session == garbage || session == foreign ? "Clearing existing save file and creating a new one!" : "Creating a new save file!", first);
+				Assert.Equal(session == foreign, first.Contains("Type System.Collections.Hashtable is not allowed in a save file"));
 				Assert.Contains("ContinueAndLevelSelect: inactive", first);
 				Assert.DoesNotContain("Exception caught", Play(session, RESTART, "show ContinueAndLevelSelect"));
 			}

@@ -107,6 +107,19 @@ public class SaveGameController
 
 		return savePath;
 	}
+
+	//The save file's BinaryFormatter makes only the save file's own types (either version) and refuses any other
+	private class SaveDataBinder : System.Runtime.Serialization.SerializationBinder
+	{
+		public override Type BindToType( string assemblyName, string typeName )
+		{
+			if( typeName == typeof(SAVEDATA_V02).FullName ) { return typeof(SAVEDATA_V02); }
+			if( typeName == typeof(SAVEDATA).FullName ) { return typeof(SAVEDATA); }
+			if( typeName == typeof(System.Collections.BitArray).FullName ) { return typeof(System.Collections.BitArray); }
+
+			throw new System.Runtime.Serialization.SerializationException( "Type " + typeName + " is not allowed in a save file" );
+		}
+	}
 	
 	//Loads the save game if one exists, otherwise creates a new one with default values
 	public void Load()
@@ -122,6 +135,7 @@ public class SaveGameController
 			{
 				System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = 
 					new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();			
+				bf.Binder = new SaveDataBinder();
 				
 				m_SaveData = (SAVEDATA_V02)bf.Deserialize( f );
 
@@ -165,6 +179,7 @@ public class SaveGameController
 					
 					System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf2 = 
 						new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();	
+					bf2.Binder = new SaveDataBinder();
 
 					SAVEDATA prevsave = (SAVEDATA)bf2.Deserialize( f );
 					m_SaveData.levelUnlocked = prevsave.levelUnlocked;
