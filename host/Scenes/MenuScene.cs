@@ -506,6 +506,9 @@ namespace Wick.Host
 			page.m_DefaultSelectedGameObject = page.m_ArrowInputScreenRes.m_RightArrow.gameObject;
 			page.m_DefaultBottomSelection = page.m_GammaButton;
 			Column(menu, 3, page.m_ArrowInputScreenRes, page.m_ArrowInputAspect, page.m_ArrowInputDisplayMode, page.m_ArrowInputQuality, page.m_ArrowInputFramerateLocked);
+			// Down from the last row, the frame-rate lock, to the gamma button below it
+			Navigate(page.m_ArrowInputFramerateLocked.m_RightArrow, page.m_ArrowInputQuality.m_RightArrow, page.m_GammaButton, page.m_ArrowInputFramerateLocked.m_LeftArrow);
+			Navigate(page.m_ArrowInputFramerateLocked.m_LeftArrow, page.m_ArrowInputQuality.m_RightArrow, page.m_GammaButton, null, page.m_ArrowInputFramerateLocked.m_RightArrow);
 			Navigate(page.m_GammaButton, page.m_ArrowInputFramerateLocked.m_RightArrow, null);
 			return page;
 		}
