@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -163,6 +164,23 @@ public class MenuTests
 			Assert.Contains("pref Gamma = 1.1", output);
 			Assert.Contains("ConfirmationScreen: inactive", output);
 			Assert.Contains("CheckSettingsWereChanged: False", output);
+		}
+	}
+
+	[Fact]
+	public void GraphicsTabKeysReachTheGammaScreenAndLeaveAResolutionThisMonitorLacks()
+	{
+		using (Session session = new Session())
+		{
+			// A profile saved on a 3840 x 2160 monitor, played on this 1920 x 1080 one; down from the frame-rate lock, the gamma button asks to save first
+			Directory.CreateDirectory(session.Data);
+			File.WriteAllText(Path.Combine(session.Data, "PlayerPrefs.json"), "{\"Ints\":{\"ScreenResolution\":19,\"AspectRatio\":2}}");
+			string output = Play(session, BOOT, OPTIONS, "click GraphicsTab", "wait 0.1", "select LockFramerateRight", "key DownArrow", "key Return", "wait 0.1",
+				"click NoButton", "wait 0.1", "show OptionsGammaScreen", "key Escape", "wait 0.5", "key Escape", "wait 0.1", "click NoButton", "wait 2",
+				"call FELoop get_CurrentState", "prefs");
+			Assert.Contains("OptionsGammaScreen: active", output);
+			Assert.Contains("get_CurrentState: MAIN_MENU", output);
+			Assert.Contains("pref ScreenResolution = 19", output);
 		}
 	}
 

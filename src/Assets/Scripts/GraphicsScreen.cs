@@ -109,7 +109,8 @@ public class GraphicsScreen : MenuScreen
         SceneManager sceneMngr = SceneManager.Instance;
         ScreenResolutionManager resMngr = sceneMngr.mScreenResolutionManager;
 
-        ScreenResolutionManager.ScreenResolution desiredScreenRes = null;
+        //The monitor's own resolution when this monitor does not support the one asked for (as LoadSettings does)
+        ScreenResolutionManager.ScreenResolution desiredScreenRes = resMngr.MonitorScreenResolution;
         foreach(ScreenResolutionManager.ScreenResolution res in resMngr.m_SupportedScreenResolutions)
         {
             if((int) res.m_Type == resolution)
