@@ -69,9 +69,11 @@ public class ArrowInput : MonoBehaviour
 
     public void Increase()
     {
+        int startTerm = m_CurrentTerm;
         IncreaseTerm();
 
-        while (m_TermLocks[m_CurrentTerm])
+        //Skip locked terms, stopping back at the start when all the others are locked
+        while (m_TermLocks[m_CurrentTerm] && m_CurrentTerm != startTerm)
         {
             IncreaseTerm();
         }
@@ -94,9 +96,11 @@ public class ArrowInput : MonoBehaviour
 
     public void Decrease()
     {
+        int startTerm = m_CurrentTerm;
         DecreaseTerm();
 
-        while (m_TermLocks[m_CurrentTerm])
+        //Skip locked terms, stopping back at the start when all the others are locked
+        while (m_TermLocks[m_CurrentTerm] && m_CurrentTerm != startTerm)
         {
             DecreaseTerm();
         }
