@@ -127,6 +127,20 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ControlsTabGamepadButtonSavesOnYesAndDiscardsOnNo()
+	{
+		using (Session session = new Session())
+		{
+			string output = Play(session, BOOT, OPTIONS, "click ControlsTab", "wait 0.1", "click InvertLookRight", "click GamepadButton", "wait 0.1", "show ConfirmMessageText",
+				"click YesButton", "wait 1", "prefs", "key Escape", "wait 1", "click MouseLookSensitivityUp", "click GamepadButton", "wait 0.1", "click NoButton", "wait 1",
+				"show MouseLookSensitivityAmount");
+			Assert.Contains("Save your changes?", output);
+			Assert.Contains("pref Controller_InvertY = -1", output);
+			Assert.Contains("MouseLookSensitivityAmount: inactive, text \"5\"", output);
+		}
+	}
+
+	[Fact]
 	public void AudioVolumesApplyAtOnceKeepUnderMasterAndSave()
 	{
 		using (Session session = new Session())

@@ -639,6 +639,15 @@ public class ControllerScreen : MenuScreen
             EventSystem.current.SetSelectedGameObject(null);
             InterfaceTransitionManager.Instance.m_BackButtonCallback = null;
         }
+
+        if (InterfaceTransitionManager.Instance.YesWasPressed)
+        {
+            SaveSettings();
+        }
+        else
+        {
+            LoadSettings();
+        }
     }
 
     public void ResetScreenPositionings()
