@@ -266,8 +266,8 @@ public class InterfaceTransitionManager : MonoBehaviour
 
 		m_InterfaceTransitionManager_CanvasGroup.alpha = 0;
         m_ConfirmationScreenFinished = false;
-        bool canvas3DWasOn = m_3DUICanvasGroup.gameObject.activeSelf;
-        bool canvasCamSSWasOn = m_CamSSCanvasGroup.gameObject.activeSelf;
+        bool canvas3DWasOn = m_3DUICanvasGroup != null && m_3DUICanvasGroup.gameObject.activeSelf;
+        bool canvasCamSSWasOn = m_CamSSCanvasGroup != null && m_CamSSCanvasGroup.gameObject.activeSelf;
 
 
         if (canvas3DWasOn)
