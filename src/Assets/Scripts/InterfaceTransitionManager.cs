@@ -60,8 +60,8 @@ public class InterfaceTransitionManager : MonoBehaviour
     private TMPro.TextMeshProUGUI m_SelectTextValue = null;
     //! Select button's localization component
     private Localize m_SelectTextLocalize = null;
-    //! Holds the start transform position of the select button, used when initially dispaying the buttons to the screen.
-    private Transform m_SelectButtonStartTransform = null;
+    //! Holds the start position of the select button (in its parent), used when initially dispaying the buttons to the screen.
+    private Vector3 m_SelectButtonStartPosition;
     //! Different button terms that the select button will have depending on the state of the UI.
     public TermData[] m_SelectButtonTerms;
     //! Beginning state of all select buttons.
@@ -172,7 +172,7 @@ public class InterfaceTransitionManager : MonoBehaviour
         m_SelectTextLocalize = selectLocalize[0];
         m_SelectTextValue.text = m_SelectButtonTerms[(int)m_BeginningSelectTerm].Term;
 
-        m_SelectButtonStartTransform = m_SelectButton.transform;
+        m_SelectButtonStartPosition = m_SelectButton.transform.localPosition;
 
         Localize[] childText = m_ConfirmMessageObject.GetComponentsInChildren<Localize>(true);
         m_ConfirmMessageTextLocalize = childText[0];
@@ -219,7 +219,7 @@ public class InterfaceTransitionManager : MonoBehaviour
                 }
                 else
                 {
-                    m_SelectButton.transform.position = m_SelectButtonStartTransform.position;
+                    m_SelectButton.transform.localPosition = m_SelectButtonStartPosition;
                 }
             }
         }
