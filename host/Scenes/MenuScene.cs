@@ -187,13 +187,13 @@ namespace Wick.Host
 			epilogue.m_FGParticleColorNormal = new Color(0.6f, 0.6f, 0.7f, 0.5f);
 			epilogue.m_BGParticleColorEpilogue = new Color(0.6f, 0.1f, 0.1f, 0.6f);
 			epilogue.m_FGParticleColorEpilogue = new Color(0.5f, 0.1f, 0.1f, 0.6f);
-			// The light sits at its pivot: EpilogueSelection moves it along its local z from there.
-			epilogue.m_ShackLight = Lamp("ShackLeakLight", Obj("ShackLeakLightPivot", sLoop.mShack, new Vector3(-8.0f, 1.0f, 5.0f)), new Vector3(-8.0f, 1.0f, 5.0f), 1.0f);
+			// The light sits half a unit along its pivot's z: EpilogueSelection moves it along its local z from there.
+			epilogue.m_ShackLight = Lamp("ShackLeakLight", Obj("ShackLeakLightPivot", sLoop.mShack, new Vector3(-8.0f, 1.0f, 4.5f)), new Vector3(-8.0f, 1.0f, 5.0f), 1.0f);
 			Add<LightShafts>(epilogue.m_ShackLight.gameObject);
 			epilogue.m_ShackLight.range = 6.0f;
 			epilogue.m_ShackLightColorEpilogue = new Color(1.0f, 0.2f, 0.1f, 1.0f);
 			epilogue.m_ShackLightRangeEpilogue = 10.0f;
-			epilogue.m_ShackLightZPosEpilogue = -1.5f;
+			epilogue.m_ShackLightZPosEpilogue = -1.0f;
 
 			FallingLeaves leaves = Add<FallingLeaves>("FallingLeaves", assets);
 			leaves.m_LeafArea = Add<BoxCollider>("LeafArea", leaves.gameObject);

@@ -164,7 +164,8 @@ public class EpilogueSelection : MonoBehaviour {
 		m_ShackLight.range = range;
 
 		// for the pos we need to calculat from local to world space
-		Vector3 vZPos = new Vector3 (0, 0, zPos);
+		// (the start position already holds the normal local z, so move by the difference from it)
+		Vector3 vZPos = new Vector3 (0, 0, zPos - m_ShackLightZPosNormal);
 	    vZPos = m_ShackLight.transform.localToWorldMatrix*vZPos;
 		vZPos += m_ShackLightStartPos;
 
