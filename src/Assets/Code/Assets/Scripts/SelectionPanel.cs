@@ -31,11 +31,11 @@ public class SelectionPanel : MonoBehaviour
 		if( m_CanvasGroup != null )
 		{
 			m_CanvasGroup.blocksRaycasts = false;
+		}
 
-			if( m_OnHoverEnter != null )
-			{
-				m_OnHoverEnter.Invoke();
-			}
+		if( m_OnHoverEnter != null )
+		{
+			m_OnHoverEnter.Invoke();
 		}
 	}
 
@@ -46,11 +46,11 @@ public class SelectionPanel : MonoBehaviour
 		if( m_CanvasGroup != null )
 		{
 			m_CanvasGroup.blocksRaycasts = true;
+		}
 
-			if( m_OnHoverExit != null )
-			{
-				m_OnHoverExit.Invoke();
-			}
+		if( m_OnHoverExit != null )
+		{
+			m_OnHoverExit.Invoke();
 		}
 	}
 
