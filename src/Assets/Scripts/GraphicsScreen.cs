@@ -326,13 +326,13 @@ public class GraphicsScreen : MenuScreen
             anySettingChanged = true;
         }
 
-        intVal = SGCreF.GetInt("ScreenResolution", -1);
+        intVal = SGCreF.GetInt("ScreenResolution", (int)SceneManager.Instance.mScreenResolutionManager.MonitorScreenResolution.m_Type);
         if(((int)m_ScreenResolution.m_Type) != (intVal))
         {
             anySettingChanged = true;
         }
 
-        intVal = SGCreF.GetInt("AspectRatio", -1);
+        intVal = SGCreF.GetInt("AspectRatio", (int)SceneManager.Instance.mScreenResolutionManager.MonitorScreenResolution.m_Aspect);
         if (((int)m_Aspect) != (intVal))
         {
             anySettingChanged = true;
