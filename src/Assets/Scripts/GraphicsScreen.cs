@@ -180,6 +180,10 @@ public class GraphicsScreen : MenuScreen
         {
             QualitySettings.vSyncCount = 0;
         }
+        else
+        {
+            QualitySettings.vSyncCount = 1;
+        }
 
         if (CheckSettingsWereChanged())
         {

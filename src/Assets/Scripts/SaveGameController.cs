@@ -491,6 +491,7 @@ public class SaveGameController
 	{
 		QualitySettings.SetQualityLevel(this.GetInt( mStr_QualityLevel, 3 ), true);
 		if( !this.GetBool( mStr_LockFramerate, false ) ) { QualitySettings.vSyncCount = 0; }
+		else { QualitySettings.vSyncCount = 1; }
 	}
 
 
