@@ -60,7 +60,7 @@ public class FlameCursorSprite : MonoBehaviour
                 m_RectTransform.up.y * m_OffsetFromSelection.y,
                 m_RectTransform.up.z * m_OffsetFromSelection.y);
 
-        transform.localPosition += offset;
+        transform.position += offset;
     }
 
 	void Update() 
