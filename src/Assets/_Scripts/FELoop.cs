@@ -217,6 +217,8 @@ public class FELoop : MonoBehaviour
 		if(!SaveGameController.Instance.GetBool("New_Content_Message_Finished", false) && SaveGameController.Instance.GetPrologueWarningWasShown())
 		{
 			mNewContentUnLockedMessageCanvasGroup.gameObject.SetActive(false);
+			//Recorded as finished too, so DisplayCorrectMenuButtons below keeps it hidden
+			SaveGameController.Instance.SetBool("New_Content_Message_Finished", true);
 		}
 
 		if(SaveGameController.Instance.GetLevelUnlocked() == 4 &&
