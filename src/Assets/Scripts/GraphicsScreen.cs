@@ -109,7 +109,8 @@ public class GraphicsScreen : MenuScreen
         SceneManager sceneMngr = SceneManager.Instance;
         ScreenResolutionManager resMngr = sceneMngr.mScreenResolutionManager;
 
-        ScreenResolutionManager.ScreenResolution desiredScreenRes = null;
+        //The monitor's own resolution when this monitor does not support the one asked for (as LoadSettings does)
+        ScreenResolutionManager.ScreenResolution desiredScreenRes = resMngr.MonitorScreenResolution;
         foreach(ScreenResolutionManager.ScreenResolution res in resMngr.m_SupportedScreenResolutions)
         {
             if((int) res.m_Type == resolution)
@@ -178,6 +179,10 @@ public class GraphicsScreen : MenuScreen
         if (!m_FramerateLocked)
         {
             QualitySettings.vSyncCount = 0;
+        }
+        else
+        {
+            QualitySettings.vSyncCount = 1;
         }
 
         if (CheckSettingsWereChanged())
@@ -325,13 +330,13 @@ public class GraphicsScreen : MenuScreen
             anySettingChanged = true;
         }
 
-        intVal = SGCreF.GetInt("ScreenResolution", -1);
+        intVal = SGCreF.GetInt("ScreenResolution", (int)SceneManager.Instance.mScreenResolutionManager.MonitorScreenResolution.m_Type);
         if(((int)m_ScreenResolution.m_Type) != (intVal))
         {
             anySettingChanged = true;
         }
 
-        intVal = SGCreF.GetInt("AspectRatio", -1);
+        intVal = SGCreF.GetInt("AspectRatio", (int)SceneManager.Instance.mScreenResolutionManager.MonitorScreenResolution.m_Aspect);
         if (((int)m_Aspect) != (intVal))
         {
             anySettingChanged = true;
