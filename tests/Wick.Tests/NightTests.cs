@@ -65,7 +65,8 @@ public class NightTests
 		using (Session s = new Session())
 		{
 			string o = s.Play(Night(1, "hold W 2", "sounds", "show FPSController", "mouse 45 0", "hold W+LeftShift 7", "show FPSController",
-				"call FirstPersonCharacter get_IsOutOfStamina", "hold W+LeftShift 1", "show FPSController", "wait 5", "call FirstPersonCharacter get_IsOutOfStamina"));
+				"call FirstPersonCharacter get_IsOutOfStamina", "hold W+LeftShift 1", "show FPSController", "wait 5", "call FirstPersonCharacter get_IsOutOfStamina",
+				NO_EVENTS, "hold W 95", "show FPSController", "sounds"));
 			float[] x = Positions(o, "FPSController", 0), z = Positions(o, "FPSController", 2);
 			Assert.Equal(194.0f, z[0], 1);
 			Assert.Equal(190.0f + 4.5f * 6.0f + 2.0f, x[1], 0);
@@ -74,6 +75,10 @@ public class NightTests
 			Assert.Matches("sound (Leaf|Dirt)Footsteps_", o);
 			Assert.Contains("get_IsOutOfStamina: True", o);
 			Assert.Contains("get_IsOutOfStamina: False", o);
+			// Walking on past the forest's edge (x 400), the steps still sound
+			Assert.True(x[3] > 400.0f);
+			Assert.Contains("sound LeafFootsteps_", o.Substring(o.LastIndexOf("FPSController: ")));
+			Assert.DoesNotContain("Exception in ", o);
 		}
 	}
 

@@ -305,6 +305,10 @@ public class Player : MonoBehaviour
 	    // returns the zero-based index of the most dominant texture
 	    // on the main terrain at this world position.
 	    float[] mix = GetTextureMix(worldPos);
+	    if (mix == null)
+	    {
+		    return 0;
+	    }
     
 	    float maxMix = 0;
 	    int maxIndex = 0;
