@@ -535,7 +535,7 @@ public class Player : MonoBehaviour
                         {
                             candle.SetCandleState(Candle.CandleState.FLAME_GROW);
                         }
-                        else if(!mEquippedCandle.IsLit)
+                        else if(mEquippedCandle != null && !mEquippedCandle.IsLit)
                         {
                             mEquippedCandle.SetCandleState(Candle.CandleState.FLAME_GROW);
                         }
