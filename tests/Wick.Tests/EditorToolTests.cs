@@ -27,6 +27,17 @@ public class EditorToolTests
 		Assert.Contains("Warning: No path to destination node found!\nFindPath: \n", o);
 	}
 
+	// A node shows its spot only as a power or standby node (its material, at the node), and a travel node hides it.
+	[Fact]
+	public void ATravelNodeHidesItsSpotAndAPowerNodeShowsIt()
+	{
+		string o = Night("call PathNode_A set_SpotObject COLLECTIBLE_TIMOTHY_1", "call PathNode_B set_Type POWER", "call PathNode_B set_SpotObject COLLECTIBLE_TIMOTHY_2",
+			"wait 0.5", "show COLLECTIBLE_TIMOTHY_1", "show COLLECTIBLE_TIMOTHY_2");
+		Assert.Contains("COLLECTIBLE_TIMOTHY_1: inactive", o);
+		Assert.Contains("COLLECTIBLE_TIMOTHY_2: active, position (60, 5, 54)", o);
+		Assert.DoesNotContain("Exception in ", o);
+	}
+
 	// Eight trees of ten have a trunk's capsule (the ferns have none); a second run replaces the first's colliders. Running into the pine ahead
 	// of the start knocks with the sound bank's tree clip.
 	[Fact]

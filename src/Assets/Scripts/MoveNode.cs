@@ -373,6 +373,7 @@ public class MoveNode : MonoBehaviour, IPriorityQueueNode
 
     void OnDestroy()
     {
+        Flash = false;
         if (transform.parent != null)
         {
             PathManager manager = transform.parent.GetComponent<PathManager>();
@@ -401,6 +402,7 @@ public class MoveNode : MonoBehaviour, IPriorityQueueNode
         else
         {
             mSpotObject.SetActive(false);
+            return;
         }
 
         Color col = mSpotObject.GetComponent<Renderer>().material.color;
