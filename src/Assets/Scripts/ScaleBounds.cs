@@ -18,7 +18,7 @@ public class ScaleBounds : MonoBehaviour
 		
 		m_Extents.Scale( m_Scale );
 	
-		meshFilter.mesh.bounds = new Bounds(m_Center, m_Extents);
+		meshFilter.mesh.bounds = new Bounds(m_Center, m_Extents * 2.0f);
 	
 }
 }
