@@ -63,6 +63,8 @@ public class DeathHintText : MonoBehaviour
                 }
             }
         }
+        if (minValue == int.MaxValue)
+            return;
 
         while (hints.Count == 0) {
             for (int i = 0; i < mHints.Length; i++) {
