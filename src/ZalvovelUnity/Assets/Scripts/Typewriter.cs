@@ -202,7 +202,7 @@ public class Typewriter : MonoBehaviour {
 
     public void StartTyping()
     {
-        if(mSceneText[mCurrentScene].time.Length > 0)
+        if(mTimeString.Length > 0)
         {
             mIsTypingHeader = true;
         }
@@ -225,6 +225,10 @@ public class Typewriter : MonoBehaviour {
             mAudioLength = mAudioSource.clip.length;
             SoundManager.Instance.PlaySFXAudioSource(mAudioSource);
             SubtitleManager.Instance.BeginSubtitle(mAudioSource);
+        }
+        else
+        {
+            mAudioLength = 0.0f;
         }
         mRushing = false;
         mIsWaiting = false;
