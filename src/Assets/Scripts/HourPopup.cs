@@ -71,7 +71,7 @@ public class HourPopup : MonoBehaviour
             //hour of day it is
             if (validKey && (m_Localize != null))
                 m_Localize.SetTerm(m_Terms[hour].Term, null);
-            else
+            else if (!validKey)
                 translation = (hour) + ":00 AM";
         }
         else

@@ -44,7 +44,7 @@ public class GoBroHud : MonoBehaviour
 
     private void Update()
     {
-        float amt = 1- (mTimer/mTransitionTime);
+        float amt = mTransitionTime > 0 ? 1- (mTimer/mTransitionTime) : 0;
         if (mFading)
         {
             mTimer += Time.deltaTime;
