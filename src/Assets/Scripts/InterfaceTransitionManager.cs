@@ -204,16 +204,16 @@ public class InterfaceTransitionManager : MonoBehaviour
      * @param showBumpers Unused.
      * @param isKeyboardInput Unused.
      */
-    public void ShowDisplay(bool showButtons = true, bool showText = true, bool showSaveInfo = true, bool showSubmitInfo = true, bool showQuitInfo = true, bool enginePurchasesAllowed = true)
+    public void ShowDisplay(bool on = true, bool showBack = true, bool showSelect = true, bool showNavigate = true, bool showBumpers = true, bool isKeyboardInput = true)
     {
-        if (showButtons)
+        if (on)
         {
-            m_BackButton.gameObject.SetActive(showText);
-            m_SelectButton.gameObject.SetActive(showSaveInfo);
+            m_BackButton.gameObject.SetActive(showBack);
+            m_SelectButton.gameObject.SetActive(showSelect);
 
-            if(showSaveInfo)
+            if(showSelect)
             {
-                if (!showText)
+                if (!showBack)
                 {
                     m_SelectButton.transform.position = m_BackButtonStartTransform.position;
                 }

@@ -139,11 +139,11 @@ public class ControllerScreen : MenuScreen
 
         if (CheckSettingsWereChanged())
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: true, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: true, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
         else
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
     }
 
@@ -175,11 +175,11 @@ public class ControllerScreen : MenuScreen
         
         if (CheckSettingsWereChanged())
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: true, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: true, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
         else
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
     }
 
@@ -190,11 +190,11 @@ public class ControllerScreen : MenuScreen
 
         if (CheckSettingsWereChanged())
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: true, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: true, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
         else
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
     }
 
@@ -225,11 +225,11 @@ public class ControllerScreen : MenuScreen
 
         if (CheckSettingsWereChanged())
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: true, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: true, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
         else
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
     }
 
@@ -240,11 +240,11 @@ public class ControllerScreen : MenuScreen
 
         if (CheckSettingsWereChanged())
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: true, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: true, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
         else
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
     }
 
@@ -265,11 +265,11 @@ public class ControllerScreen : MenuScreen
 
         if (CheckSettingsWereChanged())
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: true, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: true, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
         else
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
     }
 
@@ -285,7 +285,7 @@ public class ControllerScreen : MenuScreen
         LoadSettings();
         InterfaceTransitionManager.Instance.m_SelectButtonCallback = SaveSettings;
         InterfaceTransitionManager.Instance.SetSelectButtonTerm(InterfaceTransitionManager.SelectTerm.SAVE);
-        InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+        InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
 
         m_DefaultSelectedGameObject = m_MainDefaultSelectedObject;
         InterfaceTransitionManager.Instance.SetupBackAndSelect_Navigation(m_DefaultBottomSelection, m_OptionsMenuRef.m_TabButtons[1]);
@@ -370,11 +370,11 @@ public class ControllerScreen : MenuScreen
     {
         if (CheckSettingsWereChanged())
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: true, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: true, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
         else
         {
-            InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+            InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
         }
     }
 
@@ -395,7 +395,7 @@ public class ControllerScreen : MenuScreen
             keyInput.Save();
         }
 
-        InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+        InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
     }
 
     public override void LoadSettings()
@@ -427,7 +427,7 @@ public class ControllerScreen : MenuScreen
         valueOffset = 1.0f / stepsOffset;
         m_MouseLookSensitivityScrollbar.value = (mouseLookSensitivity / (stepsOffset / 10.0f)) - valueOffset;
 
-        InterfaceTransitionManager.Instance.ShowDisplay(showButtons: true, showText: true, showSaveInfo: false, showSubmitInfo: false, showQuitInfo: false, enginePurchasesAllowed: false);
+        InterfaceTransitionManager.Instance.ShowDisplay(on: true, showBack: true, showSelect: false, showNavigate: false, showBumpers: false, isKeyboardInput: false);
     }
     
     public void KeyBindingsBackWasPressed()
