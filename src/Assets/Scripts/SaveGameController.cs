@@ -343,7 +343,7 @@ public class SaveGameController
 			case LostItem.LOSTITEMTYPE.LOSTITEM_01:				index = 0; break;
 			case LostItem.LOSTITEMTYPE.LOSTITEM_02:				index = 1; break;
 			case LostItem.LOSTITEMTYPE.LOSTITEM_03:				index = 2; break;
-			case LostItem.LOSTITEMTYPE.PREREQ_LOSTITEMS_COUNT:	index = 3; break;
+			case LostItem.LOSTITEMTYPE.LOSTITEM_04:				index = 3; break;
 			case LostItem.LOSTITEMTYPE.LOSTITEM_05:				index = 4; break;
 			case LostItem.LOSTITEMTYPE.LOSTITEM_06:				index = 5; break;
 			case LostItem.LOSTITEMTYPE.LOSTITEM_07:				index = 6; break;
