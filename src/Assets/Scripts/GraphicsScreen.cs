@@ -412,7 +412,7 @@ public class GraphicsScreen : MenuScreen
 
         }
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < (int)ScreenResolutionManager.Aspect.COUNT; i++)
         {
 
             if (!resMngr.m_SupportedScreenAspects.Contains((ScreenResolutionManager.Aspect)i))

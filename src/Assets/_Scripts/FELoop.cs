@@ -828,7 +828,7 @@ public class FELoop : MonoBehaviour
 			mNewContentUnLockedMessageCanvasGroup.gameObject.SetActive(false);
 
 
-			for(int i = 0; i < 3; ++i)
+			for(int i = 0; i < (int)LostItem.LOSTITEMTYPE.PREREQ_LOSTITEMS_COUNT; ++i)
 			{
 				m_LostItemMessageBackings.m_ChildObjects[i].gameObject.SetActive(true);
 
