@@ -417,17 +417,17 @@ public class LostItemsScreen : MenuScreen
 		float lostItemsUIFadeTimer = 0f;
 		float musicFadeTimer = 0f;
 		float particleFadeTimer = 0f;
-		float particleFadeTime = ((int)state == 0 ? m_ParticleFadeStartTime : m_ParticleFadeExitTime);
+		float particleFadeTime = (state == TravelState.MAIN_TO_CABIN ? m_ParticleFadeStartTime : m_ParticleFadeExitTime);
 
 		while (m_CameraMover.IsActive())
 		{
-			if ((int)state == 0 || state == TravelState.CABIN_TO_MAIN)
+			if (state == TravelState.MAIN_TO_CABIN || state == TravelState.CABIN_TO_MAIN)
 			{
 				if (!lightFadeStartedTransition)
 				{
 					lightFadeStartTimer += Time.deltaTime;
 
-					if ((int)state == 0 && lightFadeStartTimer >= m_CabinLight_EnterFadeTime ||
+					if (state == TravelState.MAIN_TO_CABIN && lightFadeStartTimer >= m_CabinLight_EnterFadeTime ||
 						state == TravelState.CABIN_TO_MAIN && lightFadeStartTimer >= m_CabinLight_ExitFadeTime)
 					{
 						lightFadeStartedTransition = true;
@@ -460,7 +460,7 @@ public class LostItemsScreen : MenuScreen
 						m_Cabin_PointLight.intensity = m_Cabin_PointLight_StartIntensity * inverseLerp;
 
 					}
-					else if ((int)state == 0)
+					else if (state == TravelState.MAIN_TO_CABIN)
 					{
 						RenderSettings.fogStartDistance = Mathf.Lerp(m_MainFogStartDist, m_CabinFogStartDist, lerp);
 
@@ -478,12 +478,12 @@ public class LostItemsScreen : MenuScreen
 				{
 					cabinUIFadeTimer += Time.deltaTime;
 
-					float fadeTimeStart = (int)state == 0 ? m_LostItemsUIEnterFadeTime : m_LostItemsUIExitFadeTime;
+					float fadeTimeStart = state == TravelState.MAIN_TO_CABIN ? m_LostItemsUIEnterFadeTime : m_LostItemsUIExitFadeTime;
 
 					if (cabinUIFadeTimer >= fadeTimeStart)
 					{
 						TweenParms parms = new TweenParms();
-						if ((int)state == 0)
+						if (state == TravelState.MAIN_TO_CABIN)
 						{
 							parms.Prop("alpha", 1f);
 						}
@@ -549,7 +549,7 @@ public class LostItemsScreen : MenuScreen
 
 				// fade in to lower music in the cabin
 				musicFadeTimer = (musicFadeTimer += Time.deltaTime) < m_CabinMusicFadeTime ? musicFadeTimer : m_CabinMusicFadeTime;
-				if ((int)state == 0)
+				if (state == TravelState.MAIN_TO_CABIN)
 				{
 					SoundManager.Instance.SetMusicVolume(m_PreviousMusicLevel * (m_CabinMusicLevel + (1.0f - m_CabinMusicLevel) * (1.0f - musicFadeTimer / m_CabinMusicFadeTime)));
 				}
