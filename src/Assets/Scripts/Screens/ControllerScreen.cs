@@ -150,8 +150,8 @@ public class ControllerScreen : MenuScreen
     // These are seperated because we don't use the interactive ArrowInput or ScrollbarInput object here
     private int GetControllerLookSensitivity()
     {
-        float stepsOffset = (float)(m_ControllerLookSensitivityScrollbar.numberOfSteps - 1);
-        int steps = Mathf.RoundToInt((m_ControllerLookSensitivityScrollbar).value * stepsOffset) + 1;
+        float stepsOffset = m_ControllerLookSensitivityScrollbar.numberOfSteps - 1;
+        int steps = Mathf.RoundToInt(m_ControllerLookSensitivityScrollbar.value * stepsOffset) + 1;
 
         return steps;
     }
@@ -168,10 +168,10 @@ public class ControllerScreen : MenuScreen
         SetControllerLookSenstivity(sensitivity);
 
         // Update scrollbar
-        float stepsOffset = ((float)(m_ControllerLookSensitivityScrollbar.numberOfSteps)) - 1.0f;
+        float stepsOffset = m_ControllerLookSensitivityScrollbar.numberOfSteps - 1.0f;
         float valueOffset = 1.0f / stepsOffset;
 
-        (m_ControllerLookSensitivityScrollbar).value = ((float)sensitivity / stepsOffset) - valueOffset;
+        m_ControllerLookSensitivityScrollbar.value = (sensitivity / stepsOffset) - valueOffset;
         
         if (CheckSettingsWereChanged())
         {
@@ -200,8 +200,8 @@ public class ControllerScreen : MenuScreen
 
     private int GetMouseLookSensitivity()
     {
-        float stepsOffset = (float)(m_MouseLookSensitivityScrollbar.numberOfSteps - 1);
-        int steps = Mathf.RoundToInt((m_MouseLookSensitivityScrollbar).value * stepsOffset) + 1;
+        float stepsOffset = m_MouseLookSensitivityScrollbar.numberOfSteps - 1;
+        int steps = Mathf.RoundToInt(m_MouseLookSensitivityScrollbar.value * stepsOffset) + 1;
 
         return steps;
     }
@@ -218,10 +218,10 @@ public class ControllerScreen : MenuScreen
         SetMouseLookSenstivity(sensitivity);
 
         // Update scrollbar
-        float stepsOffset = ((float)(m_MouseLookSensitivityScrollbar.numberOfSteps)) - 1.0f;
+        float stepsOffset = m_MouseLookSensitivityScrollbar.numberOfSteps - 1.0f;
         float valueOffset = 1.0f / stepsOffset;
 
-        (m_MouseLookSensitivityScrollbar).value = ((float)sensitivity / stepsOffset) - valueOffset;
+        m_MouseLookSensitivityScrollbar.value = (sensitivity / stepsOffset) - valueOffset;
 
         if (CheckSettingsWereChanged())
         {

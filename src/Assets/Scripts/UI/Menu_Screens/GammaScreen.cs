@@ -49,13 +49,13 @@ public class GammaScreen : MenuScreen
 
     public void IncrementSlider()
     {
-        float stepIncrement = (m_GammaSlider.maxValue - m_GammaSlider.minValue) / ((float)10);
+        float stepIncrement = (m_GammaSlider.maxValue - m_GammaSlider.minValue) / 10.0f;
         m_GammaSlider.value = (m_GammaSlider.value += stepIncrement) > m_GammaSlider.maxValue ? m_GammaSlider.maxValue : m_GammaSlider.value;
     }
 
     public void DecrementSlider()
     {
-        float stepIncrement = (m_GammaSlider.maxValue - m_GammaSlider.minValue) / ((float)10);
+        float stepIncrement = (m_GammaSlider.maxValue - m_GammaSlider.minValue) / 10.0f;
         m_GammaSlider.value = (m_GammaSlider.value -= stepIncrement) < m_GammaSlider.minValue ? m_GammaSlider.minValue : m_GammaSlider.value;
     }
 
