@@ -29,8 +29,7 @@ public class GameplayScreen : MenuScreen
     /// <param name="on">desired tutorial state 1 on 0 off</param>
     public void EnableTutorials(int on)
     {
-        bool b = (on != 0) ? true : false;
-        m_TutorialsEnabled = b;
+        m_TutorialsEnabled = (on != 0) ? true : false;
         if (CheckSettingsWereChanged())
         {
             // show save and back button if setting was changed!
@@ -49,8 +48,7 @@ public class GameplayScreen : MenuScreen
     /// <param name="on">desired state 1 on 0 off</param>
     public void EnableSubtitles(int on)
     {
-        bool b = (on != 0) ? true : false;
-        m_SubtitlesEnabled = b;
+        m_SubtitlesEnabled = (on != 0) ? true : false;
         if(CheckSettingsWereChanged())
         {
             // show save and back button if setting was changed!
@@ -69,8 +67,7 @@ public class GameplayScreen : MenuScreen
     /// <param name="on">desired state 1 on 0 off</param>
     public void EnableSteamCloud(int on)
     {
-        bool b = (on != 0) ? true : false;
-        m_SteamCloudEnabled = b;
+        m_SteamCloudEnabled = (on != 0) ? true : false;
         if (CheckSettingsWereChanged())
         {
             // show save and back button if setting was changed!
