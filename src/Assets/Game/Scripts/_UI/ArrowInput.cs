@@ -88,7 +88,7 @@ public class ArrowInput : MonoBehaviour
 
     private void DecreaseTerm()
     {
-        m_CurrentTerm = m_CurrentTerm -= 1;
+        m_CurrentTerm -= 1;
         m_CurrentTerm = m_CurrentTerm < 0 ? (m_AvailableTermCount - 1) : m_CurrentTerm;
 
         DisableArrowsOnLimits();
