@@ -264,7 +264,7 @@ public class AudioBanksManager : MonoBehaviour
             {
                 ++m_CurrentIntroLine;
                 string tag = m_IntroTag + (m_CurrentIntroLine / 10).ToString() + (m_CurrentIntroLine % 10).ToString();
-                PlayAudioBark(AudioBank.Content.Story, AudioBank.Availability.Intro, (AudioBank.Location)(-1), tag);
+                PlayAudioBark(AudioBank.Content.Story, AudioBank.Availability.Intro, AudioBank.Location.ANY, tag);
 
                 if (m_CurrentPlayingAudioSource == null)
                 {
@@ -344,7 +344,7 @@ public class AudioBanksManager : MonoBehaviour
         {
             if (m_CandleGlintCount % m_CandleGlintCountLimit == 0)
             {
-                PlayAudioBark(0.5f, AudioBank.Content.Misc, m_CurrentAvailability, (AudioBank.Location)(-1), m_GraveyardFlickerTag);
+                PlayAudioBark(0.5f, AudioBank.Content.Misc, m_CurrentAvailability, AudioBank.Location.ANY, m_GraveyardFlickerTag);
                 m_CandleGlintCount = 0;
             }
             ++m_CandleGlintCount;
