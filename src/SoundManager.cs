@@ -322,7 +322,7 @@ public class SoundManager : MonoBehaviour {
 	public AudioSource PlayClip_ReturnSource(AudioClip clip, float volume)
 	{
 		GameObject temp_AS_GO = new GameObject("TempAudio");					// create the temp object
-		AudioSource asource = temp_AS_GO.AddComponent<AudioSource>() as AudioSource;	// add an audio source
+		AudioSource asource = temp_AS_GO.AddComponent<AudioSource>();			// add an audio source
 		asource.clip = clip;													// define the clip
 		// set other aSource properties:
 		asource.volume = volume * mSFXVolumeScale;
