@@ -522,7 +522,7 @@ public class Event_PrequelGraveyardIntro : EventBase
 
                         if (mFlickerOn <= 0.0f)
                         {
-                            var off = (float)mNumFlickers / 10.0f;
+                            var off = mNumFlickers / 10.0f;
                             mFlickerOff = Random.Range(off, off + 0.1f);
 
                             mFlashlight.SetLight(true, true);

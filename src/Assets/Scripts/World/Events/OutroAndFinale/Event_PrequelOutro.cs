@@ -451,7 +451,7 @@ public class Event_PrequelOutro : EventBase
 			this.mPopupCooldownTimer	= UnityEngine.Random.Range(MIN_POPUP_TIME, MAX_POPUP_TIME);
 		
 			// Place a candle at the goal so the player can,hopefully see the goal
-			GameObject		go		= (GameObject)(UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Candle")) as GameObject);
+			GameObject		go		= UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Candle")) as GameObject;
 			Candle			candle	= go.GetComponent<Candle>();
 			
 			candle.transform.position = mGoal.transform.position;
