@@ -133,7 +133,7 @@ public class Event_EpilogueCutscene : EventBase
             newCandle.LifeTime = 20.0f;
             mPlayer.TryPickUpCandle(newCandle);
             mCandle = mPlayer.EquippedCandle;
-            mCandle.SetCandleState(global::Candle.CandleState.ACTIVE);
+            mCandle.SetCandleState(Candle.CandleState.ACTIVE);
             mCandle.UpdateCandleHeight();
         }
  
