@@ -413,8 +413,8 @@ public class Event_PrequelGraveyardIntro : EventBase
                 }
             case EVENT_STATE.ONRAILS_INTRO:
                 {
-                    var x = KeyCodeInputManager.Instance.GetControl(KeyCodeInputManager.GAME_CONTROLS.GC_LIGHT_MATCH_OR_CANDLE);
-                    if (mSkipAllowed && x)
+                    var skipHeld = KeyCodeInputManager.Instance.GetControl(KeyCodeInputManager.GAME_CONTROLS.GC_LIGHT_MATCH_OR_CANDLE);
+                    if (mSkipAllowed && skipHeld)
                     {
                         mSkipTimer += Time.deltaTime;
 
