@@ -259,20 +259,20 @@ public class Typewriter : MonoBehaviour {
     private string SetEndLines(string str)
     {
         int index = 0;
-        int certainIndex = 0;
+        int lineBreakIndex = 0;
         int numGlyphsPerLine = mTextMeshMessage.rectTransform.sizeDelta.x <= 1024 ? 55 : 75;
             
-        certainIndex += numGlyphsPerLine;
+        lineBreakIndex += numGlyphsPerLine;
         str = str.Replace("\\n", " ");
 
         for (index = 0; index < str.Length; ++index)
         {
-            if (index >= certainIndex)
+            if (index >= lineBreakIndex)
             {
                 if (str.Substring(index, 1) == " ")
                 {
                     str = str.Substring(0, index) + "\\n" + str.Substring(index + 1);
-                    certainIndex = index + numGlyphsPerLine;
+                    lineBreakIndex = index + numGlyphsPerLine;
                 }
             }
         }
