@@ -48,10 +48,10 @@ public class ItemDestination : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
 
-        bool found = true;
-        while (found == true)
+        bool barkPlaying = true;
+        while (barkPlaying == true)
         {
-            found = AudioBanksManager.Instance.IsPlaying();
+            barkPlaying = AudioBanksManager.Instance.IsPlaying();
             yield return new WaitForSeconds(Time.deltaTime);
         }
 
