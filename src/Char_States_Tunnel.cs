@@ -48,7 +48,7 @@ public class CharacterState_Tunnel:CharacterStateBase {
 		
 		// Find valid navmesh position
 		NavMeshHit hit = new NavMeshHit();
-		if( !NavMesh.SamplePosition(targetLocation, out hit, 0.5f, -1) )
+		if( !NavMesh.SamplePosition(targetLocation, out hit, 0.5f, NavMesh.AllAreas) )
 		{
 			validLocation = false;
 		}

@@ -32,7 +32,7 @@ public class CharacterState_SearchForPOI : CharacterStateBase {
     {
         mTargetPos = SearchForValidPOI();
         CalculatePath(mTargetPos);
-        mEnemy.NavAgent.speed = 8.0f;
+        mEnemy.NavAgent.speed = RUN_SPEED;
         mStateTimer = 0.0f;
     }
 

@@ -444,7 +444,7 @@ public class Raven : MonoBehaviour
 					int nextIdleAnim = UnityEngine.Random.Range( 0, 2 );
 					if( nextIdleAnim == mCurrentIdleAnim )
 					{
-						mCurrentIdleAnim = ++nextIdleAnim >= 3 ? 0 : nextIdleAnim;
+						mCurrentIdleAnim = ++nextIdleAnim >= mcMaxIdleAnims ? 0 : nextIdleAnim;
 					}
 					else
 					{
