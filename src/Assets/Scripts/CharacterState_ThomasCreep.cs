@@ -30,18 +30,18 @@ public class CharacterState_ThomasCreep: CharacterStateBase
 	private Vector3 FindTargetLocation ()
 	{
 		Vector3 result = new Vector3();
-		Transform mTransform = mPlayer.transform.parent;
-		result = mTransform.position + mTransform.forward * Random.Range(3f, 4f);
+		Transform playerTransform = mPlayer.transform.parent;
+		result = playerTransform.position + playerTransform.forward * Random.Range(3f, 4f);
 
-		float num = SPAWN_ANGLE;
+		float spawnAngle = SPAWN_ANGLE;
 		if (Utils.RandBool)
 		{
-			num = -50f;
+			spawnAngle = -50f;
 		}
 		
-		Vector3 angle = new Vector3(0, num, 0);
+		Vector3 angle = new Vector3(0, spawnAngle, 0);
 		
-		result = RotatePointAroundPivot(result, mTransform.position, angle);
+		result = RotatePointAroundPivot(result, playerTransform.position, angle);
 		
 		result = ForestManager.Instance.FixTerrainPosition(result, 30f);
 		
