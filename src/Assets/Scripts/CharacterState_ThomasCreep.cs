@@ -36,7 +36,7 @@ public class CharacterState_ThomasCreep: CharacterStateBase
 		float spawnAngle = SPAWN_ANGLE;
 		if (Utils.RandBool)
 		{
-			spawnAngle = -50f;
+			spawnAngle = -SPAWN_ANGLE;
 		}
 		
 		Vector3 angle = new Vector3(0, spawnAngle, 0);
