@@ -67,7 +67,7 @@ public class ScreamingLady : MonoBehaviour
 		mCloseLadyGO.GetComponent<Animator>().SetTrigger("Scare");
 		
 		GameObject spawnPrefab;
-		spawnPrefab = (GameObject)Instantiate( Resources.Load( "Prefabs/FX/portalEffect" ) as GameObject );
+		spawnPrefab = Instantiate( Resources.Load( "Prefabs/FX/portalEffect" ) as GameObject );
 		spawnPrefab.transform.position = transform.position + Vector3.up;
 		Destroy(spawnPrefab, 5f);
 		

@@ -210,7 +210,7 @@ public class EnemyManager : MonoBehaviour
 		mSpawnTime = UnityEngine.Random.Range (ENEMY_SPAWN_TIME_MIN, ENEMY_SPAWN_TIME_MAX);
 
 		//Decrease Spawn Time By 3 seconds on later stages
-		mSpawnTime -= (3 * (float)GameManager.Instance.Level);
+		mSpawnTime -= (3 * GameManager.Instance.Level);
 	}
 
 	void Update () 
