@@ -24,13 +24,13 @@ public class CharacterState_PoundCandle : CharacterStateBase {
 
     public override void OnLeave()
     {
-        List<Candle> mCandles = ForestManager.Instance.mCandles;
-        for (int i = 0; i < mCandles.Count; i++)
+        List<Candle> candles = ForestManager.Instance.mCandles;
+        for (int i = 0; i < candles.Count; i++)
         {
-            if(Vector3.Distance(mCandles[i].transform.position, mEnemy.transform.position) < 2.0f
-                && mCandles[i].IsLit)
+            if(Vector3.Distance(candles[i].transform.position, mEnemy.transform.position) < 2.0f
+                && candles[i].IsLit)
             {
-                mCandles[i].SetCandleState(Candle.CandleState.REMOVED);
+                candles[i].SetCandleState(Candle.CandleState.REMOVED);
             }
         }
     }
