@@ -4,11 +4,11 @@ public class EventLocation : MonoBehaviour
 {
 	public EventLocationType mEventLocation;
 	static EventLocationType mVisitedCampLocations;
-	int mPlayerLayerMask;
+	int mPlayerLayer;
 
 	void Awake()
 	{
-		mPlayerLayerMask = LayerMask.NameToLayer ("Player");
+		mPlayerLayer = LayerMask.NameToLayer ("Player");
 	}
 
 	public bool PointInsideBound(Vector3 point)
@@ -40,7 +40,7 @@ public class EventLocation : MonoBehaviour
 
 	void OnTriggerEnter(Collider col)
 	{
-		if (col.gameObject.layer == mPlayerLayerMask) 
+		if (col.gameObject.layer == mPlayerLayer) 
 		{
 			EventManager.Instance.SetLocationOccupied (mEventLocation, true);
 
@@ -59,7 +59,7 @@ public class EventLocation : MonoBehaviour
 
 	void OnTriggerExit(Collider col)
 	{
-		if (col.gameObject.layer == mPlayerLayerMask) 
+		if (col.gameObject.layer == mPlayerLayer) 
 		{
 			EventManager.Instance.SetLocationOccupied (mEventLocation, false);
 
