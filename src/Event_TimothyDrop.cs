@@ -54,7 +54,7 @@ public class Event_TimothyDrop : EventBase
 
 		// play some bush rustling
 		SoundManager.Instance.PlayRandomClipAtLocation(SoundBank.Instance.mBushRustles,
-			mTim.transform.position + new Vector3(0, TIMEOUT_TIME, 0));
+			mTim.transform.position + new Vector3(0, 10.0f, 0));
 
 		mTim.transform.forward = (GameManager.Instance.Player.transform.position - mTim.transform.position).normalized;
 		mTim.mModelTransform.localRotation = Quaternion.identity;

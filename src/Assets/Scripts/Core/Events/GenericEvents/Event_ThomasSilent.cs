@@ -48,7 +48,7 @@ public class Event_ThomasSilent : EventBase {
 		
 		if (!mAggro)
 		{
-			if (thomasDist < TIMEOUT_TIMER)
+			if (thomasDist < 15f)
 				mEventEncountered = true;
 		
 			float plyrDotProd = Utils.PlayerDotProductTo(mThomas);
