@@ -43,7 +43,7 @@ public class Event_RuinsFlashback : EventBase
 
         if (onoff)
         {
-            UnityEngine.AudioClip audioClip = (UnityEngine.AudioClip)Utils.GetRandomClip(SoundBank.Instance.mWomanSobbing);
+            UnityEngine.AudioClip audioClip = Utils.GetRandomClip(SoundBank.Instance.mWomanSobbing);
 
             mSoundObject.clip = audioClip;
             mSoundObject.maxDistance = 100f;
