@@ -81,7 +81,7 @@ public class Event_RuinsFlashback : EventBase
         base.OnEnter();
         mEncountered = false;
 
-        if (Utils.PlayerDistToObject(mTargetPosition.position) < 5f)
+        if (Utils.PlayerDistToObject(mTargetPosition.position) < FIREPLACE_PROXIMITY)
         {
             EventManager.Instance.AbortEvent(this);
 
@@ -102,7 +102,7 @@ public class Event_RuinsFlashback : EventBase
 
         if (!mEncountered)
         {
-            if (mEventTimer > 10f)
+            if (mEventTimer > TIMEOUT_TIMER)
             {
                 EventManager.Instance.AbortEvent(this);
 
