@@ -534,7 +534,7 @@ public class Event_LillianChurchTeleport : EventBase
         mPlayerController.SetControllerState(PlayerController.EControlState.INACTIVE);
         mPlayerController.DisallowMatch = true;
         SoundManager.Instance.PlayClip(SoundBank.Instance.mLillianCreep, 0.5f, false);
-        ScreenEffects.Instance.ActivateWaveDistort(3.0f);
+        ScreenEffects.Instance.ActivateWaveDistort(TOTAL_TIME);
 
         mWaitTimer = 0.0f;
         mWaitFinished = false;
