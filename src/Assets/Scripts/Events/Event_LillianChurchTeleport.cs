@@ -347,21 +347,21 @@ public class Event_LillianChurchTeleport : EventBase
             }
 
             Vector3 targetPosition = new Vector3(Random.Range(-75.0f, 75.0f), 0.0f, Random.Range(-75.0f, 75.0f));
-            bool sucess = false;
+            bool nearEnemy = false;
 
             // ouch
             for (int i = 0; i < EnemyManager.Instance.mEnemyGOs.Length; i++)
             {
                 if (Vector3.Distance(EnemyManager.Instance.mEnemyGOs[i].transform.position, targetPosition) < 30.0f)
                 {
-                    sucess = true;
+                    nearEnemy = true;
                 }
             }
             if (Vector3.Distance(targetPosition, mStartPosition) < 30.0f)
             {
-                sucess = true;
+                nearEnemy = true;
             }
-            if (sucess == false)
+            if (nearEnemy == false)
             {
                 // Start out at taking you home!
                 mWaitFinished = true;
