@@ -9,9 +9,9 @@ public class Event_ForestBushRustle : EventBase
     {
         base.OnEnter();
 
-        UnityEngine.Vector3 smokeLoc;
-        FindLocation(out smokeLoc, GameManager.Instance.Player.transform, 10.0f, 20.0f, 0.0f, 359.0f);
-		SoundManager.Instance.PlayRandomClipAtLocation(SoundBank.Instance.mBushRustles, smokeLoc, 0.5f, 30.0f);
+        UnityEngine.Vector3 soundLoc;
+        FindLocation(out soundLoc, GameManager.Instance.Player.transform, 10.0f, 20.0f, 0.0f, 359.0f);
+		SoundManager.Instance.PlayRandomClipAtLocation(SoundBank.Instance.mBushRustles, soundLoc, 0.5f, 30.0f);
 
         EventManager.Instance.FinishEvent(null);
     }

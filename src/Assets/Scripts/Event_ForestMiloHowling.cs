@@ -9,9 +9,9 @@ public class Event_ForestMiloHowling : EventBase
     {
         base.OnEnter();
 
-        UnityEngine.Vector3 smokeLoc;
-        FindLocation(out smokeLoc, GameManager.Instance.Player.transform, 100.0f, 100.0f, 0.0f, 359.0f);
-		SoundManager.Instance.PlayClipAtLocation(SoundBank.Instance.mWolfHowl, smokeLoc, 0.5f);
+        UnityEngine.Vector3 soundLoc;
+        FindLocation(out soundLoc, GameManager.Instance.Player.transform, 100.0f, 100.0f, 0.0f, 359.0f);
+		SoundManager.Instance.PlayClipAtLocation(SoundBank.Instance.mWolfHowl, soundLoc, 0.5f);
 
         EventManager.Instance.FinishEvent(null);
     }
