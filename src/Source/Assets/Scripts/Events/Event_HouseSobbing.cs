@@ -3,8 +3,8 @@ using UnityEngine;
 public class Event_HouseSobbing : EventBase 
 {
 
-	const float WELL_DISTANCE = 10;
-	const float WELL_DOT = -0.9f;
+	const float HOUSE_DISTANCE = 10;
+	const float HOUSE_DOT = -0.9f;
 	const float TIMEOUT_TIMER = 10;
 
     public GameObject mHouse;
@@ -26,7 +26,7 @@ public class Event_HouseSobbing : EventBase
             return;
         }
 
-		if(Utils.PlayerDistToObject(mHouse) < WELL_DISTANCE && Utils.PlayerDotProductTo(mHouse) < WELL_DOT)
+		if(Utils.PlayerDistToObject(mHouse) < HOUSE_DISTANCE && Utils.PlayerDotProductTo(mHouse) < HOUSE_DOT)
 		{
             SoundManager.Instance.PlayRandomClipAtLocation(SoundBank.Instance.mWomanSobbing, mHouse.transform.position, 0.1f, 30.0f);
             EventManager.Instance.FinishEvent(this);
