@@ -77,7 +77,7 @@ public class Event_CampfireBurst : EventBase
             }
             else
             {
-                mLight.range = Mathf.Clamp((EVENT_DURATION - mEventTimer) * CAMPFIRE_DISTANCE, 0.0f, CAMPFIRE_DISTANCE * 2.4f);
+                mLight.range = Mathf.Clamp((EVENT_DURATION - mEventTimer) * 10.0f, 0.0f, 24.0f);
                 mLight.intensity = Mathf.Clamp(EVENT_DURATION - mEventTimer, 0.0f, 3.0f);
             }
 

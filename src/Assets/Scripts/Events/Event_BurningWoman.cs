@@ -76,7 +76,7 @@ public class Event_BurningWoman : EventBase
     {
         // dot with back of player
         if (Utils.PlayerDotProductTo(mTargetPosition.position) < -0.8f
-            && Utils.PlayerDistToObject(mTargetPosition.position) > TIMEOUT_TIMER
+            && Utils.PlayerDistToObject(mTargetPosition.position) > 10f
             && Vector3.Dot(mTargetPosition.forward, mPlayer.transform.position - mTargetPosition.position) > 0f)
         {
             SpawnLady();
