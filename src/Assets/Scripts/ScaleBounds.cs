@@ -12,7 +12,7 @@ public class ScaleBounds : MonoBehaviour
 	void Start()
 	{		
 		m_Renderer = GetComponent<Renderer>();		
-		MeshFilter meshFilter = (MeshFilter)GetComponent<MeshFilter>();		
+		MeshFilter meshFilter = GetComponent<MeshFilter>();		
 		m_Extents = meshFilter.mesh.bounds.extents;		
 		m_Center = meshFilter.mesh.bounds.center;
 		

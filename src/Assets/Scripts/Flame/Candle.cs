@@ -132,7 +132,7 @@ public class Candle : MonoBehaviour
     {
         get
         {
-            return ((float)(mLifetimeRemaining * 2 - 100) / MAX_LIFETIME);
+            return ((mLifetimeRemaining * 2 - 100) / MAX_LIFETIME);
         }
     }
     

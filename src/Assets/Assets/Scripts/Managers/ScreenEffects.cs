@@ -337,7 +337,7 @@ public class ScreenEffects : PostEffectsBase
 
 			if(m_DoubleVisionEnabled)
 			{
-				overlayMaterial.SetVector("_Displace",new Vector2(m_Displace.x/(float)source.width,m_Displace.y/(float)source.height));
+				overlayMaterial.SetVector("_Displace",new Vector2(m_Displace.x/source.width,m_Displace.y/source.height));
 				overlayMaterial.SetFloat("_Amount",m_Amount);
 			}
 

@@ -119,7 +119,7 @@ public class ScreenDistort : PostEffectsBase
 
         // This is because the example worked on a 16:9 display arrangement
         float baseAspect = 0.15625f;
-        float aspect = (float)source.width / (float)source.height;
+        float aspect = (float)source.width / source.height;
 
         // Align aspect with the screen
         var intensityMultiplier = new Vector4(m_Strength.x * aspect * baseAspect, m_Strength.y * baseAspect, m_Strength.x * aspect * baseAspect, m_Strength.y * baseAspect);
