@@ -91,11 +91,8 @@ public class Drawing : MonoBehaviour
             {
                 float d = Mathf.SmoothStep(0.0f, 1.0f, mTimer);
 
-                Vector3 s = Vector3.Lerp(mInitialPosition, GameManager.Instance.Player.transform.position + (GameManager.Instance.Player.transform.forward * 0.65f), d);
-                Quaternion w = Quaternion.Lerp(mInitialRotation, GameManager.Instance.Player.transform.rotation * Quaternion.Euler(0.0f, -90.0f, 0.0f), d);
-
-                transform.position = s;
-                transform.rotation = w;
+                transform.position = Vector3.Lerp(mInitialPosition, GameManager.Instance.Player.transform.position + (GameManager.Instance.Player.transform.forward * 0.65f), d);
+                transform.rotation = Quaternion.Lerp(mInitialRotation, GameManager.Instance.Player.transform.rotation * Quaternion.Euler(0.0f, -90.0f, 0.0f), d);
             }
         }
         else if(mWaitForInput)

@@ -23,9 +23,7 @@ public class ForestTimer : MonoBehaviour
 				hours = 12;
 
 			// Return as a string
-			string A = hours.ToString() + ":" + minutes.ToString("00") + " AM";
-
-			return A;
+			return hours.ToString() + ":" + minutes.ToString("00") + " AM";
 		}
 	}
 

@@ -277,9 +277,7 @@ public class ScreenEffects : PostEffectsBase
 	{
 		if(m_BloodDropletTextures.Length > 0)
 		{
-			var tex = m_BloodDropletTextures[Utils.Random(m_BloodDropletTextures.Length)];
-
-			m_DropletTexture = tex;
+			m_DropletTexture = m_BloodDropletTextures[Utils.Random(m_BloodDropletTextures.Length)];
 		
 			switch (intensity)
 			{
