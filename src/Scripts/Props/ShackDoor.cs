@@ -51,7 +51,7 @@ public class ShackDoor : MonoBehaviour
         mIsClosed = mStartClosed;
         if (mIsClosed)
         {
-            transform.localRotation = Quaternion.Euler(0.0f, 0.0f, 0.0f);
+            transform.localRotation = Quaternion.Euler(0.0f, CLOSED_ROTATION, 0.0f);
         }
     }
 
@@ -62,7 +62,7 @@ public class ShackDoor : MonoBehaviour
         {
             mTimer += Time.deltaTime;
 
-            transform.localRotation = Quaternion.Lerp(Quaternion.Euler(0.0f, 0.0f, 0.0f), Quaternion.Euler(0.0f, OPEN_ROTATION, 0.0f), mTimer / OPENING_TIME);
+            transform.localRotation = Quaternion.Lerp(Quaternion.Euler(0.0f, CLOSED_ROTATION, 0.0f), Quaternion.Euler(0.0f, OPEN_ROTATION, 0.0f), mTimer / OPENING_TIME);
 
             if (mTimer >= OPENING_TIME)
             {
@@ -74,7 +74,7 @@ public class ShackDoor : MonoBehaviour
         {
             mTimer += Time.deltaTime;
 
-            transform.localRotation = Quaternion.Lerp(Quaternion.Euler(0.0f, OPEN_ROTATION, 0.0f), Quaternion.Euler(0.0f, 0.0f, 0.0f), mTimer / CLOSING_TIME);
+            transform.localRotation = Quaternion.Lerp(Quaternion.Euler(0.0f, OPEN_ROTATION, 0.0f), Quaternion.Euler(0.0f, CLOSED_ROTATION, 0.0f), mTimer / CLOSING_TIME);
 
             if (mTimer >= CLOSING_TIME)
             {

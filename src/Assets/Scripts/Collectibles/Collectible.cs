@@ -75,7 +75,7 @@ public class Collectible : MonoBehaviour
             if (SaveGameController.Instance.GetCollection(CollectiblesManager.Instance.m_LevelData[currentLevel].m_Collectibles[i]))
                 ++collectedItemCount;
         }
-        if (collectedItemCount >= 3)
+        if (collectedItemCount >= CollectiblesManager.NUM_COLLECTIBLES_PER_LEVEL)
         {
             switch (currentLevel)
             {

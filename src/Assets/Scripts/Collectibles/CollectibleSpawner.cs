@@ -12,7 +12,7 @@ public class CollectibleSpawner : MonoBehaviour
             bool activateSelf = false;
 
             // Only show this level's collectibles that have not been collected yet
-            for (int j = 0; j < 3; ++j)
+            for (int j = 0; j < CollectiblesManager.NUM_COLLECTIBLES_PER_LEVEL; ++j)
             {
                 if (CollectiblesManager.Instance.m_LevelData[currentLevel].m_Collectibles[j] == Collectible.COLLECTIBLETYPE.INVALID)
                 {

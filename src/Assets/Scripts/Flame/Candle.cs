@@ -75,7 +75,7 @@ public class Candle : MonoBehaviour
     float mGlintTime; //this will be set to 1 when candle should be glinting
     float mRandomGlintTime; //this is a static random offset interval that will be added to the elapsed time to determine the glint time
 
-    float mLifetimeRemaining = 100;
+    float mLifetimeRemaining = MAX_LIFETIME;
     AudioSource mCandleAudioLoop;
     SkinnedMeshRenderer mBaseSkinnedMeshRenderer;
     SkinnedMeshRenderer mWickSkinnedMeshRenderer;
@@ -132,7 +132,7 @@ public class Candle : MonoBehaviour
     {
         get
         {
-            return ((mLifetimeRemaining * 2 - 100) / MAX_LIFETIME);
+            return ((mLifetimeRemaining * 2 - MAX_LIFETIME) / MAX_LIFETIME);
         }
     }
     
