@@ -220,7 +220,7 @@ public class Candle : MonoBehaviour
 
     void Start()
     {
-        mCandleAudioLoop.volume = FLAME_SCALE_MODIFIER * SoundManager.Instance.SoundVolumeScale;
+        mCandleAudioLoop.volume = 0.1f * SoundManager.Instance.SoundVolumeScale;
         mPlayerController = GameManager.Instance.Player.Controller;
         mIsLastLevel = GameManager.Instance.IsLastLevel;
     }
@@ -341,7 +341,7 @@ public class Candle : MonoBehaviour
 
         mFlameBaseTransform.rotation = Quaternion.Lerp(mFlameBaseTransform.rotation, rotation, Time.deltaTime * CANDLEFLAME_UPDATE_SPEED);
 
-        float flameBaseScale = 1f - LifePercentageUsed / MAX_LIFETIME * CANDLEFLAME_WIND_FORCE - Vector3.Distance(vecFlameDirection, Vector3.zero) * 0.5f;
+        float flameBaseScale = 1f - LifePercentageUsed / MAX_LIFETIME * 0.25f - Vector3.Distance(vecFlameDirection, Vector3.zero) * 0.5f;
         mFlameBaseTransform.parent.localScale = new Vector3(flameBaseScale, flameBaseScale, flameBaseScale);
 
         Quaternion tipRotation = Quaternion.Euler( new Vector3(Mathf.Sin(Time.time * 6) * CANDLEFLAME_TIP_MOVEMENT_SCALE, 0, Mathf.Sin(Time.time * 7) * CANDLEFLAME_TIP_MOVEMENT_SCALE) );
@@ -365,7 +365,7 @@ public class Candle : MonoBehaviour
         if (LifeTime < CANDLE_WARNING_LOW_PERCENTAGE)
         {
             mLight.range = mLight.range / 2 + (Mathf.Sin(Time.time * 10) + Mathf.Sin(Time.time * 8)) * 5;
-            mLight.intensity = Mathf.Lerp(mLight.intensity, mLight.intensity - CANDLEFLAME_WIND_FORCE, Time.deltaTime);
+            mLight.intensity = Mathf.Lerp(mLight.intensity, mLight.intensity - 0.25f, Time.deltaTime);
         
             float flameScale = 0.15f + mLight.range / 50;
 
@@ -477,7 +477,7 @@ public class Candle : MonoBehaviour
                 }
             }
             
-            float lightIntensity = Mathf.Max(CANDLE_DEGENERATION_LEVEL_RATE, Random.Range(mIntensityFlickerLow - flameMovementModifier * mIntensityMovementLow, mIntensityFlickerHigh + flameMovementModifier * mIntensityMovementHigh));
+            float lightIntensity = Mathf.Max(0.05f, Random.Range(mIntensityFlickerLow - flameMovementModifier * mIntensityMovementLow, mIntensityFlickerHigh + flameMovementModifier * mIntensityMovementHigh));
             mCurrentFlameIntensity = Mathf.Lerp(mCurrentFlameIntensity, lightIntensity, Time.deltaTime * 2);
 
             Color flameColor0 = mFlameMaterials[0].color;
@@ -488,7 +488,7 @@ public class Candle : MonoBehaviour
             mFlameMaterials[0].color = flameColor0;
             mFlameMaterials[1].color = flameColor1;
 
-            mLight.intensity = Mathf.Lerp(mLight.intensity, CANDLEFLAME_WIND_FORCE + lightIntensity, Time.deltaTime);
+            mLight.intensity = Mathf.Lerp(mLight.intensity, 0.25f + lightIntensity, Time.deltaTime);
             mLight.range = mCurrentFlameIntensity * CANDLEFLAME_RANGE_MODIFIER;
 
 
@@ -506,7 +506,7 @@ public class Candle : MonoBehaviour
             else if (mCandleState == CandleState.FLAME_SHRINK)
             {
                 mStateTime += Time.deltaTime * 8;
-                mCandleFlameGroup.transform.localScale = new Vector3(CANDLEFLAME_GROW_TIME - mStateTime, CANDLEFLAME_GROW_TIME - mStateTime, CANDLEFLAME_GROW_TIME - mStateTime);
+                mCandleFlameGroup.transform.localScale = new Vector3(1f - mStateTime, 1f - mStateTime, 1f - mStateTime);
 
                 if (mStateTime >= CANDLEFLAME_SHRINK_TIME)
                 {

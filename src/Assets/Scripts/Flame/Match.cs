@@ -52,7 +52,7 @@ public class Match : MonoBehaviour
     // Private variables
     //--------------------------
 
-    public float LifetimeAsPercentage { get { return (mLifetime / MATCH_LIFETIME) * CANDLEFLAME_MOVEMENT_SCALE; } }
+    public float LifetimeAsPercentage { get { return (mLifetime / MATCH_LIFETIME) * 100.0f; } }
     private Player mPlayer;
     private Vector3 mMatchPreviousLocation;
     private Vector3 mMatchFlameDirection;
@@ -136,7 +136,7 @@ public class Match : MonoBehaviour
         // Apply flame rotation
         Quaternion targetRotation = Quaternion.Euler(flameRotation);
         mFlameBase.rotation = Quaternion.RotateTowards(mFlameBase.rotation, targetRotation, CANDLEFLAME_ROTATION_SPEED);
-        mFlameBase.localScale = new Vector3(1.0f, 1.0f - ((LifetimeAsPercentage / CANDLEFLAME_MOVEMENT_SCALE) * 0.1f * mLight.intensity), 1.0f);
+        mFlameBase.localScale = new Vector3(1.0f, 1.0f - ((LifetimeAsPercentage / 100.0f) * 0.1f * mLight.intensity), 1.0f);
 
         // Finally, rotate flame tip separately for that natural candle flame movement
         targetRotation = Quaternion.Euler(new Vector3(Mathf.Sin(Time.time * 6.0f) * CANDLEFLAME_TIP_MOVEMENT_SCALE, 0.0f, Mathf.Sin(Time.time * 7.0f) * CANDLEFLAME_TIP_MOVEMENT_SCALE));
@@ -146,7 +146,7 @@ public class Match : MonoBehaviour
     void UpdateMatchLifetimeSize()
     {
         // Update size
-        float shrink = (CANDLEFLAME_MOVEMENT_SCALE - LifetimeAsPercentage);
+        float shrink = (100.0f - LifetimeAsPercentage);
 
         for (int i = 0; i < 2; ++i)
         {
@@ -154,9 +154,9 @@ public class Match : MonoBehaviour
         }
         mMatchSkinnedMeshRenderer.SetBlendShapeWeight(2, shrink / 2.0f);
 
-        shrink = (CANDLEFLAME_MOVEMENT_SCALE - LifetimeAsPercentage);
-        mMatchFlame.transform.position = Vector3.Lerp(mFlameStartLocation.position, mFlameEndLocation.position, shrink / CANDLEFLAME_MOVEMENT_SCALE);
-        mWoodMaterial.mainTextureOffset = new Vector2(LifetimeAsPercentage / CANDLEFLAME_MOVEMENT_SCALE, 0.0f);
+        shrink = (100.0f - LifetimeAsPercentage);
+        mMatchFlame.transform.position = Vector3.Lerp(mFlameStartLocation.position, mFlameEndLocation.position, shrink / 100.0f);
+        mWoodMaterial.mainTextureOffset = new Vector2(LifetimeAsPercentage / 100.0f, 0.0f);
     }
 
     void SetMatchFlame(bool onoff)

@@ -326,7 +326,7 @@ public class ForestManager : MonoBehaviour
 		// Delete any candles around graveyard point;
 		for (int i = mCandles.Count-1; i >= 0; i--)
 		{
-			if (Vector3.Distance(mCandles[i].transform.position, mGraveyardCandleLocation.position) < DAYLIGHT_TIME_LENGTH)
+			if (Vector3.Distance(mCandles[i].transform.position, mGraveyardCandleLocation.position) < 20)
 			{
 				mCandles[i].SetCandleState(Candle.CandleState.REMOVED);
 				Debug.Log("Clearing out stupid candle first...");
@@ -346,7 +346,7 @@ public class ForestManager : MonoBehaviour
 	{
 		if (EventManager.Instance.IsPrequelEventActive)
 		{
-			mCandleCooldownTimer = SPAWN_CANDLE_PROXIMITY;
+			mCandleCooldownTimer = 30;
 			return;
 		}
 
@@ -374,7 +374,7 @@ public class ForestManager : MonoBehaviour
 		candleScript.LifeTime = Random.Range(50, 100);
 		candleScript.UpdateCandleHeight();
 
-		mCandleCooldownTimer = candleScript.LifeTime / WIND_PARTICLE_SPEED_LOW; // When the candle will be out, the cooldown begins
+		mCandleCooldownTimer = candleScript.LifeTime / 1.5f; // When the candle will be out, the cooldown begins
 	}
 
 	public void GenerateCandles()
@@ -434,7 +434,7 @@ public class ForestManager : MonoBehaviour
 		if (!GameManager.Instance.IsLastLevel)
 		{
 			mFinalGravestone.SetActive(false);
-			mCandleCooldownTimer = SPAWN_CANDLE_PROXIMITY;
+			mCandleCooldownTimer = 30;
 		}
 		else
 		{

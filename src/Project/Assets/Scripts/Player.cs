@@ -438,7 +438,7 @@ public class Player : MonoBehaviour
 
                 mFearAmount += Time.deltaTime * 6.0f;
 
-                if(mStayedInLight && ForestManager.Instance.LevelTimer > CANDLE_LIGHT_MAX_DISTANCE)
+                if(mStayedInLight && ForestManager.Instance.LevelTimer > 15.0f)
                 {
                     mStayedInLight = false;
                 }
@@ -668,7 +668,7 @@ public class Player : MonoBehaviour
             ScreenEffects.Instance.DoubleVisionDisplace = new Vector2 (0.75f - mShriekTimer/4.0f, 0.75f - mShriekTimer/4.0f);
             ScreenEffects.Instance.DoubleVisionAmount += Time.deltaTime;
             mLensDistortion.Distortion = -0.5f - (mShriekTimer / 2.0f);
-            mLensDistortion.Scale = 1.0f - (mShriekTimer/CANDLE_LIGHT_MAX_DISTANCE);
+            mLensDistortion.Scale = 1.0f - (mShriekTimer/15.0f);
             ScreenEffects.Instance.IncreaseBloodOverlay(Time.deltaTime / 5.0f);
             if(mShriekTimer <= 0.0f)
             {
@@ -689,7 +689,7 @@ public class Player : MonoBehaviour
         {
             UpdateGrapple();
             mCameraMotionBlur.enabled = true;
-            mCameraMotionBlur.velocityScale = ARM_ROTATION_SCALE;
+            mCameraMotionBlur.velocityScale = 20.0f;
         }
         else
         {  
