@@ -161,10 +161,10 @@ public class ForestManager : MonoBehaviour
 				}
 				break;
 			case Enemy.EENEMYID.LILLIAN:
-				if (!SaveGameController.Instance.GetLostItem(LostItem.LOSTITEMTYPE.PREREQ_LOSTITEMS_COUNT))
+				if (!SaveGameController.Instance.GetLostItem(LostItem.LOSTITEMTYPE.LOSTITEM_04))
 				{
 					LostItemsManager.Instance.DisplayUnlockedMessage(mLillianEvidenceUnlockedTerm);
-					SaveGameController.Instance.SaveLostItem(LostItem.LOSTITEMTYPE.PREREQ_LOSTITEMS_COUNT, true);
+					SaveGameController.Instance.SaveLostItem(LostItem.LOSTITEMTYPE.LOSTITEM_04, true);
 				}
 				break;
 			case Enemy.EENEMYID.THOMAS:
