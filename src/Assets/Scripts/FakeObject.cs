@@ -69,18 +69,18 @@ public class FakeObject : MonoBehaviour {
             break;
              
             case HideState.Visible:
-                bool isVisible = false;
                 bool isInCameraView = false;
+                bool isNear = false;
                 if (Utils.PlayerDotProductTo(transform.position) < -0.71f )
                 {
-                    isVisible = true;
+                    isInCameraView = true;
                 }
                 float objPlayerDist = Utils.PlayerDistToObject(transform.position);
                 if ( objPlayerDist < mMinimumDistance )
                 {
-                    isInCameraView = true;
+                    isNear = true;
                 }
-                if ( isVisible && isInCameraView)
+                if ( isInCameraView && isNear)
                 {
                     mHideState = HideState.Hiding;
                     mParticles.gameObject.SetActive(true);

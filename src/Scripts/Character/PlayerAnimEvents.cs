@@ -99,9 +99,9 @@ public class PlayerAnimEvents : MonoBehaviour {
     public void LightMatch_Event(){
         // inform match to change
         if((mPlayer.EquippedMatch != null)){
-            Match thCandle = mPlayer.EquippedMatch.GetComponent<Match>();
-            if(thCandle != null)
-                thCandle.SetMatchState(Match.MatchState.FLAME_GROW);
+            Match thMatch = mPlayer.EquippedMatch.GetComponent<Match>();
+            if(thMatch != null)
+                thMatch.SetMatchState(Match.MatchState.FLAME_GROW);
         }
     }
 

@@ -311,9 +311,9 @@ public class ForestManager : MonoBehaviour
 
 	public void ClearCandles()
 	{
-		Candle[] tempMax = FindObjectsOfType<Candle>();
+		Candle[] candles = FindObjectsOfType<Candle>();
 
-		foreach (Candle candle in tempMax)
+		foreach (Candle candle in candles)
 		{
 			Destroy(candle.gameObject);
 		}

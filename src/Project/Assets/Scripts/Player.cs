@@ -69,7 +69,7 @@ public class Player : MonoBehaviour
     public float mBodyWarmth = 1.0f;
 
     //Effect Variables
-    private NavigationShelter.ShelterType mIsHiding;
+    private NavigationShelter.ShelterType mShelteredBy;
     private HueFocus mHueFocus;
     private bool mHueFocusActive = false;
 
@@ -118,7 +118,7 @@ public class Player : MonoBehaviour
     public bool IsHoldingMatch { get { return mIsHoldingMatch; } set { mIsHoldingMatch = value; } }
     public Candle EquippedCandle { get { return mEquippedCandle; } }
     public Match EquippedMatch { get { return mEquippedMatch; } set { mEquippedMatch = value; } }
-    public NavigationShelter.ShelterType ShelteredBy { get { return mIsHiding; } set { mIsHiding = value; } }
+    public NavigationShelter.ShelterType ShelteredBy { get { return mShelteredBy; } set { mShelteredBy = value; } }
     public Vector3 GetLastSafePosition { get { return mLastSafePosition; } }
     public bool IsShriekActive { get { return mShriekEffectActive; } }
     public bool HasStayedInLight { get { return mStayedInLight;} }
@@ -472,10 +472,10 @@ public class Player : MonoBehaviour
         ScreenEffects.Instance.IncreaseBloodOverlay(1.0f);
     }
 
-    public void LensDistort(float mAmount)
+    public void LensDistort(float amount)
     {
-        mShriekTimer = mAmount;
-        if(mAmount > 0)
+        mShriekTimer = amount;
+        if(amount > 0)
         {
             mShriekEffectActive = true;
             mLensDistortion.enabled = true;
