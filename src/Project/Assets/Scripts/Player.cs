@@ -69,7 +69,7 @@ public class Player : MonoBehaviour
     public float mBodyWarmth = 1.0f;
 
     //Effect Variables
-    private NavigationShelter.ShelterType mIsHiding;
+    private NavigationShelter.ShelterType mShelteredBy;
     private HueFocus mHueFocus;
     private bool mHueFocusActive = false;
 
@@ -118,7 +118,7 @@ public class Player : MonoBehaviour
     public bool IsHoldingMatch { get { return mIsHoldingMatch; } set { mIsHoldingMatch = value; } }
     public Candle EquippedCandle { get { return mEquippedCandle; } }
     public Match EquippedMatch { get { return mEquippedMatch; } set { mEquippedMatch = value; } }
-    public NavigationShelter.ShelterType ShelteredBy { get { return mIsHiding; } set { mIsHiding = value; } }
+    public NavigationShelter.ShelterType ShelteredBy { get { return mShelteredBy; } set { mShelteredBy = value; } }
     public Vector3 GetLastSafePosition { get { return mLastSafePosition; } }
     public bool IsShriekActive { get { return mShriekEffectActive; } }
     public bool HasStayedInLight { get { return mStayedInLight;} }
@@ -438,7 +438,7 @@ public class Player : MonoBehaviour
 
                 mFearAmount += Time.deltaTime * 6.0f;
 
-                if(mStayedInLight && ForestManager.Instance.LevelTimer > CANDLE_LIGHT_MAX_DISTANCE)
+                if(mStayedInLight && ForestManager.Instance.LevelTimer > 15.0f)
                 {
                     mStayedInLight = false;
                 }
@@ -472,10 +472,10 @@ public class Player : MonoBehaviour
         ScreenEffects.Instance.IncreaseBloodOverlay(1.0f);
     }
 
-    public void LensDistort(float mAmount)
+    public void LensDistort(float amount)
     {
-        mShriekTimer = mAmount;
-        if(mAmount > 0)
+        mShriekTimer = amount;
+        if(amount > 0)
         {
             mShriekEffectActive = true;
             mLensDistortion.enabled = true;
@@ -668,7 +668,7 @@ public class Player : MonoBehaviour
             ScreenEffects.Instance.DoubleVisionDisplace = new Vector2 (0.75f - mShriekTimer/4.0f, 0.75f - mShriekTimer/4.0f);
             ScreenEffects.Instance.DoubleVisionAmount += Time.deltaTime;
             mLensDistortion.Distortion = -0.5f - (mShriekTimer / 2.0f);
-            mLensDistortion.Scale = 1.0f - (mShriekTimer/CANDLE_LIGHT_MAX_DISTANCE);
+            mLensDistortion.Scale = 1.0f - (mShriekTimer/15.0f);
             ScreenEffects.Instance.IncreaseBloodOverlay(Time.deltaTime / 5.0f);
             if(mShriekTimer <= 0.0f)
             {
@@ -689,7 +689,7 @@ public class Player : MonoBehaviour
         {
             UpdateGrapple();
             mCameraMotionBlur.enabled = true;
-            mCameraMotionBlur.velocityScale = ARM_ROTATION_SCALE;
+            mCameraMotionBlur.velocityScale = 20.0f;
         }
         else
         {  

@@ -277,9 +277,7 @@ public class ScreenEffects : PostEffectsBase
 	{
 		if(m_BloodDropletTextures.Length > 0)
 		{
-			var tex = m_BloodDropletTextures[Utils.Random(m_BloodDropletTextures.Length)];
-
-			m_DropletTexture = tex;
+			m_DropletTexture = m_BloodDropletTextures[Utils.Random(m_BloodDropletTextures.Length)];
 		
 			switch (intensity)
 			{
@@ -337,7 +335,7 @@ public class ScreenEffects : PostEffectsBase
 
 			if(m_DoubleVisionEnabled)
 			{
-				overlayMaterial.SetVector("_Displace",new Vector2(m_Displace.x/(float)source.width,m_Displace.y/(float)source.height));
+				overlayMaterial.SetVector("_Displace",new Vector2(m_Displace.x/source.width,m_Displace.y/source.height));
 				overlayMaterial.SetFloat("_Amount",m_Amount);
 			}
 
