@@ -275,9 +275,9 @@ namespace Wick.Host
 				Bank(go, "Pickup_" + owner.mEnemy, AudioBank.Content.PickupItem, AudioBank.Priority.High, FIRST_OR_NEXT, EVERYWHERE, string.Join(" ", owner.mTypes), "Bark_Pickup_" + owner.mEnemy);
 			}
 			Bank(go, "PickupLast", AudioBank.Content.PickupItem, AudioBank.Priority.High, AudioBank.Availability.DeliveringLastItem, EVERYWHERE, null, "Bark_PickupLast");
-			Bank(go, "DeliverFirst", AudioBank.Content.DeliverItem, AudioBank.Priority.High, AudioBank.Availability.FIRST_TIME, EVERYWHERE, null, "Bark_DeliverFirst");
-			Bank(go, "DeliverNext", AudioBank.Content.DeliverItem, AudioBank.Priority.High, AudioBank.Availability.SECOND_TIME, EVERYWHERE, null, "Bark_DeliverNext_1", "Bark_DeliverNext_2", "Bark_DeliverNext_3").m_Repeatable = true;
-			Bank(go, "DeliverLast", AudioBank.Content.DeliverItem, AudioBank.Priority.High, AudioBank.Availability.THIRD_TIME, EVERYWHERE, null, "Bark_DeliverLast");
+			Bank(go, "DeliverFirst", AudioBank.Content.DeliverItem, AudioBank.Priority.High, AudioBank.Availability.DeliveringFirstItem, EVERYWHERE, null, "Bark_DeliverFirst");
+			Bank(go, "DeliverNext", AudioBank.Content.DeliverItem, AudioBank.Priority.High, AudioBank.Availability.DeliveringNextItem, EVERYWHERE, null, "Bark_DeliverNext_1", "Bark_DeliverNext_2", "Bark_DeliverNext_3").m_Repeatable = true;
+			Bank(go, "DeliverLast", AudioBank.Content.DeliverItem, AudioBank.Priority.High, AudioBank.Availability.DeliveringLastItem, EVERYWHERE, null, "Bark_DeliverLast");
 		}
 
 		// A bank of one-off lines (each line said once), 2.5 seconds each

@@ -36,12 +36,7 @@ public class AudioBank : MonoBehaviour
         Finale = (1 << 6),
         DoesNotHaveKey = (1 << 7),
 
-        OnrailsIntro = Intro,
-        FIRST_TIME = DeliveringFirstItem,
-        SECOND_TIME = DeliveringNextItem,
-        THIRD_TIME = DeliveringLastItem,
-        Any = ~0,
-        Invalid = Any
+        Any = ~0
     }
 
     public enum Location
@@ -74,9 +69,6 @@ public class AudioBank : MonoBehaviour
 
         // A bark is picked when (location & m_Location) != 0, so "no particular location" must match every bank
         ANY = ~0,
-        NONE = ANY,
-        INVALID = ANY,
-        Invalid = ANY,
         OUTSIDE = ANY & ~(Inside_Shack | InsideBus)
     }
 

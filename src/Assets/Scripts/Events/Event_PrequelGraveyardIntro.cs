@@ -134,7 +134,7 @@ public class Event_PrequelGraveyardIntro : EventBase
         if (AudioBanksManager.Exists())
         {
             AudioBanksManager.Instance.PlayAudioBark(AudioBank.Content.Misc,
-                AudioBank.Availability.HoldingFlashlight, AudioBank.Location.Invalid,
+                AudioBank.Availability.HoldingFlashlight, AudioBank.Location.ANY,
                 AudioBanksManager.Instance.m_PlayerOpensGate);
         }
 
@@ -203,7 +203,7 @@ public class Event_PrequelGraveyardIntro : EventBase
         if (AudioBanksManager.Exists())
         {
             AudioBanksManager.Instance.PlayAudioBark(AudioBank.Content.Misc, AudioBank.Availability.HoldingFlashlight,
-                AudioBank.Location.Invalid, AudioBanksManager.Instance.m_TreeFalls);
+                AudioBank.Location.ANY, AudioBanksManager.Instance.m_TreeFalls);
             
         }
 
@@ -261,7 +261,7 @@ public class Event_PrequelGraveyardIntro : EventBase
 
         if (AudioBanksManager.Exists())
         {
-            AudioBanksManager.Instance.TransitionAvailability(AudioBank.Availability.OnrailsIntro);
+            AudioBanksManager.Instance.TransitionAvailability(AudioBank.Availability.Intro);
         }
 
         mSkipTimer = 0.0f;
@@ -383,8 +383,8 @@ public class Event_PrequelGraveyardIntro : EventBase
 
                     if (AudioBanksManager.Exists())
                     {
-                        AudioBanksManager.Instance.PlayAudioBark(AudioBank.Content.Misc, AudioBank.Availability.Invalid,
-                            AudioBank.Location.Invalid, AudioBanksManager.Instance.m_DeliveryHints);
+                        AudioBanksManager.Instance.PlayAudioBark(AudioBank.Content.Misc, AudioBank.Availability.Any,
+                            AudioBank.Location.ANY, AudioBanksManager.Instance.m_DeliveryHints);
                     }
                     
                     EventManager.Instance.FinishEvent(this);
@@ -464,7 +464,7 @@ public class Event_PrequelGraveyardIntro : EventBase
                         if (AudioBanksManager.Exists())
                         {
                             AudioBanksManager.Instance.PlayAudioBark(2.5f, AudioBank.Content.Misc,
-                                AudioBank.Availability.Invalid, AudioBank.Location.Invalid,
+                                AudioBank.Availability.Any, AudioBank.Location.ANY,
                                 AudioBanksManager.Instance.m_KidsCloseGate);
                         }
 

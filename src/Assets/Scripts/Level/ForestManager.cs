@@ -196,9 +196,9 @@ public class ForestManager : MonoBehaviour
 		if (AudioBanksManager.Exists())
 		{
 			AudioBank.Availability availability =
-				mItemsDelivered == 1						? AudioBank.Availability.FIRST_TIME :
-				mItemsDelivered < NUM_ITEMS					? AudioBank.Availability.SECOND_TIME :
-															  AudioBank.Availability.THIRD_TIME;
+				mItemsDelivered == 1						? AudioBank.Availability.DeliveringFirstItem :
+				mItemsDelivered < NUM_ITEMS					? AudioBank.Availability.DeliveringNextItem :
+															  AudioBank.Availability.DeliveringLastItem;
 			AudioBanksManager.Instance.PlayAudioBark(AudioBank.Content.DeliverItem, availability);
 		}
 

@@ -479,7 +479,7 @@ public class Raven : MonoBehaviour
 						&& Utils.Rand100 < 33 )
 					{
 						if( !AudioBanksManager.Instance.IsPlaying() )
-							AudioBanksManager.Instance.PlayAudioBark(0.0f, AudioBank.Content.Misc, (AudioBank.Availability)(-1), (AudioBank.Location)(-1), "ShooRaven");
+							AudioBanksManager.Instance.PlayAudioBark(0.0f, AudioBank.Content.Misc, AudioBank.Availability.Any, AudioBank.Location.ANY, "ShooRaven");
 					}
 				}
 			}
@@ -616,7 +616,7 @@ public class Raven : MonoBehaviour
 						&& Utils.Rand100 < 33 )
 					{
 						if( !AudioBanksManager.Instance.IsPlaying() )
-							AudioBanksManager.Instance.PlayAudioBark(0.5f, AudioBank.Content.Misc, (AudioBank.Availability)(-1), (AudioBank.Location)(-1), "DiscoverRaven");
+							AudioBanksManager.Instance.PlayAudioBark(0.5f, AudioBank.Content.Misc, AudioBank.Availability.Any, AudioBank.Location.ANY, "DiscoverRaven");
 					}
 				}
 				break;

@@ -25,7 +25,7 @@ public class PlayerCollider : MonoBehaviour {
                 if (AudioBanksManager.Exists())
                 {
                     AudioBanksManager audios = AudioBanksManager.Instance;
-                    audios.PlayAudioBark(AudioBank.Content.HitTree, audios.CurrentAvailability, AudioBank.Location.NONE);
+                    audios.PlayAudioBark(AudioBank.Content.HitTree, audios.CurrentAvailability, AudioBank.Location.ANY);
                 }
             }
 

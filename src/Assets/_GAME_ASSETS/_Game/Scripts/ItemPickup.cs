@@ -112,7 +112,7 @@ public class ItemPickup : MonoBehaviour
 				{
 					abm.PlayAudioBark(AudioBank.Content.Misc,
 					                  AudioBank.Availability.HoldingFlashlight,
-					                  AudioBank.Location.INVALID, 
+					                  AudioBank.Location.ANY, 
 					                  AudioBanksManager.Instance.m_PicksUpKeyAfterGate);
 
 				}
@@ -120,7 +120,7 @@ public class ItemPickup : MonoBehaviour
 				{
 					abm.PlayAudioBark(AudioBank.Content.Misc,
 					                  AudioBank.Availability.HoldingFlashlight,
-					                  AudioBank.Location.INVALID, 
+					                  AudioBank.Location.ANY, 
 					                  AudioBanksManager.Instance.m_PicksUpKeyBeforeGate);
 				}
 			}
@@ -155,7 +155,7 @@ public class ItemPickup : MonoBehaviour
 				abm.PlayAudioBark(0.5f, 
 				                  AudioBank.Content.PickupItem, 
 				                  availability, 
-				                  AudioBank.Location.INVALID, 
+				                  AudioBank.Location.ANY, 
 				                  collectibleType);
 			}
 		}

@@ -132,7 +132,7 @@ public class Event_PrequelOutro : EventBase
 		if (AudioBanksManager.Exists())
 		{
 			AudioBanksManager.Instance.PlayAudioBark(2.5f, AudioBank.Content.Misc, 
-				AudioBank.Availability.Any, AudioBank.Location.NONE, "KidsOpenGate");
+				AudioBank.Availability.Any, AudioBank.Location.ANY, "KidsOpenGate");
 		}
 
 		SetState(EVENT_STATE.APPROACH_GATE);
@@ -364,7 +364,7 @@ public class Event_PrequelOutro : EventBase
 		if (AudioBanksManager.Exists())
 		{
 			AudioBanksManager.Instance.PlayAudioBark(0.8f, AudioBank.Content.Story, 
-				AudioBank.Availability.Finale, AudioBank.Location.NONE, "MeetsBenny");
+				AudioBank.Availability.Finale, AudioBank.Location.ANY, "MeetsBenny");
 		}
 
 		yield return new WaitForSeconds(1.0f);
@@ -481,7 +481,7 @@ public class Event_PrequelOutro : EventBase
 			if (AudioBanksManager.Exists())
 			{
 				AudioBanksManager.Instance.PlayAudioBark(1.0f, AudioBank.Content.Story, 
-					AudioBank.Availability.Finale, AudioBank.Location.NONE, "NoWayOut");
+					AudioBank.Availability.Finale, AudioBank.Location.ANY, "NoWayOut");
 
 				if(!SaveGameController.Instance.GetLostItem(LostItem.LOSTITEMTYPE.LOSTITEM_13))
 				{
