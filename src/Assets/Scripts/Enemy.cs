@@ -12,8 +12,7 @@ public class Enemy : MonoBehaviour
 		LILLIAN,
 		BENNY,
 		CALEB,
-		COUNT,
-		NULL = NONE
+		COUNT
 	};
 
 	public float mFadeDuration = 0.5f;

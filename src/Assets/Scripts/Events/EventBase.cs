@@ -182,13 +182,13 @@ public abstract class EventBase : MonoBehaviour
 
 	public bool IsAvailable(int scareTotal)
 	{
-		if (mRequiredPrimaryEnemy != Enemy.EENEMYID.NULL && !EnemyManager.Instance.GetEnemy(mRequiredPrimaryEnemy).IsPresent)
+		if (mRequiredPrimaryEnemy != Enemy.EENEMYID.NONE && !EnemyManager.Instance.GetEnemy(mRequiredPrimaryEnemy).IsPresent)
 			return false;
 
-		if (mRequiredSecondaryEnemy != Enemy.EENEMYID.NULL && !EnemyManager.Instance.GetEnemy(mRequiredSecondaryEnemy).IsPresent)
+		if (mRequiredSecondaryEnemy != Enemy.EENEMYID.NONE && !EnemyManager.Instance.GetEnemy(mRequiredSecondaryEnemy).IsPresent)
 			return false;
 
-		if (mRequiredPrimaryEnemy != Enemy.EENEMYID.NULL && EventManager.Instance.IsRepeatEnemyEvent(mRequiredPrimaryEnemy)) 
+		if (mRequiredPrimaryEnemy != Enemy.EENEMYID.NONE && EventManager.Instance.IsRepeatEnemyEvent(mRequiredPrimaryEnemy)) 
 		{
 			return false;
 		}
