@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J1 and J2: the first start's gamma screen, the splash and the loading screen into the menu.
+// The first start's gamma screen, the splash and the loading screen into the menu.
 public class BootTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J40's path finder and J41's tree collider tool, called on the Main scene's objects as the level designer's editor calls them (the host's "call").
+// The path finder and the tree collider tool, called on the Main scene's objects as the level designer's editor calls them (the host's "call").
 public class EditorToolTests
 {
 	// From the start to night 1 under way

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J23-J25: scare events, the enemies and death in a night in the forest (Main), and the rules they rest on: event selection by budget, location
+// Scare events, the enemies and death in a night in the forest (Main), and the rules they rest on: event selection by budget, location
 // and encounter count, a state change's leave/enter order, the grapple's hold.
 public class EnemyTests
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J3-J13 and J40's menu camera paths: the front end played from a first start, through the Menu scene.
+// The front end played from a first start, through the Menu scene, and the menu camera's paths.
 public class MenuTests
 {
 	// A first start: the gamma screen confirmed, the splash, the loading screen, then the menu's opening shot.

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J17-J33: a night in the forest (Main), entered as the menu's Play does it (the host's "play N").
+// A night in the forest (Main), entered as the menu's Play does it (the host's "play N").
 public class NightTests
 {
 	static readonly string[] START = { "wait 2", "key Return", "wait 12" };
@@ -296,7 +296,7 @@ public class NightTests
 		}
 	}
 
-	// J33: Lillian flickering in before the player (her event, forced through the EventManager) turns double vision on, and it fades away.
+	// Lillian flickering in before the player (her event, forced through the EventManager) turns double vision on, and it fades away.
 	[Fact]
 	public void LillianFlickeringInTurnsDoubleVisionOnAndItFadesAway()
 	{

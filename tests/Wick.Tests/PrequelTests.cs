@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J34-J38: last year's night at the camp (MainPrequel), entered as the menu's Play on the prequel does it (the host's "prequel"). The camp's
+// Last year's night at the camp (MainPrequel), entered as the menu's Play on the prequel does it (the host's "prequel"). The camp's
 // gate is north of the road the night starts on; the graves lie beyond it, and the trail north of the graves passes each child's things
 // (Timothy's, Thomas's, Lillian's, Benny's, Caleb's) and, a little further, the place they belong.
 public class PrequelTests

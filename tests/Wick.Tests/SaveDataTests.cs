@@ -4,7 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
-// J16: the binary save file kept across runs, migrated from its old format, started afresh when damaged or holding other types, cleared by New game's DELETE_PROFILE.
+// The binary save file kept across runs, migrated from its old format, started afresh when damaged or holding other types, cleared by New game's DELETE_PROFILE.
 public class SaveDataTests
 {
 	static readonly string[] BOOT = { "wait 1", "key Return", "wait 22" };

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J14 and J15: the language (from the Steam client's setting, else English), terms translated, fonts per language,
+// The language (from the Steam client's setting, else English), terms translated, fonts per language,
 // and the galleries' subtitles shown line by line at their times, in the language or in English.
 public class TextTests
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// J31: the nine hidden WickBUTTons along the bus, pressed by the player on night 4 (which starts a few steps north of them), then the menu's way back.
+// The nine hidden WickBUTTons along the bus, pressed by the player on night 4 (which starts a few steps north of them), then the menu's way back.
 public class WickBUTTonTests
 {
 	[Fact]

@@ -7,7 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// J39: the WickButt mini-game, entered as the game's buttons enter it (the host's `load WickButt`), played by a player who
+// The WickButt mini-game, entered as the game's buttons enter it (the host's `load WickButt`), played by a player who
 // watches where Wickbutt is (a command at a time) and looks at him or away.
 public class WickButtTests
 {
